@@ -263,7 +263,19 @@ namespace TaskMaster
                         vHostName = Convert.ToString(dr["UserName"]);
                     }
 
-                    DataTable dtToken = ocTask.GetUserToken(Convert.ToString(vAssignToId));
+                    // Tokens belong to users, and vAssignToId is the assignee's member id.
+                    DataTable dtGuest = ocTask.GetGuestIdAndType(vAssignToId);
+                    if (dtGuest == null)
+                    {
+                        throw new Exception(ocTask.ErrorLog);
+                    }
+                    int vNGuestId = 0;
+                    foreach (DataRow dr in dtGuest.Rows)
+                    {
+                        vNGuestId = Convert.ToInt32(dr["GuestId"]);
+                    }
+
+                    DataTable dtToken = ocTask.GetUserToken(Convert.ToString(vNGuestId));
                     if (dtToken == null)
                     {
                         throw new Exception(ocTask.ErrorLog);
@@ -272,7 +284,7 @@ namespace TaskMaster
                     foreach (DataRow drk in dtToken.Rows)
                     {
                         vToken = Convert.ToString(drk["UserToken"]);
-                        if (vAssignToId != vUserId)
+                        if (vNGuestId != vUserId)
                         {
                             if (vToken != string.Empty)
                             {

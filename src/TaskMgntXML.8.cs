@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Xml;
 using System.Data.SqlClient;
-using ErrorMgnt;
 using System.Data.SqlTypes;
 using Microsoft.SqlServer.Server;
 
