@@ -480,7 +480,7 @@ namespace TaskMaster
 
                 int vUserId = OcGst.GetUserEventsIdForRole(vUpdatedBy, vEventId);
 
-                if (vAssignToId == 0)
+                if (vUserId == 0)
                 {
                     if (OcGst.ErrorFlag)
                     {
