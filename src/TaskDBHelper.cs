@@ -337,7 +337,7 @@ namespace TaskMaster
                                 Convert.ToString(dbReader["FirstName"]) + " " + Convert.ToString(dbReader["LastName"]),
                                 Convert.ToDateTime(dbReader["Remind_Me"]).ToString("HH:mm"), dbReader["Assign_To_Id"],
                                 Convert.ToDateTime(dbReader["Task_Date"]).ToString("MM"), Convert.ToDateTime(dbReader["Task_Date"]).ToString("yyyy"),
-                                dbReader["Ago_Group"], dbReader["Default_Entry"], Convert.ToDateTime(dbReader["Task_Time"]).ToString("MM"),
+                                dbReader["Ago_Group"], dbReader["Default_Entry"], Convert.ToDateTime(dbReader["Task_Time"]).ToString("HH:mm"),
                                 Convert.ToDateTime(dbReader["Remind_Date"]).ToString("yyyy-MM-dd"), Convert.ToInt32(dbReader["DaysBefore"]));
 
                 }
@@ -446,7 +446,7 @@ namespace TaskMaster
                                 Convert.ToString(dbReader["FirstName"]) + " " + Convert.ToString(dbReader["LastName"]),
                                 Convert.ToDateTime(dbReader["Remind_Me"]).ToString("HH:mm"), dbReader["Assign_To_Id"],
                                 Convert.ToDateTime(dbReader["Task_Date"]).ToString("MM"), Convert.ToDateTime(dbReader["Task_Date"]).ToString("yyyy"),
-                                dbReader["Ago_Group"], dbReader["Default_Entry"], Convert.ToDateTime(dbReader["Task_Time"]).ToString("MM"),
+                                dbReader["Ago_Group"], dbReader["Default_Entry"], Convert.ToDateTime(dbReader["Task_Time"]).ToString("HH:mm"),
                                 Convert.ToDateTime(dbReader["Remind_Date"]).ToString("yyyy-MM-dd"), Convert.ToInt32(dbReader["DaysBefore"]));
 
                 }
@@ -2149,7 +2149,7 @@ namespace TaskMaster
                                 Convert.ToDateTime(dbReader["Task_Date"]).ToString("MM"),
                                 Convert.ToDateTime(dbReader["Task_Date"]).ToString("yyyy"),
                                 dbReader["Ago_Group"], dbReader["Default_Entry"],
-                                Convert.ToDateTime(dbReader["Task_Time"]).ToString("MM"),
+                                Convert.ToDateTime(dbReader["Task_Time"]).ToString("HH:mm"),
                                 Convert.ToDateTime(dbReader["Remind_Date"]).ToString("yyyy-MM-dd"),
                                 Convert.ToInt32(dbReader["DaysBefore"]));
 
@@ -2243,7 +2243,7 @@ namespace TaskMaster
                                 Convert.ToString(dbReader["FirstName"]) + " " + Convert.ToString(dbReader["LastName"]),
                                 Convert.ToDateTime(dbReader["Remind_Me"]).ToString("HH:mm"), dbReader["Assign_To_Id"],
                                 Convert.ToDateTime(dbReader["Task_Date"]).ToString("MM"), Convert.ToDateTime(dbReader["Task_Date"]).ToString("yyyy"),
-                                dbReader["Ago_Group"], dbReader["Default_Entry"], Convert.ToDateTime(dbReader["Task_Time"]).ToString("MM"),
+                                dbReader["Ago_Group"], dbReader["Default_Entry"], Convert.ToDateTime(dbReader["Task_Time"]).ToString("HH:mm"),
                                 Convert.ToDateTime(dbReader["Remind_Date"]).ToString("yyyy-MM-dd"), Convert.ToInt32(dbReader["DaysBefore"]));
 
                 }
@@ -2343,7 +2343,7 @@ namespace TaskMaster
                                 Convert.ToDateTime(dbReader["Task_Date"]).ToString("MM"),
                                 Convert.ToDateTime(dbReader["Task_Date"]).ToString("yyyy"),
                                 dbReader["Ago_Group"], dbReader["Default_Entry"],
-                                Convert.ToDateTime(dbReader["Task_Time"]).ToString("MM"),
+                                Convert.ToDateTime(dbReader["Task_Time"]).ToString("HH:mm"),
                                 Convert.ToDateTime(dbReader["Remind_Date"]).ToString("yyyy-MM-dd"),
                                 Convert.ToInt32(dbReader["DaysBefore"]));
 
@@ -2442,7 +2442,7 @@ namespace TaskMaster
                                 Convert.ToString(dbReader["FirstName"]) + " " + Convert.ToString(dbReader["LastName"]),
                                 Convert.ToDateTime(dbReader["Remind_Me"]).ToString("HH:mm"), dbReader["Assign_To_Id"],
                                 Convert.ToDateTime(dbReader["Task_Date"]).ToString("MM"), Convert.ToDateTime(dbReader["Task_Date"]).ToString("yyyy"),
-                                dbReader["Ago_Group"], dbReader["Default_Entry"], Convert.ToDateTime(dbReader["Task_Time"]).ToString("MM"),
+                                dbReader["Ago_Group"], dbReader["Default_Entry"], Convert.ToDateTime(dbReader["Task_Time"]).ToString("HH:mm"),
                                 Convert.ToDateTime(dbReader["Remind_Date"]).ToString("yyyy-MM-dd"), Convert.ToInt32(dbReader["DaysBefore"]));
 
                 }

@@ -444,7 +444,7 @@ namespace TaskMaster
                             // The rows inside each group are taken from dt, which keeps the
                             // DefaultEntry DESC order of the initial Select, not the DaysBefore
                             // order.
-                            drRemnants = dt.Select("AgoGroup='" + vAgoGroup + "'");
+                            drRemnants = dt.Select("AgoGroup='" + vAgoGroup.Replace("'", "''") + "'");
 
                             foreach (DataRow drA in drRemnants)
                             {

@@ -57,13 +57,13 @@ namespace TaskMaster.Tests
             return (userId, memberId);
         }
 
-        /// <summary>Adds a task made from a default template (Default_Entry 0).</summary>
-        public static int DefaultTask(int eventId, string name, DateTime taskDate, int memberId, int isDone = 0,
-                                      string agoGroup = "", int daysBefore = 0)
+        /// <summary>Adds a task; defaultEntry 0 makes it a task from a default template.</summary>
+        public static int Task(int eventId, string name, DateTime taskDate, int memberId, int isDone = 0, int defaultEntry = 1,
+                               string agoGroup = "", int daysBefore = 0)
         {
             return Convert.ToInt32(Scalar("INSERT INTO tasks (Event_Id, Task_Name, Task_Date, Assign_To_Id, IsDone, Default_Entry, Task_Def_Id, Ago_Group, DaysBefore) " +
-                                          "VALUES ($1, $2, $3, $4, $5, 0, 1, $6, $7) RETURNING Id",
-                                          (long)eventId, name, taskDate, (long)memberId, isDone, agoGroup, daysBefore));
+                                          "VALUES ($1, $2, $3, $4, $5, $6, $7, $8, $9) RETURNING Id",
+                                          (long)eventId, name, taskDate, (long)memberId, isDone, defaultEntry, defaultEntry == 0 ? 1 : 0, agoGroup, daysBefore));
         }
 
         public static int TaskId(int eventId, string name)
