@@ -8,34 +8,25 @@ using Xunit;
 namespace TaskMaster.Tests
 {
     /// <summary>
-    /// The JSON lists, the dashboard and the event lookups, on one wedding (15 June 2031, also its
-    /// top event date) with dated and undated tasks, own entries and default-template tasks, done
-    /// and pending, across several months, and a second event without a top event date.
+    /// The JSON lists, the dashboard and the event lookups, on the sample wedding (WeddingData)
+    /// and a second event without a top event date.
     /// </summary>
     public class TaskListTests
     {
-        private static readonly DateTime NoDate = new DateTime(1900, 1, 1);
-        private static readonly DateTime Wedding = new DateTime(2031, 6, 15);
+        private static readonly DateTime NoDate = WeddingData.NoDate;
+        private static readonly DateTime Wedding = WeddingData.Wedding;
 
         private readonly TaskMgntXML xml = new TaskMgntXML();
         private readonly TaskMgnt mgnt = new TaskMgnt();
-        private readonly int eventId = TestDb.Event("Lena and Max", Wedding, Wedding);
+        private readonly int eventId;
         private readonly (int UserId, int MemberId) host, guest;
 
         public TaskListTests()
         {
-            host = TestDb.Member(eventId, "Lena", "Host", "host", 0);
-            guest = TestDb.Member(eventId, "Gary", "Guest");
-            TestDb.Task(eventId, "Old deposit", new DateTime(2020, 3, 1), guest.MemberId);
-            int venue = TestDb.Task(eventId, "Book venue", new DateTime(2030, 8, 10), guest.MemberId);
-            TestDb.Scalar("UPDATE tasks SET Task_Time = '2030-08-10 18:45' WHERE Id = $1", (long)venue);
-            TestDb.Task(eventId, "Dress fitting", new DateTime(2030, 8, 20), host.MemberId, isDone: 1, defaultEntry: 0);
-            TestDb.Task(eventId, "Send invites", new DateTime(2031, 1, 5), guest.MemberId);
-            TestDb.Task(eventId, "Final fitting", new DateTime(2031, 6, 12), guest.MemberId);
-            TestDb.Task(eventId, "Thank-you cards", new DateTime(2031, 6, 20), host.MemberId);
-            TestDb.Task(eventId, "Undated own", NoDate, guest.MemberId);
-            TestDb.Task(eventId, "Choose music", NoDate, guest.MemberId, defaultEntry: 0, agoGroup: "Couple's month", daysBefore: 30);
-            TestDb.Task(eventId, "Pick florist", NoDate, host.MemberId, isDone: 1, defaultEntry: 0, agoGroup: "Six months out", daysBefore: 180);
+            WeddingData data = new WeddingData();
+            eventId = data.EventId;
+            host = data.Host;
+            guest = data.Guest;
         }
 
         private static JsonElement Parse(string json)

@@ -73,6 +73,36 @@ namespace TaskMaster.Tests
     }
 
     /// <summary>
+    /// A wedding on 15 June 2031 (also its top event date) with dated and undated tasks, own
+    /// entries and default-template tasks, done and pending, across several months: 9 tasks, 7
+    /// pending, 6 of them the guest's.
+    /// </summary>
+    public class WeddingData
+    {
+        public static readonly DateTime NoDate = new DateTime(1900, 1, 1);
+        public static readonly DateTime Wedding = new DateTime(2031, 6, 15);
+
+        public readonly int EventId = TestDb.Event("Lena and Max", Wedding, Wedding);
+        public readonly (int UserId, int MemberId) Host, Guest;
+
+        public WeddingData()
+        {
+            Host = TestDb.Member(EventId, "Lena", "Host", "host", 0);
+            Guest = TestDb.Member(EventId, "Gary", "Guest");
+            TestDb.Task(EventId, "Old deposit", new DateTime(2020, 3, 1), Guest.MemberId);
+            int venue = TestDb.Task(EventId, "Book venue", new DateTime(2030, 8, 10), Guest.MemberId);
+            TestDb.Scalar("UPDATE tasks SET Task_Time = '2030-08-10 18:45' WHERE Id = $1", (long)venue);
+            TestDb.Task(EventId, "Dress fitting", new DateTime(2030, 8, 20), Host.MemberId, isDone: 1, defaultEntry: 0);
+            TestDb.Task(EventId, "Send invites", new DateTime(2031, 1, 5), Guest.MemberId);
+            TestDb.Task(EventId, "Final fitting", new DateTime(2031, 6, 12), Guest.MemberId);
+            TestDb.Task(EventId, "Thank-you cards", new DateTime(2031, 6, 20), Host.MemberId);
+            TestDb.Task(EventId, "Undated own", NoDate, Guest.MemberId);
+            TestDb.Task(EventId, "Choose music", NoDate, Guest.MemberId, defaultEntry: 0, agoGroup: "Couple's month", daysBefore: 30);
+            TestDb.Task(EventId, "Pick florist", NoDate, Host.MemberId, isDone: 1, defaultEntry: 0, agoGroup: "Six months out", daysBefore: 180);
+        }
+    }
+
+    /// <summary>
     /// One push gateway stand-in (stubs/PushServer) for the whole test run, started as its own
     /// process; TASKMASTER_PUSH_URL points at it and every line it prints is kept.
     /// </summary>
