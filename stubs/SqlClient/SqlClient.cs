@@ -22,11 +22,6 @@ namespace System.Data.SqlClient
             Inner = new NpgsqlConnection(connectionString);
         }
 
-        public ConnectionState State
-        {
-            get { return Inner.State; }
-        }
-
         public void Open()
         {
             Inner.Open();
@@ -69,9 +64,6 @@ namespace System.Data.SqlClient
             switch (SqlDbType)
             {
                 case SqlDbType.NVarChar:
-                case SqlDbType.VarChar:
-                case SqlDbType.NChar:
-                case SqlDbType.Char:
                     string text = Convert.ToString(Value, inv);
                     if (Size > 0 && text.Length > Size)
                     {
@@ -80,18 +72,11 @@ namespace System.Data.SqlClient
                     return new NpgsqlParameter(name, NpgsqlDbType.Text) { Value = text };
                 case SqlDbType.TinyInt:
                     return new NpgsqlParameter(name, NpgsqlDbType.Smallint) { Value = (short)Convert.ToByte(Value, inv) };
-                case SqlDbType.SmallInt:
-                    return new NpgsqlParameter(name, NpgsqlDbType.Smallint) { Value = Convert.ToInt16(Value, inv) };
                 case SqlDbType.Int:
                     return new NpgsqlParameter(name, NpgsqlDbType.Integer) { Value = Convert.ToInt32(Value, inv) };
                 case SqlDbType.BigInt:
                     return new NpgsqlParameter(name, NpgsqlDbType.Bigint) { Value = Convert.ToInt64(Value, inv) };
-                case SqlDbType.Bit:
-                    return new NpgsqlParameter(name, NpgsqlDbType.Boolean) { Value = Convert.ToBoolean(Value, inv) };
                 case SqlDbType.DateTime:
-                case SqlDbType.DateTime2:
-                case SqlDbType.SmallDateTime:
-                case SqlDbType.Date:
                     DateTime date = DateTime.SpecifyKind(Convert.ToDateTime(Value, inv), DateTimeKind.Unspecified);
                     return new NpgsqlParameter(name, NpgsqlDbType.Timestamp) { Value = date };
                 default:
@@ -103,12 +88,6 @@ namespace System.Data.SqlClient
     public sealed class SqlParameterCollection
     {
         internal readonly List<SqlParameter> Items = new List<SqlParameter>();
-
-        public SqlParameter Add(SqlParameter value)
-        {
-            Items.Add(value);
-            return value;
-        }
 
         public void AddRange(SqlParameter[] values)
         {
@@ -174,7 +153,7 @@ namespace System.Data.SqlClient
         }
     }
 
-    public sealed class SqlDataReader : IDisposable
+    public sealed class SqlDataReader
     {
         private readonly NpgsqlDataReader reader;
 
@@ -201,11 +180,6 @@ namespace System.Data.SqlClient
         public void Close()
         {
             reader.Close();
-        }
-
-        public void Dispose()
-        {
-            reader.Dispose();
         }
     }
 }
