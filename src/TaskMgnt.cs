@@ -217,10 +217,15 @@ namespace TaskMaster
             {
                 ClearErrors();
 
-                // Unlike GetWeddingDate and GetTopEventDate, this method does not inspect the
-                // helper's ErrorFlag. A helper failure that returns a date without throwing passes
-                // through with ErrorFlag still false.
                 ldt = ocTDH.GetTaskDate(vTaskId);
+                // As in GetWeddingDate, 1900-01-01 is a failure only when the helper's flag is set.
+                if (ldt.ToString("yyyy-MM-dd") == "1900-01-01")
+                {
+                    if (ocTDH.ErrorFlag)
+                    {
+                        throw new Exception(ocTDH.ErrorLog);
+                    }
+                }
                 return ldt;
             }
 
@@ -575,14 +580,11 @@ namespace TaskMaster
             }
         } //GetEventUserName
 
-        /// <summary>
-        /// Unlike the other methods, this one never calls ClearErrors, so ErrorFlag and ErrorLog
-        /// can still hold a failure from an earlier call even when this lookup succeeds.
-        /// </summary>
         public DataTable GetGuestIdAndType(int vUserEventsId)
         {
             try
             {
+                ClearErrors();
                 DataTable ldt;
                 ldt = ocTDH.GetGuestIdAndType(vUserEventsId);
                 // A null table is an error only when the helper raised its flag. A null with the

@@ -242,9 +242,8 @@ namespace TaskMaster
                             TaskData.Add("IsDone", Convert.ToString(drFuture["IsDone"]));
                             int vAssignToIdd = Convert.ToInt32(drFuture["AssignToId"]);
                             // Tasks assigned to the caller have their assignee blanked, so only
-                            // tasks owned by someone else show a name. This group compares with
-                            // vUserId, while the groups below compare with vAssignToId.
-                            if (vAssignToIdd == vUserId)
+                            // tasks owned by someone else show a name.
+                            if (vAssignToIdd == vAssignToId)
                             {
                                 TaskData.Add("AssignToId", "");
                                 TaskData.Add("AssignTo", "");
@@ -272,8 +271,7 @@ namespace TaskMaster
                             }
                             // A task is flagged red only when it is not done and its date is
                             // before today. Time of day is ignored. A done value other than 0
-                            // never turns red. An undated task (1900) that is not done is also
-                            // before today, so it is flagged.
+                            // never turns red.
                             DateTime vTaskDate = Convert.ToDateTime(drFuture["TaskDate"]);
                             int vIsDone = Convert.ToInt32(drFuture["IsDone"]);
                             if (vIsDone == 0)
@@ -347,7 +345,7 @@ namespace TaskMaster
                             }
                             SubTaskData.Add("IsDone", Convert.ToString(dr["IsDone"]));
                             int vAssignToIdd = Convert.ToInt32(dr["AssignToId"]);
-                            if (vAssignToIdd == vUserId)
+                            if (vAssignToIdd == vAssignToId)
                             {
                                 SubTaskData.Add("AssignToId", "");
                                 SubTaskData.Add("AssignTo", "");
@@ -377,7 +375,7 @@ namespace TaskMaster
                             int vIsDone = Convert.ToInt32(dr["IsDone"]);
                             if (vIsDone == 0)
                             {
-                                if (vTaskDate.Date < DateTime.Now.Date)
+                                if (vTaskDate.Date < DateTime.Now.Date && vTaskDate.ToString("yyyy-MM-dd") != "1900-01-01")
                                 {
                                     SubTaskData.Add("RedFlag", "1");
                                 }
@@ -496,7 +494,7 @@ namespace TaskMaster
                                 int vIsDone = Convert.ToInt32(drA["IsDone"]);
                                 if (vIsDone == 0)
                                 {
-                                    if (vTaskDate.Date < DateTime.Now.Date)
+                                    if (vTaskDate.Date < DateTime.Now.Date && vTaskDate.ToString("yyyy-MM-dd") != "1900-01-01")
                                     {
                                         SubTaskData.Add("RedFlag", "1");
                                     }
@@ -620,7 +618,7 @@ namespace TaskMaster
                                     int vIsDone = Convert.ToInt32(dr["IsDone"]);
                                     if (vIsDone == 0)
                                     {
-                                        if (vTaskDate.Date < DateTime.Now.Date)
+                                        if (vTaskDate.Date < DateTime.Now.Date && vTaskDate.ToString("yyyy-MM-dd") != "1900-01-01")
                                         {
                                             TaskData.Add("RedFlag", "1");
                                         }
@@ -1130,7 +1128,7 @@ namespace TaskMaster
                     }
                     if (vIsDone == 0)
                     {
-                        if (vTaskDate.Date < DateTime.Now.Date)
+                        if (vTaskDate.Date < DateTime.Now.Date && vTaskDate.ToString("yyyy-MM-dd") != "1900-01-01")
                         {
                             MethodReturn.Add("RedFlag", "1");
                         }

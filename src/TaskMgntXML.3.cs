@@ -18,6 +18,7 @@ namespace TaskMaster
         {
             try
             {
+                ClearErrors();
                 DateTime vFrom = new DateTime(vFromYear, vFromMonth, 1);
                 int vDayCount = DateTime.DaysInMonth(vToYear, vToMonth);
                 DateTime vTo = new DateTime(vToYear, vToMonth, vDayCount);

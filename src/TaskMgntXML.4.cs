@@ -21,6 +21,7 @@ namespace TaskMaster
         {
             try
             {
+                ClearErrors();
                 //Declaration
                 DataRow[] DrIsDone;
                 DataRow[] DrPendDone;
@@ -367,9 +368,8 @@ namespace TaskMaster
                         ltask2.Add("TaskId", Convert.ToString(drTask["TaskId"]));
                         ltask2.Add("TaskName", Convert.ToString(drTask["TaskName"]));
 
-                        // 1900-01-01 marks a task with no date; its date fields are sent empty.
-                        // Such a row still has its RedFlag computed from that date, so an
-                        // unfinished one shows as overdue.
+                        // 1900-01-01 marks a task with no date; its date fields are sent empty and
+                        // it is never flagged overdue.
                         if (Convert.ToDateTime(drTask["TaskDate"]).ToString("yyyy-MM-dd") == "1900-01-01")
                         {
                             ltask2.Add("TaskDate", "");
@@ -400,7 +400,7 @@ namespace TaskMaster
                         int ins = Convert.ToInt32(drTask["IsDone"]);
                         if (ins == 0)
                         {
-                            if (dt.Date < DateTime.Now.Date)
+                            if (dt.Date < DateTime.Now.Date && dt.ToString("yyyy-MM-dd") != "1900-01-01")
                             {
                                 ltask2.Add("RedFlag", "1");
                             }
@@ -421,9 +421,7 @@ namespace TaskMaster
                     ltask3.Add("PeriodName", DateTimeFormatInfo.CurrentInfo.GetMonthName(vTaskMonth));
                     ltask3.Add("PeriodNo", Convert.ToString(vTaskMonth));
                     ltask3.Add("PeriodValue", Convert.ToString(vTaskMonth) + "|" + Convert.ToString(vTaskyear));
-                    // PeriodDate is the start of the whole window for every group, not the start
-                    // of that group's month.
-                    ltask3.Add("PeriodDate", dFromDate.ToString("dd/MM/yyyy"));
+                    ltask3.Add("PeriodDate", new DateTime(vTaskyear, vTaskMonth, 1).ToString("dd/MM/yyyy"));
                     ltask3.Add("Task", ltask1);
 
                     ltask.Add(ltask3);
@@ -628,7 +626,7 @@ namespace TaskMaster
                         int ins = Convert.ToInt32(dr["IsDone"]);
                         if (ins == 0)
                         {
-                            if (dt.Date < DateTime.Now.Date)
+                            if (dt.Date < DateTime.Now.Date && dt.ToString("yyyy-MM-dd") != "1900-01-01")
                             {
                                 ltask1.Add("RedFlag", "1");
                             }

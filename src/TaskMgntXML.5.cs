@@ -163,7 +163,7 @@ namespace TaskMaster
                         // today, compared by date only. A task due today stays 0.
                         if (taskIsDone == 0)
                         {
-                            if (taskDate.Date < DateTime.Now.Date)
+                            if (taskDate.Date < DateTime.Now.Date && taskDate.ToString("yyyy-MM-dd") != "1900-01-01")
                             {
                                 XmlElement RedFlag = doc.CreateElement("RedFlag");
                                 RedFlag.InnerText = "1";
@@ -650,13 +650,12 @@ namespace TaskMaster
                             TaskDetail.Add("AssignTo", Convert.ToString(dr["AssignTo"]));
                         }
                         TaskDetail.Add("RemindMe", Convert.ToString(dr["RemindMe"]));
-                        // A 1900-01-01 "no date" task that is still open compares as earlier than
-                        // today, so it gets RedFlag 1.
+                        // A 1900-01-01 "no date" task is never flagged overdue.
                         DateTime taskDate = Convert.ToDateTime(dr["TaskDate"]);
                         int taskIsDone = Convert.ToInt32(dr["IsDone"]);
                         if (taskIsDone == 0)
                         {
-                            if (taskDate.Date < DateTime.Now.Date)
+                            if (taskDate.Date < DateTime.Now.Date && taskDate.ToString("yyyy-MM-dd") != "1900-01-01")
                             {
                                 TaskDetail.Add("RedFlag", "1");
                             }
@@ -678,7 +677,7 @@ namespace TaskMaster
                     dictOut.Add("PeriodName", System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(tskMonth));
                     dictOut.Add("PeriodNo", Convert.ToString(tskMonth));
                     dictOut.Add("PeriodValue", Convert.ToString(tskMonth) + "|" + Convert.ToString(iYear));
-                    dictOut.Add("PeriodDate", fromDate.ToString("dd/MM/yyyy"));
+                    dictOut.Add("PeriodDate", new DateTime(iYear, tskMonth, 1).ToString("dd/MM/yyyy"));
                     dictOut.Add("Task", lList);
                     vList.Add(dictOut);
                 }

@@ -305,7 +305,7 @@ namespace TaskMaster
                 PeriodValue.InnerText = Convert.ToString(DPeriodValue);
                 eTaskDetail.AppendChild(PeriodValue);
                 XmlElement PeriodDate = xmlDoc.CreateElement("PeriodDate");
-                PeriodDate.InnerText = vFromDateTmp.ToString("dd/MM/yyyy");
+                PeriodDate.InnerText = vFromDate.ToString("dd/MM/yyyy");
                 eTaskDetail.AppendChild(PeriodDate);
 
 
@@ -639,9 +639,8 @@ namespace TaskMaster
 
             DateTime vTaskDate = Convert.ToDateTime(oDr["TaskDate"]);
             int vIsDone = Convert.ToInt32(oDr["IsDone"]);
-            // Tasks without a date carry 1900-01-01, which is always before today. An open task
-            // without a date is therefore flagged 1.
-            string vRedFlag = (vIsDone == 0 && vTaskDate.Date < DateTime.Now.Date) ? "1" : "0";
+            // Tasks without a date carry 1900-01-01 and are never flagged.
+            string vRedFlag = (vIsDone == 0 && vHasDate && vTaskDate.Date < DateTime.Now.Date) ? "1" : "0";
             AppendTextElement(xmlDoc, eTask, "RedFlag", vRedFlag);
         }
 

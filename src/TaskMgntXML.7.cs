@@ -194,9 +194,7 @@ namespace TaskMaster
                             XmlElement xmlTaskFlag = xmlTask.CreateElement("RedFlag");
                             xmlTaskMonth.AppendChild(xmlTaskFlag);
                             // RedFlag is 1 only for an unfinished task whose date is before today.
-                            // Undated tasks carry 1900-01-01, so an unfinished undated task is
-                            // flagged too. Example: IsDone 0 with date 1900-01-01 gives 1; IsDone
-                            // 1 always gives 0.
+                            // IsDone 1 always gives 0.
                             if (vIsDone == 0)
                             {
                                 if (dtTaskDate.Date < DateTime.Now.Date)
@@ -321,7 +319,7 @@ namespace TaskMaster
                             xmlTaskMonth.AppendChild(xmlTaskFlag);
                             if (vIsDone == 0)
                             {
-                                if (dtTaskDate.Date < DateTime.Now.Date)
+                                if (dtTaskDate.Date < DateTime.Now.Date && dtTaskDate.ToString("yyyy-MM-dd") != "1900-01-01")
                                 {
                                     xmlTaskFlag.InnerText = "1";
                                 }
@@ -454,7 +452,7 @@ namespace TaskMaster
                                 xmlTaskMonth.AppendChild(xmlTaskFlag);
                                 if (vIsDone == 0)
                                 {
-                                    if (dtTaskDate.Date < DateTime.Now.Date)
+                                    if (dtTaskDate.Date < DateTime.Now.Date && dtTaskDate.ToString("yyyy-MM-dd") != "1900-01-01")
                                     {
                                         xmlTaskFlag.InnerText = "1";
                                     }
@@ -623,7 +621,7 @@ namespace TaskMaster
                                     xmlTaskItem.AppendChild(xmlTaskFlag);
                                     if (vIsDone == 0)
                                     {
-                                        if (dtTaskDate.Date < DateTime.Now.Date)
+                                        if (dtTaskDate.Date < DateTime.Now.Date && dtTaskDate.ToString("yyyy-MM-dd") != "1900-01-01")
                                         {
                                             xmlTaskFlag.InnerText = "1";
                                         }

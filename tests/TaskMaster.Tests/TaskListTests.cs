@@ -93,6 +93,11 @@ namespace TaskMaster.Tests
                          Groups(user.GetProperty("TaskDetails")).Where(g => !g.EndsWith(": ")));
             Assert.Equal("6/6/0", Counts(user));
             Assert.Equal(new[] { "August: Book venue", "January: Send invites", "June: Final fitting" }, Groups(userNew.GetProperty("TaskDetails")));
+            foreach (JsonElement view in new[] { monthlyNew, userNew })
+            {
+                Assert.Equal(new[] { "01/08/2030", "01/01/2031", "01/06/2031" },
+                             view.GetProperty("TaskDetails").EnumerateArray().Select(g => g.GetProperty("PeriodDate").GetString()));
+            }
         }
 
         [Fact]
@@ -117,6 +122,7 @@ namespace TaskMaster.Tests
             Assert.Equal(new[] { "August: Book venue,Send invites" }, Groups(range.GetProperty("TaskDetails")));
             Assert.Equal(new[] { "August: Book venue" }, Groups(search.GetProperty("TaskDetails")));
             Assert.Equal("Undated own,Choose music,Pick florist", string.Join(",", undated.GetProperty("TaskDetails").EnumerateArray().Select(g => Names(g.GetProperty("Task")))));
+            Assert.DoesNotContain("\"RedFlag\":\"1\"", undated.GetRawText());
             Assert.Equal("Pick florist", string.Join(",", undatedDone.GetProperty("TaskDetails").EnumerateArray().Select(g => Names(g.GetProperty("Task")))));
             Assert.Equal("Undated own,Choose music,Old deposit,Book venue,Send invites,Final fitting", Names(own.GetProperty("Tasks")));
         }
@@ -160,6 +166,7 @@ namespace TaskMaster.Tests
             Assert.Equal("0", undated.GetProperty("FilterFlag").GetString());
             Assert.Equal(new[] { ": Guest list", ": Pick florist", ": Choose music" }, Groups(undated.GetProperty("TaskDetails")));
             Assert.Equal("5/5/0", Counts(undated));
+            Assert.DoesNotContain("\"RedFlag\":\"1\"", undatedJson);
             Assert.Equal(new[] { "Tasks With Date: Cake topper" }, Groups(dated.GetProperty("TaskDetails")));
         }
 

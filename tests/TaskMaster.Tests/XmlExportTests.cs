@@ -87,7 +87,7 @@ namespace TaskMaster.Tests
 
             XElement detail = Assert.Single(root.Elements("TaskDetail"));
             Assert.Equal("Dress fitting,Final fitting", Names(detail));
-            Assert.Equal("August 2030 01/07/2030", detail.Element("PeriodName").Value + " " + detail.Element("PeriodValue").Value + " " +
+            Assert.Equal("August 2030 01/08/2030", detail.Element("PeriodName").Value + " " + detail.Element("PeriodValue").Value + " " +
                                                    detail.Element("PeriodDate").Value);
             Assert.Equal("9/7/2", Counts(root.Element("Data")));
         }
@@ -99,6 +99,7 @@ namespace TaskMaster.Tests
 
             Assert.Equal("Undated own,Choose music,Pick florist", Names(root.Element("TaskDetail")));
             Assert.Equal("Task Without Date 9/7/2", root.Element("PeriodName").Value + " " + Counts(root));
+            Assert.DoesNotContain(root.Descendants("RedFlag"), f => f.Value == "1");
         }
 
         [Fact]
@@ -132,6 +133,9 @@ namespace TaskMaster.Tests
             Assert.Equal("9/7/2 1", Counts(root.Element("Detail")) + " " + root.Element("Detail").Element("FilterFlag").Value);
             Assert.Equal(data.Host.UserId + " Lena Host", root.Element("UserDetail").Element("UserId").Value + " " +
                                                          root.Element("UserDetail").Element("UserName").Value);
+            XElement undated = Written(xml.GetTaskFilterAllDataXML(NoDate, NoDate, 2, 0, 1, data.Host.MemberId, data.EventId, 1, 1, file, ""));
+            Assert.Equal("Undated own,Choose music,Pick florist", string.Join(",", undated.Descendants("TaskName").Select(n => n.Value)));
+            Assert.DoesNotContain(undated.Descendants("RedFlag"), f => f.Value == "1");
         }
 
         [Fact]
@@ -143,6 +147,9 @@ namespace TaskMaster.Tests
             Assert.Equal(new[] { "August 2030 2030: Book venue", "January 2031 2031: Send invites", "June 2031 2031: Final fitting" },
                          Groups(root.Element("TaskDetails"), "TaskMonth"));
             Assert.Equal("9/7/2 4", Counts(root.Element("Detail")) + " " + root.Element("RoleId").Value);
+            XElement undated = Written(xml.GetTaskFilterAllDataXMLold(NoDate, NoDate, 2, 0, 1, data.Guest.MemberId, data.EventId, 4, 1, file, ""));
+            Assert.Equal("Undated own,Choose music", string.Join(",", undated.Descendants("TaskName").Select(n => n.Value)));
+            Assert.DoesNotContain(undated.Descendants("RedFlag"), f => f.Value == "1");
         }
 
         [Fact]
