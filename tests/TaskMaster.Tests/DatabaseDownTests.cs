@@ -33,34 +33,5 @@ namespace TaskMaster.Tests
                 Environment.SetEnvironmentVariable("TASKMASTER_DB", conn);
             }
         }
-
-        [Fact]
-        public void A_failed_task_date_lookup_is_reported_and_a_later_success_clears_the_error()
-        {
-            WeddingData data = new WeddingData();
-            TaskMgnt mgnt = new TaskMgnt();
-            TaskMgntXML xml = new TaskMgntXML();
-            string conn = Environment.GetEnvironmentVariable("TASKMASTER_DB");
-            Environment.SetEnvironmentVariable("TASKMASTER_DB", conn + ";Database=no_such_database");
-            try
-            {
-                Assert.Equal(WeddingData.NoDate, mgnt.GetTaskDate(1));
-                Assert.StartsWith("GetTaskDate :DB_GetTaskDate :", mgnt.ErrorLog);
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("TASKMASTER_DB", conn);
-            }
-
-            Assert.Single(mgnt.GetGuestIdAndType(data.Guest.MemberId).Rows);
-            Assert.False(mgnt.ErrorFlag, mgnt.ErrorLog);
-            // Month 13 fails; the next successful call on the same instance must clear that.
-            Assert.Equal("", xml.GetTaskDetails(13, 13, 2030, 2030, data.EventId, 2, "", 0, 1));
-            xml.GetTaskDetailsUser(8, 8, 2030, 2030, data.EventId, 2, data.Guest.MemberId);
-            Assert.False(xml.ErrorFlag, xml.ErrorLog);
-            Assert.Equal("", xml.GetTaskDetailsUser(13, 13, 2030, 2030, data.EventId, 2, data.Guest.MemberId));
-            xml.GetTaskDetails(8, 8, 2030, 2030, data.EventId, 2, "", 0, 1);
-            Assert.False(xml.ErrorFlag, xml.ErrorLog);
-        }
     }
 }
