@@ -220,9 +220,6 @@ namespace TaskMaster
                 int DPeriodNo = Convert.ToInt32(vFromDate.ToString("MM"));
                 int DPeriodValue = Convert.ToInt32(vFromDate.ToString("yyyy"));
 
-                DateTime vStartDate = vWeddingDate.AddMonths(-11);
-                DateTime vFromDateTmp = new DateTime(vStartDate.Year, vStartDate.Month, 1);
-
                 // All matching rows go into a single TaskDetail, unlike the monthly method, which
                 // writes one element per month.
                 DataTable ocMonthlyDTask = ocTask.GetTaskDetails(vFromDate.Date, vToDate.Date, vEventId, vTStatus, vTaskSearch, vLimit, vPageNo);
