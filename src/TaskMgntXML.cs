@@ -68,8 +68,8 @@ namespace TaskMaster
                     }
                 }
 
-                DataTable lDtUSerInput = ocTask.GetTop5PenndingUserInputWithDate(vEventId, vUserEventId);
-                if (lDtUSerInput == null)
+                DataTable lDtUserInput = ocTask.GetTop5PenndingUserInputWithDate(vEventId, vUserEventId);
+                if (lDtUserInput == null)
                     throw new Exception(ocTask.ErrorLog);
 
                 int lCount = 0;
@@ -78,9 +78,9 @@ namespace TaskMaster
                 // Rows from this first query are all added with no cap. The five-item limit
                 // therefore depends on the query itself. If it returns more than five rows, every
                 // later stage is skipped because the count is no longer below five.
-                if (lDtUSerInput.Rows.Count > 0)
+                if (lDtUserInput.Rows.Count > 0)
                 {
-                    foreach (DataRow lDr in lDtUSerInput.Rows)
+                    foreach (DataRow lDr in lDtUserInput.Rows)
                     {
                         Dictionary<string, string> lDict = new Dictionary<string, string>();
 
@@ -118,12 +118,12 @@ namespace TaskMaster
                     {//Fetch undone User task
                         // A null table means the query failed. Its ErrorLog is rethrown so the
                         // message reaches the caller through the catch block.
-                        DataTable lDtUSerInput1 = ocTask.GetTop5PenndingUserInputWODate(vEventId, vUserEventId);
-                        if (lDtUSerInput1 == null)
+                        DataTable lDtUserInputWODate = ocTask.GetTop5PenndingUserInputWODate(vEventId, vUserEventId);
+                        if (lDtUserInputWODate == null)
                             throw new Exception(ocTask.ErrorLog);
-                        if (lDtUSerInput1.Rows.Count > 0)
+                        if (lDtUserInputWODate.Rows.Count > 0)
                         {
-                            foreach (DataRow lDr in lDtUSerInput1.Rows)
+                            foreach (DataRow lDr in lDtUserInputWODate.Rows)
                             {
                                 // This check is inside the loop, so a table with more rows than
                                 // the free slots fills exactly up to five and ignores the rest.
@@ -239,10 +239,10 @@ namespace TaskMaster
 
                 // The list is wrapped under the "Tasks" key, so the JSON has an object at the top
                 // level rather than a bare array.
-                Dictionary<string, object> lDict1 = new Dictionary<string, object>();
-                lDict1.Add("Tasks", lLstTask);
+                Dictionary<string, object> lResult = new Dictionary<string, object>();
+                lResult.Add("Tasks", lLstTask);
 
-                return giveJson(lDict1);
+                return giveJson(lResult);
 
             }
             catch (Exception ex)
