@@ -240,10 +240,10 @@ namespace TaskMaster
                                 TaskData.Add("TaskDateFull", Convert.ToDateTime(drFuture["TaskDate"]).ToString("dd/MM/yyyy"));
                             }
                             TaskData.Add("IsDone", Convert.ToString(drFuture["IsDone"]));
-                            int vAssignToIdd = Convert.ToInt32(drFuture["AssignToId"]);
+                            int vTaskAssignToId = Convert.ToInt32(drFuture["AssignToId"]);
                             // Tasks assigned to the caller have their assignee blanked, so only
                             // tasks owned by someone else show a name.
-                            if (vAssignToIdd == vAssignToId)
+                            if (vTaskAssignToId == vAssignToId)
                             {
                                 TaskData.Add("AssignToId", "");
                                 TaskData.Add("AssignTo", "");
@@ -344,8 +344,8 @@ namespace TaskMaster
                                 SubTaskData.Add("TaskDateFull", Convert.ToDateTime(dr["TaskDate"]).ToString("dd/MM/yyyy"));
                             }
                             SubTaskData.Add("IsDone", Convert.ToString(dr["IsDone"]));
-                            int vAssignToIdd = Convert.ToInt32(dr["AssignToId"]);
-                            if (vAssignToIdd == vAssignToId)
+                            int vTaskAssignToId = Convert.ToInt32(dr["AssignToId"]);
+                            if (vTaskAssignToId == vAssignToId)
                             {
                                 SubTaskData.Add("AssignToId", "");
                                 SubTaskData.Add("AssignTo", "");
@@ -427,13 +427,10 @@ namespace TaskMaster
 
 
 
-                        DataTable dt1 = newTable.DefaultView.ToTable(true, "AgoGroup");
-
-                        DataView view1 = dt1.DefaultView;
-                        DataTable dt11 = view1.ToTable();
+                        DataTable dtAgoGroups = newTable.DefaultView.ToTable(true, "AgoGroup");
 
 
-                        foreach (DataRow dr in dt11.Rows)
+                        foreach (DataRow dr in dtAgoGroups.Rows)
                         {
                             List<Dictionary<string, string>> EntriesTask = new List<Dictionary<string, string>>();
                             Dictionary<string, string> SubTaskData;
@@ -463,8 +460,8 @@ namespace TaskMaster
                                     SubTaskData.Add("TaskDateFull", Convert.ToDateTime(drA["TaskDate"]).ToString("dd/MM/yyyy"));
                                 }
                                 SubTaskData.Add("IsDone", Convert.ToString(drA["IsDone"]));
-                                int vAssignToIdd = Convert.ToInt32(drA["AssignToId"]);
-                                if (vAssignToIdd == vAssignToId)
+                                int vTaskAssignToId = Convert.ToInt32(drA["AssignToId"]);
+                                if (vTaskAssignToId == vAssignToId)
                                 {
                                     SubTaskData.Add("AssignToId", "");
                                     SubTaskData.Add("AssignTo", "");
@@ -587,8 +584,8 @@ namespace TaskMaster
                                         TaskData.Add("TaskDateFull", Convert.ToDateTime(dr["TaskDate"]).ToString("dd/MM/yyyy"));
                                     }
                                     TaskData.Add("IsDone", Convert.ToString(dr["IsDone"]));
-                                    int vAssignToIdd = Convert.ToInt32(dr["AssignToId"]);
-                                    if (vAssignToIdd == vAssignToId)
+                                    int vTaskAssignToId = Convert.ToInt32(dr["AssignToId"]);
+                                    if (vTaskAssignToId == vAssignToId)
                                     {
                                         TaskData.Add("AssignToId", "");
                                         TaskData.Add("AssignTo", "");
@@ -658,8 +655,8 @@ namespace TaskMaster
                             {
                                 DataTable dt = drTask.CopyToDataTable();
                                 //distinct Months
-                                DataTable dt11 = dt.DefaultView.ToTable(true, "TaskMonth");
-                                foreach (DataRow drr in dt11.Rows)
+                                DataTable dtMonths = dt.DefaultView.ToTable(true, "TaskMonth");
+                                foreach (DataRow drr in dtMonths.Rows)
                                 {
                                     List<Dictionary<string, string>> EntriesTask = new List<Dictionary<string, string>>();
                                     Dictionary<string, string> TaskData;
@@ -667,8 +664,8 @@ namespace TaskMaster
 
                                     //a.2.1)Week of the Wedding
                                     DateTime vTaskDate = new DateTime(1900, 1, 1, 0, 0, 0);
-                                    DataRow[] drrrEntry = dt.Select("TaskMonth='" + vTaskMonth + "'", "TaskDate ASC");
-                                    foreach (DataRow dr in drrrEntry)
+                                    DataRow[] drMonthTasks = dt.Select("TaskMonth='" + vTaskMonth + "'", "TaskDate ASC");
+                                    foreach (DataRow dr in drMonthTasks)
                                     {
                                         vTaskDate = Convert.ToDateTime(dr["TaskDate"]);
                                         // This is the event date minus the task date, in whole
@@ -708,8 +705,8 @@ namespace TaskMaster
                                                 vMobileFutureTaskDate = Convert.ToDateTime(dr["TaskDate"]).ToString("dd/MM/yyyy");
                                             }
                                             //AssignTo
-                                            int vAssignToIdd = Convert.ToInt32(dr["AssignToId"]);
-                                            if (vAssignToIdd == vAssignToId)
+                                            int vTaskAssignToId = Convert.ToInt32(dr["AssignToId"]);
+                                            if (vTaskAssignToId == vAssignToId)
                                             {
                                                 vAssignToIdText = "";
                                                 vAssignTo = "";
@@ -733,11 +730,10 @@ namespace TaskMaster
                                                 vNewRemindDate = HumanisedDate(vRemindDateValue);
                                                 vMobileRemindDate = Convert.ToDateTime(dr["RemindDate"]).ToString("dd/MM/yyyy");
                                             }
-                                            DateTime vTaskDateColor = Convert.ToDateTime(dr["TaskDate"]);
                                             int vIsDone = Convert.ToInt32(dr["IsDone"]);
                                             if (vIsDone == 0)
                                             {
-                                                if (vTaskDateColor.Date < DateTime.Now.Date)
+                                                if (vTaskDate.Date < DateTime.Now.Date)
                                                 {
                                                     vRedFlag = "1";
                                                 }
@@ -826,8 +822,8 @@ namespace TaskMaster
                                                 TaskData.Add("TaskDateFull", Convert.ToDateTime(dr["TaskDate"]).ToString("dd/MM/yyyy"));
                                             }
                                             TaskData.Add("IsDone", Convert.ToString(dr["IsDone"]));
-                                            int vAssignToIdd = Convert.ToInt32(dr["AssignToId"]);
-                                            if (vAssignToIdd == vAssignToId)
+                                            int vTaskAssignToId = Convert.ToInt32(dr["AssignToId"]);
+                                            if (vTaskAssignToId == vAssignToId)
                                             {
                                                 TaskData.Add("AssignToId", "");
                                                 TaskData.Add("AssignTo", "");
@@ -853,11 +849,10 @@ namespace TaskMaster
                                                 TaskData.Add("NewRemindDate", vHumanisedDate);
                                                 TaskData.Add("RemindDateFull", Convert.ToDateTime(dr["RemindDate"]).ToString("dd/MM/yyyy"));
                                             }
-                                            DateTime vTaskDate1 = Convert.ToDateTime(dr["TaskDate"]);
                                             int vIsDone = Convert.ToInt32(dr["IsDone"]);
                                             if (vIsDone == 0)
                                             {
-                                                if (vTaskDate1.Date < DateTime.Now.Date)
+                                                if (vTaskDate.Date < DateTime.Now.Date)
                                                 {
                                                     TaskData.Add("RedFlag", "1");
                                                 }
@@ -1073,7 +1068,7 @@ namespace TaskMaster
                     int vIsDone = Convert.ToInt32(tDR["IsDone"]);
                     string vAssignTo = Convert.ToString(tDR["AssignTo"]);
                     string vRemindMe = Convert.ToString(tDR["RemindMe"]);
-                    int vAssignToIdd = Convert.ToInt32(tDR["AssignToId"]);
+                    int vTaskAssignToId = Convert.ToInt32(tDR["AssignToId"]);
                     int vTaskMonth = Convert.ToInt32(tDR["TaskMonth"]);
                     int vTaskYear = Convert.ToInt32(tDR["TaskYear"]);
                     string vAgoGroup = Convert.ToString(tDR["AgoGroup"]);
@@ -1082,7 +1077,7 @@ namespace TaskMaster
 
                     Dictionary<string, object> MethodReturn = new Dictionary<string, object>();
                     MethodReturn.Add("TaskId", Convert.ToString(vTaskId));
-                    MethodReturn.Add("TaskName", Convert.ToString(vTaskName));
+                    MethodReturn.Add("TaskName", vTaskName);
                     if (vTaskDate.ToString("yyyy-MM-dd") == "1900-01-01")
                     {
                         MethodReturn.Add("TaskDate", "");
@@ -1090,8 +1085,7 @@ namespace TaskMaster
                     }
                     else
                     {
-                        DateTime vTaskDateValue = Convert.ToDateTime(vTaskDate);
-                        string vHumanisedDate = HumanisedDate(vTaskDateValue);
+                        string vHumanisedDate = HumanisedDate(vTaskDate);
                         MethodReturn.Add("NewTaskDate", vHumanisedDate);
                         MethodReturn.Add("TaskDate", vTaskDate.ToString("dd-MMM"));
                         MethodReturn.Add("TaskDateFull", vTaskDate.ToString("dd/MM/yyyy"));
@@ -1099,17 +1093,17 @@ namespace TaskMaster
                     MethodReturn.Add("IsDone", Convert.ToString(vIsDone));
                     // The comparison uses vAssignToId, so for a zero id (see the start) no task is
                     // treated as the caller's own.
-                    if (vAssignToIdd == vAssignToId)
+                    if (vTaskAssignToId == vAssignToId)
                     {
                         MethodReturn.Add("AssignToId", "");
                         MethodReturn.Add("AssignTo", "");
                     }
                     else
                     {
-                        MethodReturn.Add("AssignToId", Convert.ToString(vAssignToIdd));
-                        MethodReturn.Add("AssignTo", Convert.ToString(vAssignTo));
+                        MethodReturn.Add("AssignToId", Convert.ToString(vTaskAssignToId));
+                        MethodReturn.Add("AssignTo", vAssignTo);
                     }
-                    MethodReturn.Add("RemindMe", Convert.ToString(vRemindMe));
+                    MethodReturn.Add("RemindMe", vRemindMe);
                     MethodReturn.Add("TaskTime", Convert.ToString(tDR["TaskTime"]));
                     // Unlike the grouped entries, an undated reminder here adds no NewRemindDate
                     // key.
