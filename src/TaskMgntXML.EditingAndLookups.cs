@@ -44,11 +44,11 @@ namespace TaskMaster
                 {
                     foreach (DataRow r in foundRow)
                     {
-                        Dictionary<string, string> drrows = new Dictionary<string, string>();
-                        drrows.Add("TaskId", Convert.ToString(r["TaskId"]));
-                        drrows.Add("TaskName", Convert.ToString(r["TaskName"]));
-                        drrows.Add("TaskDate", Convert.ToDateTime(r["TaskDate"]).ToString("dd-MMM"));
-                        drrows.Add("IsDone", Convert.ToString(r["IsDone"]));
+                        Dictionary<string, string> dictRow = new Dictionary<string, string>();
+                        dictRow.Add("TaskId", Convert.ToString(r["TaskId"]));
+                        dictRow.Add("TaskName", Convert.ToString(r["TaskName"]));
+                        dictRow.Add("TaskDate", Convert.ToDateTime(r["TaskDate"]).ToString("dd-MMM"));
+                        dictRow.Add("IsDone", Convert.ToString(r["IsDone"]));
 
                         DateTime vTaskDate = Convert.ToDateTime(r["TaskDate"]);
                         int vStatus = Convert.ToInt32(r["IsDone"]);
@@ -57,36 +57,36 @@ namespace TaskMaster
                         {
                             if (vTaskDate.Date < DateTime.Now.Date)
                             {
-                                drrows.Add("RedFlag", "1");
+                                dictRow.Add("RedFlag", "1");
                             }
                             else
                             {
-                                drrows.Add("RedFlag", "0");
+                                dictRow.Add("RedFlag", "0");
                             }
                         }
                         else
                         {
-                            drrows.Add("RedFlag", "0");
+                            dictRow.Add("RedFlag", "0");
                         }
-                        Month1.Add(drrows);
+                        Month1.Add(dictRow);
                     }
                 }
 
                 DateTime NextDate = new DateTime(vTo.Year, vTo.Month, 1);
                 DateTime NextLastDay = vTo;
-                DataRow[] foundRow1;
-                foundRow1 = dt.Select("TaskDate>='" + NextDate + "' AND TaskDate<='" + NextLastDay + "'");
+                DataRow[] foundRowTo;
+                foundRowTo = dt.Select("TaskDate>='" + NextDate + "' AND TaskDate<='" + NextLastDay + "'");
 
                 List<Dictionary<string, string>> Month2 = new List<Dictionary<string, string>>();
-                if (foundRow1.Length > 0)
+                if (foundRowTo.Length > 0)
                 {
-                    foreach (DataRow r in foundRow1)
+                    foreach (DataRow r in foundRowTo)
                     {
-                        Dictionary<string, string> drrows = new Dictionary<string, string>();
-                        drrows.Add("TaskId", Convert.ToString(r["TaskId"]));
-                        drrows.Add("TaskName", Convert.ToString(r["TaskName"]));
-                        drrows.Add("TaskDate", Convert.ToDateTime(r["TaskDate"]).ToString("dd-MMM"));
-                        drrows.Add("IsDone", Convert.ToString(r["IsDone"]));
+                        Dictionary<string, string> dictRow = new Dictionary<string, string>();
+                        dictRow.Add("TaskId", Convert.ToString(r["TaskId"]));
+                        dictRow.Add("TaskName", Convert.ToString(r["TaskName"]));
+                        dictRow.Add("TaskDate", Convert.ToDateTime(r["TaskDate"]).ToString("dd-MMM"));
+                        dictRow.Add("IsDone", Convert.ToString(r["IsDone"]));
                         DateTime vTaskDate = Convert.ToDateTime(r["TaskDate"]);
                         int vStatus = Convert.ToInt32(r["IsDone"]);
 
@@ -94,27 +94,27 @@ namespace TaskMaster
                         {
                             if (vTaskDate.Date < DateTime.Now.Date)
                             {
-                                drrows.Add("RedFlag", "1");
+                                dictRow.Add("RedFlag", "1");
                             }
                             else
                             {
-                                drrows.Add("RedFlag", "0");
+                                dictRow.Add("RedFlag", "0");
                             }
                         }
                         else
                         {
-                            drrows.Add("RedFlag", "0");
+                            dictRow.Add("RedFlag", "0");
                         }
 
-                        Month2.Add(drrows);
+                        Month2.Add(dictRow);
                     }
                 }
 
-                Dictionary<string, object> drresult = new Dictionary<string, object>();
-                drresult.Add("Month1", Month1);
-                drresult.Add("Month2", Month2);
+                Dictionary<string, object> dictResult = new Dictionary<string, object>();
+                dictResult.Add("Month1", Month1);
+                dictResult.Add("Month2", Month2);
 
-                return giveJson(drresult);
+                return giveJson(dictResult);
             }
             catch (Exception ex)
             {
@@ -140,26 +140,26 @@ namespace TaskMaster
                 foreach (DataRow dr in dt.Rows)
                 {
                  
-                 Dictionary<string, string> drrows = new Dictionary<string, string>();
-                 drrows.Add("TaskId", Convert.ToString(dr["TaskId"]));
-                 drrows.Add("TaskName", Convert.ToString(dr["TaskName"]));
-                 drrows.Add("TaskPriority", Convert.ToString(dr["TaskPriority"]));
-                 drrows.Add("TaskDate", Convert.ToString(dr["TaskDate"]));
-                 drrows.Add("TaskCategoryId", Convert.ToString(dr["TaskCategoryId"]));
-                 drrows.Add("CategoryName", Convert.ToString(dr["CategoryName"]));
-                 drrows.Add("Note", Convert.ToString(dr["Note"]));
-                 drrows.Add("AssignToId", Convert.ToString(dr["AssignToId"]));
-                 drrows.Add("AssignToName", Convert.ToString(dr["AssignToName"]));
-                 drrows.Add("IsDone", Convert.ToString(dr["IsDone"]));
-                 drrows.Add("TaskReminder", Convert.ToString(dr["RemindMe"]));
-                 drrows.Add("TaskTime", Convert.ToString(dr["TaskTime"]));
-                 drrows.Add("RemindDate", Convert.ToString(dr["RemindDate"]));
-                 alist.Add(drrows);
+                 Dictionary<string, string> dictRow = new Dictionary<string, string>();
+                 dictRow.Add("TaskId", Convert.ToString(dr["TaskId"]));
+                 dictRow.Add("TaskName", Convert.ToString(dr["TaskName"]));
+                 dictRow.Add("TaskPriority", Convert.ToString(dr["TaskPriority"]));
+                 dictRow.Add("TaskDate", Convert.ToString(dr["TaskDate"]));
+                 dictRow.Add("TaskCategoryId", Convert.ToString(dr["TaskCategoryId"]));
+                 dictRow.Add("CategoryName", Convert.ToString(dr["CategoryName"]));
+                 dictRow.Add("Note", Convert.ToString(dr["Note"]));
+                 dictRow.Add("AssignToId", Convert.ToString(dr["AssignToId"]));
+                 dictRow.Add("AssignToName", Convert.ToString(dr["AssignToName"]));
+                 dictRow.Add("IsDone", Convert.ToString(dr["IsDone"]));
+                 dictRow.Add("TaskReminder", Convert.ToString(dr["RemindMe"]));
+                 dictRow.Add("TaskTime", Convert.ToString(dr["TaskTime"]));
+                 dictRow.Add("RemindDate", Convert.ToString(dr["RemindDate"]));
+                 alist.Add(dictRow);
                 }
-                Dictionary<string, object> drresult = new Dictionary<string, object>();
-                drresult.Add("Tasks", alist);
+                Dictionary<string, object> dictResult = new Dictionary<string, object>();
+                dictResult.Add("Tasks", alist);
 
-                return giveJson(drresult);
+                return giveJson(dictResult);
             }
             catch (Exception ex)
             {
@@ -181,10 +181,10 @@ namespace TaskMaster
                 {
                     if (vTaskDate.ToString("yyyy-MM-dd") == "1900-01-01")
                     {
-                        Dictionary<string, string> drnotask = new Dictionary<string, string>();
-                        drnotask.Add("Success", "0");
-                        drnotask.Add("Data", "Please Enter Task Date to Store Task Time");
-                        return giveJson(drnotask);
+                        Dictionary<string, string> dictNoTaskDate = new Dictionary<string, string>();
+                        dictNoTaskDate.Add("Success", "0");
+                        dictNoTaskDate.Add("Data", "Please Enter Task Date to Store Task Time");
+                        return giveJson(dictNoTaskDate);
                     }
                 }
 
@@ -192,10 +192,10 @@ namespace TaskMaster
                 {
                     if (vRemindDate.ToString("yyyy-MM-dd") == "1900-01-01")
                     {
-                        Dictionary<string, string> drnotasknotask = new Dictionary<string, string>();
-                        drnotasknotask.Add("Success", "0");
-                        drnotasknotask.Add("Data", "Please Enter Remind Date to Store Remind Time");
-                        return giveJson(drnotasknotask);
+                        Dictionary<string, string> dictNoRemindDate = new Dictionary<string, string>();
+                        dictNoRemindDate.Add("Success", "0");
+                        dictNoRemindDate.Add("Data", "Please Enter Remind Date to Store Remind Time");
+                        return giveJson(dictNoRemindDate);
                     }
                 }
 
@@ -290,7 +290,7 @@ namespace TaskMaster
                             if (vToken != string.Empty)
                             {
                                 String PushMsg = "Task Alert!. " + vHostName + " has assigned a task to you for the " + vEventName + " event.";
-                                string vJson1 = ocGuest.JsonForSendNotification(vEventId, PushMsg, Convert.ToInt32(vAssignToId), "CheckList", 0);
+                                string vJson1 = ocGuest.JsonForSendNotification(vEventId, PushMsg, vAssignToId, "CheckList", 0);
 
                                 if (vJson1 == null)
                                 {
@@ -315,10 +315,10 @@ namespace TaskMaster
                 }
 
 
-                Dictionary<string, string> drrs = new Dictionary<string, string>();
-                drrs.Add("Success", "1");
-                drrs.Add("Data", "");
-                return giveJson(drrs);
+                Dictionary<string, string> dictResult = new Dictionary<string, string>();
+                dictResult.Add("Success", "1");
+                dictResult.Add("Data", "");
+                return giveJson(dictResult);
             }
 
             catch (Exception ex)
@@ -326,12 +326,12 @@ namespace TaskMaster
                 cErrorFlag = true;
                 cErrorLog = "StoreTaskMgnt :" + ex.Message;
 
-                Dictionary<string, string> drrs = new Dictionary<string, string>();
-                drrs.Add("Success", "0");
-                drrs.Add("Data", cErrorLog);
+                Dictionary<string, string> dictResult = new Dictionary<string, string>();
+                dictResult.Add("Success", "0");
+                dictResult.Add("Data", cErrorLog);
 
 
-                return giveJson(drrs);
+                return giveJson(dictResult);
             }
         }
 
@@ -350,16 +350,16 @@ namespace TaskMaster
                 List<Dictionary<string, string>> alist = new List<Dictionary<string, string>>();
                 foreach (DataRow dr in dt.Rows)
                 {
-                    Dictionary<string, string> drrows = new Dictionary<string, string>();
-                    drrows.Add("CategoryId", Convert.ToString(dr["CategoryId"]));
-                    drrows.Add("CategoryName", Convert.ToString(dr["CategoryName"]));
+                    Dictionary<string, string> dictRow = new Dictionary<string, string>();
+                    dictRow.Add("CategoryId", Convert.ToString(dr["CategoryId"]));
+                    dictRow.Add("CategoryName", Convert.ToString(dr["CategoryName"]));
 
-                    alist.Add(drrows);
+                    alist.Add(dictRow);
                 }
-                Dictionary<string, object> drresult = new Dictionary<string, object>();
-                drresult.Add("Categorys", alist);
+                Dictionary<string, object> dictResult = new Dictionary<string, object>();
+                dictResult.Add("Categorys", alist);
 
-                return giveJson(drresult);
+                return giveJson(dictResult);
             }
             catch (Exception ex)
             {
@@ -385,16 +385,16 @@ namespace TaskMaster
                 List<Dictionary<string, string>> alist = new List<Dictionary<string, string>>();
                 foreach (DataRow dr in dt.Rows)
                 {
-                    Dictionary<string, string> drrows = new Dictionary<string, string>();
-                    drrows.Add("GuestId", Convert.ToString(dr["GuestId"]));
-                    drrows.Add("GuestName", Convert.ToString(dr["GuestName"]));
+                    Dictionary<string, string> dictRow = new Dictionary<string, string>();
+                    dictRow.Add("GuestId", Convert.ToString(dr["GuestId"]));
+                    dictRow.Add("GuestName", Convert.ToString(dr["GuestName"]));
 
-                    alist.Add(drrows);
+                    alist.Add(dictRow);
                 }
-                Dictionary<string, object> drresult = new Dictionary<string, object>();
-                drresult.Add("Guests", alist);
+                Dictionary<string, object> dictResult = new Dictionary<string, object>();
+                dictResult.Add("Guests", alist);
 
-                return giveJson(drresult);
+                return giveJson(dictResult);
             }
             catch (Exception ex)
             {
@@ -406,8 +406,7 @@ namespace TaskMaster
 
         private String giveJson(Object convertme)
         {
-            string json = JsonConvert.ExportToString(convertme);
-            return json;
+            return JsonConvert.ExportToString(convertme);
         }
 
 
@@ -429,36 +428,36 @@ namespace TaskMaster
 
                 List<Dictionary<string, string>> alist = new List<Dictionary<string, string>>();
 
-                DateTime vPYear = vWeddingDate.AddMonths(-11);
-                DateTime vCYear = vPYear.AddMonths(1);
+                DateTime vPMonthDate = vWeddingDate.AddMonths(-11);
+                DateTime vCMonthDate = vPMonthDate.AddMonths(1);
 
                 for (int i = 1; i < 7; i++)
                 {
-                    String vPMonth = vPYear.ToString("MMM");
-                    int vPMonthNo = Convert.ToInt32(vPYear.ToString("MM"));
-                    int vPPYear = Convert.ToInt32(vPYear.ToString("yyyy"));
+                    String vPMonth = vPMonthDate.ToString("MMM");
+                    int vPMonthNo = vPMonthDate.Month;
+                    int vPYear = vPMonthDate.Year;
                            
 
-                    String vCMonth = vCYear.ToString("MMM");
-                    int vCMonthNo = Convert.ToInt32(vCYear.ToString("MM"));
-                    int vCCYear = Convert.ToInt32(vCYear.ToString("yyyy"));
+                    String vCMonth = vCMonthDate.ToString("MMM");
+                    int vCMonthNo = vCMonthDate.Month;
+                    int vCYear = vCMonthDate.Year;
 
-                    vPYear = vPYear.AddMonths(2);
-                    vCYear = vCYear.AddMonths(2);
+                    vPMonthDate = vPMonthDate.AddMonths(2);
+                    vCMonthDate = vCMonthDate.AddMonths(2);
 
      
-                    Dictionary<string, string> drrows = new Dictionary<string, string>();
-                    drrows.Add("PeriodName", vPMonth +"-"+ vCMonth);
-                    drrows.Add("PeriodValue",Convert.ToString(vPMonthNo) +"|"+ Convert.ToString(vPPYear) + "-" + Convert.ToString(vCMonthNo) + "|" + Convert.ToString(vCCYear));
+                    Dictionary<string, string> dictRow = new Dictionary<string, string>();
+                    dictRow.Add("PeriodName", vPMonth +"-"+ vCMonth);
+                    dictRow.Add("PeriodValue",Convert.ToString(vPMonthNo) +"|"+ Convert.ToString(vPYear) + "-" + Convert.ToString(vCMonthNo) + "|" + Convert.ToString(vCYear));
 
-                     alist.Add(drrows);
+                     alist.Add(dictRow);
 
                 }
 
-                Dictionary<string, object> drresult = new Dictionary<string, object>();
-                drresult.Add("Calender", alist);
+                Dictionary<string, object> dictResult = new Dictionary<string, object>();
+                dictResult.Add("Calender", alist);
 
-                return giveJson(drresult);
+                return giveJson(dictResult);
 
 
             }
@@ -505,10 +504,10 @@ namespace TaskMaster
                 {
                     if (vTaskDate.ToString("yyyy-MM-dd") == "1900-01-01")
                     {
-                        Dictionary<string, string> drnotask = new Dictionary<string, string>();
-                        drnotask.Add("Success", "0");
-                        drnotask.Add("Data", "Please Enter Task Date to Store Task Time");
-                        return giveJson(drnotask);
+                        Dictionary<string, string> dictNoTaskDate = new Dictionary<string, string>();
+                        dictNoTaskDate.Add("Success", "0");
+                        dictNoTaskDate.Add("Data", "Please Enter Task Date to Store Task Time");
+                        return giveJson(dictNoTaskDate);
                     }
                 }
 
@@ -516,10 +515,10 @@ namespace TaskMaster
                 {
                     if (vRemindDate.ToString("yyyy-MM-dd") == "1900-01-01")
                     {
-                        Dictionary<string, string> drnotasknotask = new Dictionary<string, string>();
-                        drnotasknotask.Add("Success", "0");
-                        drnotasknotask.Add("Data", "Please Enter Remind Date to Store Remind Time");
-                        return giveJson(drnotasknotask);
+                        Dictionary<string, string> dictNoRemindDate = new Dictionary<string, string>();
+                        dictNoRemindDate.Add("Success", "0");
+                        dictNoRemindDate.Add("Data", "Please Enter Remind Date to Store Remind Time");
+                        return giveJson(dictNoRemindDate);
                     }
                 }
 
@@ -560,16 +559,16 @@ namespace TaskMaster
                     throw new Exception(ocTask.ErrorLog);
                 }
 
-                DateTime vOldTastTime = new DateTime(1900, 1, 1);
-                DateTime vOldTaskReminde = new DateTime(1900, 1, 1);
+                DateTime vOldTaskTime = new DateTime(1900, 1, 1);
+                DateTime vOldRemindMe = new DateTime(1900, 1, 1);
 
-                foreach (DataRow dridon in dtOldTask.Rows)
+                foreach (DataRow drOldTask in dtOldTask.Rows)
                 {
-                     vOldTastTime = Convert.ToDateTime(dridon["TaskTime"]);
-                     vOldTaskReminde = Convert.ToDateTime(dridon["RemindMe"]);
+                     vOldTaskTime = Convert.ToDateTime(drOldTask["TaskTime"]);
+                     vOldRemindMe = Convert.ToDateTime(drOldTask["RemindMe"]);
                 }
 
-                if (vOldTastTime.ToString("HH:mm") != vTaskTime.ToString("HH:mm"))
+                if (vOldTaskTime.ToString("HH:mm") != vTaskTime.ToString("HH:mm"))
                 {
                bool vFlagO =  ocTask.UpdateTaskNotiLog(vTaskId, 1);
                if (!vFlagO)
@@ -578,7 +577,7 @@ namespace TaskMaster
                }
                 }
 
-                if (vOldTaskReminde.ToString("HH:mm") != vRemidMe.ToString("HH:mm"))
+                if (vOldRemindMe.ToString("HH:mm") != vRemidMe.ToString("HH:mm"))
                 {
                     bool vFlagO = ocTask.UpdateTaskNotiLog(vTaskId, 2);
                     if (!vFlagO)
@@ -654,17 +653,17 @@ namespace TaskMaster
                                 {
                                     throw new Exception(ocTask.ErrorLog);
                                 }
-                                String vToken = string.Empty; String vUSerId = string.Empty;
+                                String vToken = string.Empty; String vTokenUserId = string.Empty;
                                 foreach (DataRow drk in dtToken.Rows)
                                 {
                                     vToken = Convert.ToString(drk["UserToken"]);
-                                     vUSerId = Convert.ToString(drk["UserId"]);
-                                    if (vAssignToId.ToString() != vUSerId)
+                                     vTokenUserId = Convert.ToString(drk["UserId"]);
+                                    if (vAssignToId.ToString() != vTokenUserId)
                                     {
                                         if (vToken != string.Empty)
                                         {
                                             String PushMsg = "Task Alert!. " + vHostName + " has assigned a task to you for the event " + vEventName + ".";
-                                            string vJson1 = ocGuest.JsonForSendNotification(vEventId, PushMsg, Convert.ToInt32(vAssignToId), "CheckList", 0);
+                                            string vJson1 = ocGuest.JsonForSendNotification(vEventId, PushMsg, vAssignToId, "CheckList", 0);
 
                                             if (vJson1 == null)
                                             {
@@ -694,22 +693,22 @@ namespace TaskMaster
                 }
 
 
-                Dictionary<string, string> drrs = new Dictionary<string, string>();
-                drrs.Add("Success", "1");
-                drrs.Add("Data", "");
+                Dictionary<string, string> dictResult = new Dictionary<string, string>();
+                dictResult.Add("Success", "1");
+                dictResult.Add("Data", "");
 
-                return giveJson(drrs);
+                return giveJson(dictResult);
             }
             catch (Exception ex)
             {
                 cErrorFlag = true;
                 cErrorLog = "UpdateTaskMgnt :" + ex.Message;
 
-                Dictionary<string, string> drerror = new Dictionary<string, string>();
-                drerror.Add("Success", "0");
-                drerror.Add("Data", cErrorLog);
+                Dictionary<string, string> dictError = new Dictionary<string, string>();
+                dictError.Add("Success", "0");
+                dictError.Add("Data", cErrorLog);
 
-                return giveJson(drerror);
+                return giveJson(dictError);
             }
         }
 
@@ -726,11 +725,11 @@ namespace TaskMaster
                     throw new Exception(ocTask.ErrorLog);
                 }
 
-                Dictionary<string, string> drrs = new Dictionary<string, string>();
-                drrs.Add("Success", "1");
-                drrs.Add("Data", "");
+                Dictionary<string, string> dictResult = new Dictionary<string, string>();
+                dictResult.Add("Success", "1");
+                dictResult.Add("Data", "");
 
-                return giveJson(drrs);
+                return giveJson(dictResult);
 
             }
             catch (Exception ex)
@@ -738,11 +737,11 @@ namespace TaskMaster
                 cErrorFlag = true;
                 cErrorLog = "DeleteTaskMgnt :" + ex.Message;
 
-                Dictionary<string, string> drrs = new Dictionary<string, string>();
-                drrs.Add("Success", "0");
-                drrs.Add("Data", cErrorLog);
+                Dictionary<string, string> dictResult = new Dictionary<string, string>();
+                dictResult.Add("Success", "0");
+                dictResult.Add("Data", cErrorLog);
 
-                return giveJson(drrs);
+                return giveJson(dictResult);
             }
         }
 
@@ -759,8 +758,6 @@ namespace TaskMaster
                     {
                         Int32 vTaskId = Convert.ToInt32(idsString[i]);
 
-                        DateTime vCurrentDate = DateTime.Now;
-
                         bool vflag = ocTask.DeleteTaskMgnt(vTaskId, vEventId);
 
                         if (!vflag)
@@ -769,21 +766,21 @@ namespace TaskMaster
                         }
                     }
                 }
-                Dictionary<string, string> drrs = new Dictionary<string, string>();
-                drrs.Add("Success", "1");
-                drrs.Add("Data", "");
+                Dictionary<string, string> dictResult = new Dictionary<string, string>();
+                dictResult.Add("Success", "1");
+                dictResult.Add("Data", "");
 
-                return giveJson(drrs);
+                return giveJson(dictResult);
             }
             catch (Exception ex)
             {
                 cErrorFlag = true;
                 cErrorLog = "DeleteBulkTaskMgnt :" + ex.Message;
 
-                Dictionary<string, string> drrs = new Dictionary<string, string>();
-                drrs.Add("Success", "0");
-                drrs.Add("Data", cErrorLog);
-                return giveJson(drrs);
+                Dictionary<string, string> dictResult = new Dictionary<string, string>();
+                dictResult.Add("Success", "0");
+                dictResult.Add("Data", cErrorLog);
+                return giveJson(dictResult);
             }
         }
 
@@ -800,24 +797,24 @@ namespace TaskMaster
                     throw new Exception(ocTask.ErrorLog);
                 }
 
-                Dictionary<string, string> drrs = new Dictionary<string, string>();
-                drrs.Add("Success", "1");
-                drrs.Add("Data", "");
+                Dictionary<string, string> dictResult = new Dictionary<string, string>();
+                dictResult.Add("Success", "1");
+                dictResult.Add("Data", "");
 
 
-                return giveJson(drrs);
+                return giveJson(dictResult);
             }
             catch (Exception ex)
             {
                 cErrorFlag = true;
                 cErrorLog = "UpdateIsDoneStatus :" + ex.Message;
 
-                Dictionary<string, string> drrs = new Dictionary<string, string>();
-                drrs.Add("Success", "0");
-                drrs.Add("Data", cErrorLog);
+                Dictionary<string, string> dictResult = new Dictionary<string, string>();
+                dictResult.Add("Success", "0");
+                dictResult.Add("Data", cErrorLog);
 
 
-                return giveJson(drrs);
+                return giveJson(dictResult);
             }
         }
 
@@ -840,29 +837,29 @@ namespace TaskMaster
                 {
                     foreach (DataRow dr in dt.Rows)
                     {
-                        Dictionary<string, string> drrows = new Dictionary<string, string>();
+                        Dictionary<string, string> dictRow = new Dictionary<string, string>();
 
-                        drrows.Add("TaskId", Convert.ToString(dr["TaskId"]));
-                        drrows.Add("TaskName", Convert.ToString(dr["TaskName"]));
+                        dictRow.Add("TaskId", Convert.ToString(dr["TaskId"]));
+                        dictRow.Add("TaskName", Convert.ToString(dr["TaskName"]));
 
                         if (Convert.ToDateTime(dr["TaskDate"]).ToString("yyyy-MM-dd") == "1900-01-01")
                         {
-                            drrows.Add("TaskDate", "");
+                            dictRow.Add("TaskDate", "");
                         }
                         else
                         {
-                           drrows.Add("TaskDate", Convert.ToDateTime(dr["TaskDate"]).ToString("dd-MMM"));
+                           dictRow.Add("TaskDate", Convert.ToDateTime(dr["TaskDate"]).ToString("dd-MMM"));
                         }
 
-                        drrows.Add("IsDone", Convert.ToString(dr["IsDone"]));
-                        alist.Add(drrows);
+                        dictRow.Add("IsDone", Convert.ToString(dr["IsDone"]));
+                        alist.Add(dictRow);
                     }
                 }
-                Dictionary<string, object> drresult = new Dictionary<string, object>();
+                Dictionary<string, object> dictResult = new Dictionary<string, object>();
 
-                drresult.Add("Tasks", alist);
+                dictResult.Add("Tasks", alist);
 
-                return giveJson(drresult);
+                return giveJson(dictResult);
             }
             catch (Exception ex)
             {
@@ -891,20 +888,20 @@ namespace TaskMaster
                 {
                     foreach (DataRow dr in dt.Rows)
                     {
-                        Dictionary<string, string> drrows = new Dictionary<string, string>();
+                        Dictionary<string, string> dictRow = new Dictionary<string, string>();
 
-                        drrows.Add("TaskId", Convert.ToString(dr["TaskId"]));
-                        drrows.Add("TaskName", Convert.ToString(dr["TaskName"]));
-                        drrows.Add("TaskDate", Convert.ToDateTime(dr["TaskDate"]).ToString("dd MMM"));
-                        drrows.Add("IsDone", Convert.ToString(dr["IsDone"]));
-                        alist.Add(drrows);
+                        dictRow.Add("TaskId", Convert.ToString(dr["TaskId"]));
+                        dictRow.Add("TaskName", Convert.ToString(dr["TaskName"]));
+                        dictRow.Add("TaskDate", Convert.ToDateTime(dr["TaskDate"]).ToString("dd MMM"));
+                        dictRow.Add("IsDone", Convert.ToString(dr["IsDone"]));
+                        alist.Add(dictRow);
                     }
                 }
-                Dictionary<string, object> drresult = new Dictionary<string, object>();
+                Dictionary<string, object> dictResult = new Dictionary<string, object>();
 
-                drresult.Add("Tasks", alist);
+                dictResult.Add("Tasks", alist);
 
-                return giveJson(drresult);
+                return giveJson(dictResult);
             }
             catch (Exception ex)
             {
