@@ -23,48 +23,44 @@ namespace TaskMaster
             {
                 ClearErrors();
                 //Declaration
-                DataRow[] DrIsDone;
-                DataRow[] DrPendDone;
-                DateTime dfd;
-                DateTime dfdTo;
+                DataRow[] drFromMonth;
+                DataRow[] drToMonth;
+                DateTime vFrom;
+                DateTime vTo;
                 string vFromMonthName;
                 string vToMonthName;
-                DataTable TDT = new DataTable();
+                DataTable dtTasks = new DataTable();
 
                 //Generate From date
-                dfd = new DateTime(vFromYear, vFromMonth, 1);
+                vFrom = new DateTime(vFromYear, vFromMonth, 1);
 
                 //Generate To date
-                int vtMonth = vToMonth;
-                int vtYear = vToYear;
-                int LastVal = DateTime.DaysInMonth(vtYear, vtMonth);
+                int LastVal = DateTime.DaysInMonth(vToYear, vToMonth);
                 // The To date is the last day of the To month. Its time part is midnight, so a
                 // TaskDate later that same day falls outside the range below.
-                DateTime dtoTo = new DateTime(vtYear, vtMonth, LastVal);
-                dfdTo = dtoTo;
-                vFromMonthName = dfd.ToString("MMM");
-                vToMonthName = dtoTo.ToString("MMM");
+                vTo = new DateTime(vToYear, vToMonth, LastVal);
+                vFromMonthName = vFrom.ToString("MMM");
+                vToMonthName = vTo.ToString("MMM");
 
                 //Get Tasks into DataTable
-                TDT = ocTask.GetTaskDetailsUser(dfd.Date, dfdTo.Date, vEventId, vTStatus, vUserId);
+                dtTasks = ocTask.GetTaskDetailsUser(vFrom.Date, vTo.Date, vEventId, vTStatus, vUserId);
                 // A null table is how the data layer reports failure; its ErrorLog text becomes
                 // the message caught below.
-                if (TDT == null)
+                if (dtTasks == null)
                 {
                     throw new Exception(ocTask.ErrorLog);
                 }
 
                 //Generate month first date
-                DateTime FirsttDate = dfd;
-                int LastDate = DateTime.DaysInMonth(dfd.Year, dfd.Month);
-                DateTime llastDate = new DateTime(dfd.Year, dfd.Month, LastDate);
+                int LastDate = DateTime.DaysInMonth(vFrom.Year, vFrom.Month);
+                DateTime llastDate = new DateTime(vFrom.Year, vFrom.Month, LastDate);
 
                 //Task for Month1
-                DrIsDone = TDT.Select("TaskDate>='" + FirsttDate + "' AND TaskDate<='" + llastDate + "'");
-                List<Dictionary<string, string>> TaskList = new List<Dictionary<string, string>>();
-                if (DrIsDone.Length != 0)
+                drFromMonth = dtTasks.Select("TaskDate>='" + vFrom + "' AND TaskDate<='" + llastDate + "'");
+                List<Dictionary<string, string>> FromMonthList = new List<Dictionary<string, string>>();
+                if (drFromMonth.Length != 0)
                 {
-                    foreach (DataRow dr in DrIsDone)
+                    foreach (DataRow dr in drFromMonth)
                     {
                         Dictionary<string, string> Task = new Dictionary<string, string>();
                         Task.Add("TaskId", Convert.ToString(dr["TaskId"]));
@@ -72,8 +68,8 @@ namespace TaskMaster
                         Task.Add("TaskDate", Convert.ToDateTime(dr["TaskDate"]).ToString("dd-MMM"));
                         DateTime dt = Convert.ToDateTime(dr["TaskDate"]);
                         Task.Add("IsDone", Convert.ToString(dr["IsDone"]));
-                        int isd = Convert.ToInt32(dr["IsDone"]);
-                        if (isd == 0)
+                        int vIsDone = Convert.ToInt32(dr["IsDone"]);
+                        if (vIsDone == 0)
                         {
                             // Overdue means the date part is before today on the server clock. A
                             // task due today is not flagged, and a finished task is never flagged.
@@ -90,21 +86,20 @@ namespace TaskMaster
                         {
                             Task.Add("RedFlag", "0");
                         }
-                        TaskList.Add(Task);
+                        FromMonthList.Add(Task);
                     }
                 }
 
                 //Generate month last date
-                DateTime LastDate1 = new DateTime(dfdTo.Year, dfdTo.Month, 1);
-                DateTime lastDate2 = dfdTo;
+                DateTime vToMonthStart = new DateTime(vTo.Year, vTo.Month, 1);
                 // Second block covers the last month of the requested range, from its first day up
                 // to the To date. When From and To fall in the same month, both lists hold the
                 // same tasks.
-                DrPendDone = TDT.Select("TaskDate>='" + LastDate1 + "' AND TaskDate<='" + lastDate2 + "'");
-                List<Dictionary<string, string>> PenddingList = new List<Dictionary<string, string>>();
-                if (DrPendDone.Length != 0)
+                drToMonth = dtTasks.Select("TaskDate>='" + vToMonthStart + "' AND TaskDate<='" + vTo + "'");
+                List<Dictionary<string, string>> ToMonthList = new List<Dictionary<string, string>>();
+                if (drToMonth.Length != 0)
                 {
-                    foreach (DataRow dr in DrPendDone)
+                    foreach (DataRow dr in drToMonth)
                     {
                         Dictionary<string, string> Task = new Dictionary<string, string>();
                         Task.Add("TaskId", Convert.ToString(dr["TaskId"]));
@@ -112,8 +107,8 @@ namespace TaskMaster
                         Task.Add("TaskDate", Convert.ToDateTime(dr["TaskDate"]).ToString("dd-MMM"));
                         DateTime dt = Convert.ToDateTime(dr["TaskDate"]);
                         Task.Add("IsDone", Convert.ToString(dr["IsDone"]));
-                        int isd = Convert.ToInt32(dr["IsDone"]);
-                        if (isd == 0)
+                        int vIsDone = Convert.ToInt32(dr["IsDone"]);
+                        if (vIsDone == 0)
                         {
                             if (dt.Date < DateTime.Now.Date)
                             {
@@ -128,12 +123,12 @@ namespace TaskMaster
                         {
                             Task.Add("RedFlag", "0");
                         }
-                        PenddingList.Add(Task);
+                        ToMonthList.Add(Task);
                     }
                 }
                 Dictionary<string, object> Data = new Dictionary<string, object>();
-                Data.Add("Month1", TaskList);
-                Data.Add("Month2", PenddingList);
+                Data.Add("Month1", FromMonthList);
+                Data.Add("Month2", ToMonthList);
 
                 return giveJson(Data);
             }
@@ -174,128 +169,128 @@ namespace TaskMaster
                 }
 
                 //Create month dates.
-                List<Dictionary<string, object>> ltask = new List<Dictionary<string, object>>();
+                List<Dictionary<string, object>> lPeriodList = new List<Dictionary<string, object>>();
                 // The window starts eleven months before the wedding month so that twelve months
                 // end with the wedding month itself. Example: wedding 15 Jun 2025 gives 1 Jul 2024
                 // as the first month.
-                DateTime dfd = WeddingDate.AddMonths(-11);
-                DateTime FDate = new DateTime(dfd.Year, dfd.Month, 1);
-                int LastDate = DateTime.DaysInMonth(dfd.Year, dfd.Month);
-                DateTime LDate = new DateTime(dfd.Year, dfd.Month, LastDate);
+                DateTime vMonthDate = WeddingDate.AddMonths(-11);
+                DateTime FDate = new DateTime(vMonthDate.Year, vMonthDate.Month, 1);
+                int LastDate = DateTime.DaysInMonth(vMonthDate.Year, vMonthDate.Month);
+                DateTime LDate = new DateTime(vMonthDate.Year, vMonthDate.Month, LastDate);
                 int vCounter = 1;
                 int vCounter2 = 1;
                 //While loop for generate month
                 while (vCounter <= 12)
                 {
                     string vMonthName = FDate.ToString("MMMM");
-                    int vMonth = Convert.ToInt32(FDate.ToString("MM"));
-                    int vYear = Convert.ToInt32(FDate.ToString("yyyy"));
+                    int vMonth = FDate.Month;
+                    int vYear = FDate.Year;
 
                     // One database call per month, twelve in all; the limit and page number are
                     // applied to each month separately, not to the year as a whole.
-                    DataTable TDT = ocTask.GetTaskDetails(FDate.Date, LDate.Date, vEventId, vTStatus, vTaskSearch, vLimit, vPageNo);
-                    if (TDT == null)
+                    DataTable dtTasks = ocTask.GetTaskDetails(FDate.Date, LDate.Date, vEventId, vTStatus, vTaskSearch, vLimit, vPageNo);
+                    if (dtTasks == null)
                     {
                         throw new Exception(ocTask.ErrorLog);
                     }
 
-                    List<Dictionary<string, string>> lstsub = new List<Dictionary<string, string>>();
-                    if (TDT.Rows.Count > 0)
+                    List<Dictionary<string, string>> lTaskList = new List<Dictionary<string, string>>();
+                    if (dtTasks.Rows.Count > 0)
                     {
-                        foreach (DataRow dr in TDT.Rows)
+                        foreach (DataRow dr in dtTasks.Rows)
                         {
-                            Dictionary<string, string> ltask1 = new Dictionary<string, string>();
-                            ltask1.Add("TaskId", Convert.ToString(dr["TaskId"]));
-                            ltask1.Add("TaskName", Convert.ToString(dr["TaskName"]));
-                            ltask1.Add("TaskDate", Convert.ToDateTime(dr["TaskDate"]).ToString("dd-MMM"));
-                            ltask1.Add("TaskDateFull", Convert.ToDateTime(dr["TaskDate"]).ToString("dd/MM/yyyy"));
-                            ltask1.Add("IsDone", Convert.ToString(dr["IsDone"]));
-                            int assigntoid = Convert.ToInt32(dr["AssignToId"]);
+                            Dictionary<string, string> lTask = new Dictionary<string, string>();
+                            lTask.Add("TaskId", Convert.ToString(dr["TaskId"]));
+                            lTask.Add("TaskName", Convert.ToString(dr["TaskName"]));
+                            lTask.Add("TaskDate", Convert.ToDateTime(dr["TaskDate"]).ToString("dd-MMM"));
+                            lTask.Add("TaskDateFull", Convert.ToDateTime(dr["TaskDate"]).ToString("dd/MM/yyyy"));
+                            lTask.Add("IsDone", Convert.ToString(dr["IsDone"]));
+                            int vTaskAssignToId = Convert.ToInt32(dr["AssignToId"]);
                             // A task assigned to the calling user gets empty AssignToId and
                             // AssignTo, so the client can show it as the user's own.
-                            if (assigntoid == vUserId)
+                            if (vTaskAssignToId == vUserId)
                             {
-                                ltask1.Add("AssignToId", "");
-                                ltask1.Add("AssignTo", "");
+                                lTask.Add("AssignToId", "");
+                                lTask.Add("AssignTo", "");
                             }
                             else
                             {
-                                ltask1.Add("AssignToId", Convert.ToString(dr["AssignToId"]));
-                                ltask1.Add("AssignTo", Convert.ToString(dr["AssignTo"]));
+                                lTask.Add("AssignToId", Convert.ToString(dr["AssignToId"]));
+                                lTask.Add("AssignTo", Convert.ToString(dr["AssignTo"]));
                             }
                             
-                            ltask1.Add("RemindMe", Convert.ToString(dr["RemindMe"]));
+                            lTask.Add("RemindMe", Convert.ToString(dr["RemindMe"]));
 
                             DateTime dt = Convert.ToDateTime(dr["TaskDate"]);
-                            int ins = Convert.ToInt32(dr["IsDone"]);
-                            if (ins == 0)
+                            int vIsDone = Convert.ToInt32(dr["IsDone"]);
+                            if (vIsDone == 0)
                             {
                                 if (dt.Date < DateTime.Now.Date)
                                 {
-                                    ltask1.Add("RedFlag", "1");
+                                    lTask.Add("RedFlag", "1");
                                 }
                                 else
                                 {
-                                    ltask1.Add("RedFlag", "0");
+                                    lTask.Add("RedFlag", "0");
                                 }
                             }
                             else
                             {
-                                ltask1.Add("RedFlag", "0");
+                                lTask.Add("RedFlag", "0");
                             }
-                            lstsub.Add(ltask1);
+                            lTaskList.Add(lTask);
                         }
                     }
                     // Months with no tasks are left out of the result, so the JSON can have fewer
                     // than twelve entries and the months may not be consecutive.
-                    if (TDT.Rows.Count > 0)
+                    if (dtTasks.Rows.Count > 0)
                     {
-                        Dictionary<string, object> ltaskmonth = new Dictionary<string, object>();
-                        ltaskmonth.Add("PeriodName", vMonthName);
+                        Dictionary<string, object> lPeriod = new Dictionary<string, object>();
+                        lPeriod.Add("PeriodName", vMonthName);
                         // PeriodValue has the form month|year without padding. Example: "7|2024".
-                        ltaskmonth.Add("PeriodValue", Convert.ToString(vMonth) + "|" + Convert.ToString(vYear));
-                        ltaskmonth.Add("PeriodDate", FDate.ToString("dd/MM/yyyy"));
-                        ltaskmonth.Add("Task", lstsub);
-                        ltask.Add(ltaskmonth);
+                        lPeriod.Add("PeriodValue", Convert.ToString(vMonth) + "|" + Convert.ToString(vYear));
+                        lPeriod.Add("PeriodDate", FDate.ToString("dd/MM/yyyy"));
+                        lPeriod.Add("Task", lTaskList);
+                        lPeriodList.Add(lPeriod);
                     }
 
                     //Read next month date
-                    dfd = FDate.AddMonths(vCounter2);
-                    FDate = new DateTime(dfd.Year, dfd.Month, 1);
-                    LastDate = DateTime.DaysInMonth(dfd.Year, dfd.Month);
-                    LDate = new DateTime(dfd.Year, dfd.Month, LastDate);
+                    vMonthDate = FDate.AddMonths(vCounter2);
+                    FDate = new DateTime(vMonthDate.Year, vMonthDate.Month, 1);
+                    LastDate = DateTime.DaysInMonth(vMonthDate.Year, vMonthDate.Month);
+                    LDate = new DateTime(vMonthDate.Year, vMonthDate.Month, LastDate);
                     vCounter++;
                 }
 
                 //For TaskDetails
-                DataTable GTDT = ocTask.GetAllTaskDetails(vEventId);
-                if (GTDT == null)
+                DataTable dtAllTasks = ocTask.GetAllTaskDetails(vEventId);
+                if (dtAllTasks == null)
                 {
                     throw new Exception(ocTask.ErrorLog);
                 }
                 // The counts come from every task of the event, not only the tasks shown, so
                 // search, status and paging have no effect on them.
-                int vTotalTask = GTDT.Rows.Count;
+                int vTotalTask = dtAllTasks.Rows.Count;
                 // The filter compares IsDone as text, so rows with other values count toward the
                 // total but toward neither pending nor completed.
-                DataRow[] drpenddone = GTDT.Select("IsDone='0'");
+                DataRow[] drpenddone = dtAllTasks.Select("IsDone='0'");
                 int vPenddingTask = 0;
                 if (drpenddone.Length != 0)
                 {
                     vPenddingTask = drpenddone.Length;
                 }
-                DataRow[] drdone = GTDT.Select("IsDone='1'");
+                DataRow[] drdone = dtAllTasks.Select("IsDone='1'");
                 int vCompletedTask = 0;
                 if (drdone.Length != 0)
                 {
                     vCompletedTask = drdone.Length;
                 }
-                Dictionary<string, object> ltasklist = new Dictionary<string, object>();
-                ltasklist.Add("AllTaskCount", Convert.ToString(vTotalTask));
-                ltasklist.Add("PenddingTask", Convert.ToString(vPenddingTask));
-                ltasklist.Add("CompletedTask", Convert.ToString(vCompletedTask));
-                ltasklist.Add("TaskDetails", ltask);
-                return giveJson(ltasklist);
+                Dictionary<string, object> lResult = new Dictionary<string, object>();
+                lResult.Add("AllTaskCount", Convert.ToString(vTotalTask));
+                lResult.Add("PenddingTask", Convert.ToString(vPenddingTask));
+                lResult.Add("CompletedTask", Convert.ToString(vCompletedTask));
+                lResult.Add("TaskDetails", lPeriodList);
+                return giveJson(lResult);
             }
             catch (Exception ex)
             {
@@ -329,131 +324,131 @@ namespace TaskMaster
                 }
 
                 //Generate dates.
-                DateTime dfd = WeddingDate.AddMonths(-11);
-                DateTime dFromDate = new DateTime(dfd.Year, dfd.Month, 1);
+                DateTime vMonthDate = WeddingDate.AddMonths(-11);
+                DateTime dFromDate = new DateTime(vMonthDate.Year, vMonthDate.Month, 1);
                 // The range ends on the wedding day itself, not at the end of the wedding month.
                 DateTime dToDate = WeddingDate.Date;
-                DataTable TDT = ocTask.GetTaskDetails(dFromDate.Date, dToDate.Date, vEventId, vTStatus, vTaskSearch, vLimit, vPageNo);
-                if (TDT == null)
+                DataTable dtTasks = ocTask.GetTaskDetails(dFromDate.Date, dToDate.Date, vEventId, vTStatus, vTaskSearch, vLimit, vPageNo);
+                if (dtTasks == null)
                 {
                     throw new Exception(ocTask.ErrorLog);
                 }
 
                 //Get distinct task months.
-                DataView view = new DataView(TDT);
+                DataView view = new DataView(dtTasks);
                 // Distinct by month number only, so the same month in two different years falls
                 // into one group.
                 DataTable TMonthTable = view.ToTable(true, "TaskMonth");
 
                 //List for months
-                List<Dictionary<string, object>> ltask = new List<Dictionary<string, object>>();
+                List<Dictionary<string, object>> lPeriodList = new List<Dictionary<string, object>>();
 
                 //For each task month get tasks.
                 foreach (DataRow drTMonth in TMonthTable.Rows)
                 {
                     //List for tasks 
-                    List<Dictionary<string, string>> ltask1 = new List<Dictionary<string, string>>();
+                    List<Dictionary<string, string>> lTaskList = new List<Dictionary<string, string>>();
 
                     int vTaskMonth = Convert.ToInt32(drTMonth["TaskMonth"]);
-                    int vTaskyear = 0;
+                    int vTaskYear = 0;
 
                     //Foreach month tasks
-                    Dictionary<string, string> ltask2;
+                    Dictionary<string, string> lTask;
                     // Groups by month number; the year shown in PeriodValue is taken from the last
                     // row in the group.
-                    DataRow[] drTasks = TDT.Select("TaskMonth='" + vTaskMonth + "'");
+                    DataRow[] drTasks = dtTasks.Select("TaskMonth='" + vTaskMonth + "'");
                     foreach (DataRow drTask in drTasks)
                     {
-                        ltask2 = new Dictionary<string, string>();
-                        ltask2.Add("TaskId", Convert.ToString(drTask["TaskId"]));
-                        ltask2.Add("TaskName", Convert.ToString(drTask["TaskName"]));
+                        lTask = new Dictionary<string, string>();
+                        lTask.Add("TaskId", Convert.ToString(drTask["TaskId"]));
+                        lTask.Add("TaskName", Convert.ToString(drTask["TaskName"]));
 
                         // 1900-01-01 marks a task with no date; its date fields are sent empty and
                         // it is never flagged overdue.
                         if (Convert.ToDateTime(drTask["TaskDate"]).ToString("yyyy-MM-dd") == "1900-01-01")
                         {
-                            ltask2.Add("TaskDate", "");
-                            ltask2.Add("TaskDateFull", "");
+                            lTask.Add("TaskDate", "");
+                            lTask.Add("TaskDateFull", "");
                         }
                         else
                         {
-                            ltask2.Add("TaskDate", Convert.ToDateTime(drTask["TaskDate"]).ToString("dd-MMM"));
-                            ltask2.Add("TaskDateFull", Convert.ToDateTime(drTask["TaskDate"]).ToString("dd/MM/yyyy"));
+                            lTask.Add("TaskDate", Convert.ToDateTime(drTask["TaskDate"]).ToString("dd-MMM"));
+                            lTask.Add("TaskDateFull", Convert.ToDateTime(drTask["TaskDate"]).ToString("dd/MM/yyyy"));
                         }
                         
-                        ltask2.Add("IsDone", Convert.ToString(drTask["IsDone"]));
-                        vTaskyear = Convert.ToInt32(Convert.ToInt32(drTask["TaskYear"]));
-                        int assigntoid = Convert.ToInt32(drTask["AssignToId"]);
-                        if (assigntoid == vUserId)
+                        lTask.Add("IsDone", Convert.ToString(drTask["IsDone"]));
+                        vTaskYear = Convert.ToInt32(drTask["TaskYear"]);
+                        int vTaskAssignToId = Convert.ToInt32(drTask["AssignToId"]);
+                        if (vTaskAssignToId == vUserId)
                         {
-                            ltask2.Add("AssignToId", "");
-                            ltask2.Add("AssignTo", "");
+                            lTask.Add("AssignToId", "");
+                            lTask.Add("AssignTo", "");
                         }
                         else
                         {
-                            ltask2.Add("AssignToId", Convert.ToString(drTask["AssignToId"]));
-                            ltask2.Add("AssignTo", Convert.ToString(drTask["AssignTo"]));
+                            lTask.Add("AssignToId", Convert.ToString(drTask["AssignToId"]));
+                            lTask.Add("AssignTo", Convert.ToString(drTask["AssignTo"]));
                         }
-                        ltask2.Add("RemindMe", Convert.ToString(drTask["RemindMe"]));
+                        lTask.Add("RemindMe", Convert.ToString(drTask["RemindMe"]));
 
                         DateTime dt = Convert.ToDateTime(drTask["TaskDate"]);
-                        int ins = Convert.ToInt32(drTask["IsDone"]);
-                        if (ins == 0)
+                        int vIsDone = Convert.ToInt32(drTask["IsDone"]);
+                        if (vIsDone == 0)
                         {
                             if (dt.Date < DateTime.Now.Date && dt.ToString("yyyy-MM-dd") != "1900-01-01")
                             {
-                                ltask2.Add("RedFlag", "1");
+                                lTask.Add("RedFlag", "1");
                             }
                             else
                             {
-                                ltask2.Add("RedFlag", "0");
+                                lTask.Add("RedFlag", "0");
                             }
                         }
                         else
                         {
-                            ltask2.Add("RedFlag", "0");
+                            lTask.Add("RedFlag", "0");
                         }
-                        ltask1.Add(ltask2);
+                        lTaskList.Add(lTask);
                     }
 
-                    Dictionary<string, object> ltask3 = new Dictionary<string, object>();
+                    Dictionary<string, object> lPeriod = new Dictionary<string, object>();
                     // The month name uses the current thread culture.
-                    ltask3.Add("PeriodName", DateTimeFormatInfo.CurrentInfo.GetMonthName(vTaskMonth));
-                    ltask3.Add("PeriodNo", Convert.ToString(vTaskMonth));
-                    ltask3.Add("PeriodValue", Convert.ToString(vTaskMonth) + "|" + Convert.ToString(vTaskyear));
-                    ltask3.Add("PeriodDate", new DateTime(vTaskyear, vTaskMonth, 1).ToString("dd/MM/yyyy"));
-                    ltask3.Add("Task", ltask1);
+                    lPeriod.Add("PeriodName", DateTimeFormatInfo.CurrentInfo.GetMonthName(vTaskMonth));
+                    lPeriod.Add("PeriodNo", Convert.ToString(vTaskMonth));
+                    lPeriod.Add("PeriodValue", Convert.ToString(vTaskMonth) + "|" + Convert.ToString(vTaskYear));
+                    lPeriod.Add("PeriodDate", new DateTime(vTaskYear, vTaskMonth, 1).ToString("dd/MM/yyyy"));
+                    lPeriod.Add("Task", lTaskList);
 
-                    ltask.Add(ltask3);
+                    lPeriodList.Add(lPeriod);
                 }
 
                 //For TaskDetails
-                DataTable GTDT = ocTask.GetAllTaskDetails(vEventId);
-                if (GTDT == null)
+                DataTable dtAllTasks = ocTask.GetAllTaskDetails(vEventId);
+                if (dtAllTasks == null)
                 {
                     throw new Exception(ocTask.ErrorLog);
                 }
-                int vTotalTask = GTDT.Rows.Count;
-                DataRow[] drpenddone = GTDT.Select("IsDone='0'");
+                int vTotalTask = dtAllTasks.Rows.Count;
+                DataRow[] drpenddone = dtAllTasks.Select("IsDone='0'");
                 int vPenddingTask = 0;
                 if (drpenddone.Length != 0)
                 {
                     vPenddingTask = drpenddone.Length;
                 }
-                DataRow[] drdone = GTDT.Select("IsDone='1'");
+                DataRow[] drdone = dtAllTasks.Select("IsDone='1'");
                 int vCompletedTask = 0;
                 if (drdone.Length != 0)
                 {
                     vCompletedTask = drdone.Length;
                 }
 
-                Dictionary<string, object> ltasklist = new Dictionary<string, object>();
-                ltasklist.Add("AllTaskCount", Convert.ToString(vTotalTask));
-                ltasklist.Add("PenddingTask", Convert.ToString(vPenddingTask));
-                ltasklist.Add("CompletedTask", Convert.ToString(vCompletedTask));
-                ltasklist.Add("TaskDetails", ltask);
+                Dictionary<string, object> lResult = new Dictionary<string, object>();
+                lResult.Add("AllTaskCount", Convert.ToString(vTotalTask));
+                lResult.Add("PenddingTask", Convert.ToString(vPenddingTask));
+                lResult.Add("CompletedTask", Convert.ToString(vCompletedTask));
+                lResult.Add("TaskDetails", lPeriodList);
 
-                return giveJson(ltasklist);
+                return giveJson(lResult);
             }
             catch (Exception ex)
             {
@@ -476,103 +471,103 @@ namespace TaskMaster
                 ClearErrors();
 
                 //Create range month dates
-                List<Dictionary<string, object>> ltask = new List<Dictionary<string, object>>();
+                List<Dictionary<string, object>> lPeriodList = new List<Dictionary<string, object>>();
                 string vMonthName = vFromDate.ToString("MMMM");
-                int vMonth = Convert.ToInt32(vFromDate.ToString("MM"));
-                int vYear = Convert.ToInt32(vFromDate.ToString("yyyy"));
+                int vMonth = vFromDate.Month;
+                int vYear = vFromDate.Year;
 
                 //Get tasks details.
-                DataTable TDT = ocTask.GetTaskDetails(vFromDate.Date, vToDate.Date, vEventId, vTStatus, vTaskSearch, vLimit, vPageNo);
-                if (TDT == null)
+                DataTable dtTasks = ocTask.GetTaskDetails(vFromDate.Date, vToDate.Date, vEventId, vTStatus, vTaskSearch, vLimit, vPageNo);
+                if (dtTasks == null)
                 {
                     throw new Exception(ocTask.ErrorLog);
                 }
 
                 //For each month fill an array
-                List<Dictionary<string, string>> ltask2 = new List<Dictionary<string, string>>();
-                if (TDT.Rows.Count > 0)
+                List<Dictionary<string, string>> lTaskList = new List<Dictionary<string, string>>();
+                if (dtTasks.Rows.Count > 0)
                 {
-                    foreach (DataRow dr in TDT.Rows)
+                    foreach (DataRow dr in dtTasks.Rows)
                     {
                         // Undated tasks are left out of the range view.
                         if (Convert.ToDateTime(dr["TaskDate"]).ToString("yyyy-MM-dd") != "1900-01-01")
                         {
                             //Fill each task in array.
-                            Dictionary<string, string> ltask1 = new Dictionary<string, string>();
-                            ltask1.Add("TaskId", Convert.ToString(dr["TaskId"]));
-                            ltask1.Add("TaskName", Convert.ToString(dr["TaskName"]));
-                            ltask1.Add("TaskDate", Convert.ToDateTime(dr["TaskDate"]).ToString("dd-MMM"));
-                            ltask1.Add("IsDone", Convert.ToString(dr["IsDone"]));
-                            int assigntoid = Convert.ToInt32(dr["AssignToId"]);
-                            if (assigntoid == vUserId)
+                            Dictionary<string, string> lTask = new Dictionary<string, string>();
+                            lTask.Add("TaskId", Convert.ToString(dr["TaskId"]));
+                            lTask.Add("TaskName", Convert.ToString(dr["TaskName"]));
+                            lTask.Add("TaskDate", Convert.ToDateTime(dr["TaskDate"]).ToString("dd-MMM"));
+                            lTask.Add("IsDone", Convert.ToString(dr["IsDone"]));
+                            int vTaskAssignToId = Convert.ToInt32(dr["AssignToId"]);
+                            if (vTaskAssignToId == vUserId)
                             {
-                                ltask1.Add("AssignToId", "");
-                                ltask1.Add("AssignTo", "");
+                                lTask.Add("AssignToId", "");
+                                lTask.Add("AssignTo", "");
                             }
                             else
                             {
-                                ltask1.Add("AssignToId", Convert.ToString(dr["AssignToId"]));
-                                ltask1.Add("AssignTo", Convert.ToString(dr["AssignTo"]));
+                                lTask.Add("AssignToId", Convert.ToString(dr["AssignToId"]));
+                                lTask.Add("AssignTo", Convert.ToString(dr["AssignTo"]));
                             }
                             
-                            ltask1.Add("RemindMe", Convert.ToString(dr["RemindMe"]));
+                            lTask.Add("RemindMe", Convert.ToString(dr["RemindMe"]));
 
                             DateTime dt = Convert.ToDateTime(dr["TaskDate"]);
-                            int ins = Convert.ToInt32(dr["IsDone"]);
-                            if (ins == 0)
+                            int vIsDone = Convert.ToInt32(dr["IsDone"]);
+                            if (vIsDone == 0)
                             {
                                 if (dt.Date < DateTime.Now.Date)
                                 {
-                                    ltask1.Add("RedFlag", "1");
+                                    lTask.Add("RedFlag", "1");
                                 }
                                 else
                                 {
-                                    ltask1.Add("RedFlag", "0");
+                                    lTask.Add("RedFlag", "0");
                                 }
                             }
                             else
                             {
-                                ltask1.Add("RedFlag", "0");
+                                lTask.Add("RedFlag", "0");
                             }
                             //Add the tasks into lst object
-                            ltask2.Add(ltask1);
+                            lTaskList.Add(lTask);
                         }
                     }
                 }
 
                 //Get the task for each month and add it into Month object.
-                Dictionary<string, object> ltask3 = new Dictionary<string, object>();
-                ltask3.Add("PeriodName", vMonthName);
-                ltask3.Add("PeriodValue", Convert.ToString(vMonth) + "|" + Convert.ToString(vYear));
-                ltask3.Add("Task", ltask2);
-                ltask.Add(ltask3);
+                Dictionary<string, object> lPeriod = new Dictionary<string, object>();
+                lPeriod.Add("PeriodName", vMonthName);
+                lPeriod.Add("PeriodValue", Convert.ToString(vMonth) + "|" + Convert.ToString(vYear));
+                lPeriod.Add("Task", lTaskList);
+                lPeriodList.Add(lPeriod);
 
                 //For TaskDetails
-                DataTable GTDT = ocTask.GetAllTaskDetails(vEventId);
-                if (GTDT == null)
+                DataTable dtAllTasks = ocTask.GetAllTaskDetails(vEventId);
+                if (dtAllTasks == null)
                 {
                     throw new Exception(ocTask.ErrorLog);
                 }
-                int vTotalTask = GTDT.Rows.Count;
-                DataRow[] drpenddone = GTDT.Select("IsDone='0'");
+                int vTotalTask = dtAllTasks.Rows.Count;
+                DataRow[] drpenddone = dtAllTasks.Select("IsDone='0'");
                 int vPenddingTask = 0;
                 if (drpenddone.Length != 0)
                 {
                     vPenddingTask = drpenddone.Length;
                 }
-                DataRow[] drdone = GTDT.Select("IsDone='1'");
+                DataRow[] drdone = dtAllTasks.Select("IsDone='1'");
                 int vCompletedTask = 0;
                 if (drdone.Length != 0)
                 {
                     vCompletedTask = drdone.Length;
                 }
 
-                Dictionary<string, object> ltasklist = new Dictionary<string, object>();
-                ltasklist.Add("AllTaskCount", Convert.ToString(vTotalTask));
-                ltasklist.Add("PenddingTask", Convert.ToString(vPenddingTask));
-                ltasklist.Add("CompletedTask", Convert.ToString(vCompletedTask));
-                ltasklist.Add("TaskDetails", ltask);
-                return giveJson(ltasklist);
+                Dictionary<string, object> lResult = new Dictionary<string, object>();
+                lResult.Add("AllTaskCount", Convert.ToString(vTotalTask));
+                lResult.Add("PenddingTask", Convert.ToString(vPenddingTask));
+                lResult.Add("CompletedTask", Convert.ToString(vCompletedTask));
+                lResult.Add("TaskDetails", lPeriodList);
+                return giveJson(lResult);
             }
             catch (Exception ex)
             {
@@ -595,89 +590,88 @@ namespace TaskMaster
                 ClearErrors();
 
                 //Create range month dates
-                List<Dictionary<string, object>> ltask = new List<Dictionary<string, object>>();
+                List<Dictionary<string, object>> lPeriodList = new List<Dictionary<string, object>>();
 
                 //Get tasks details.
-                DataTable TDT = ocTask.GetTaskWithoutDate(vEventId, vTStatus);
-                if (TDT == null)
+                DataTable dtTasks = ocTask.GetTaskWithoutDate(vEventId, vTStatus);
+                if (dtTasks == null)
                 {
                     throw new Exception(ocTask.ErrorLog);
                 }
 
                 //For each month fill an array
-                List<Dictionary<string, string>> ltask2 = new List<Dictionary<string, string>>();
-                if (TDT.Rows.Count > 0)
+                List<Dictionary<string, string>> lTaskList = new List<Dictionary<string, string>>();
+                if (dtTasks.Rows.Count > 0)
                 {
-                    foreach (DataRow dr in TDT.Rows)
+                    foreach (DataRow dr in dtTasks.Rows)
                     {
                         //Fill each task in array.
-                        Dictionary<string, string> ltask1 = new Dictionary<string, string>();
-                        ltask1.Add("TaskId", Convert.ToString(dr["TaskId"]));
-                        ltask1.Add("TaskName", Convert.ToString(dr["TaskName"]));
-                        ltask1.Add("TaskDate", Convert.ToDateTime(dr["TaskDate"]).ToString("dd-MMM"));
+                        Dictionary<string, string> lTask = new Dictionary<string, string>();
+                        lTask.Add("TaskId", Convert.ToString(dr["TaskId"]));
+                        lTask.Add("TaskName", Convert.ToString(dr["TaskName"]));
+                        lTask.Add("TaskDate", Convert.ToDateTime(dr["TaskDate"]).ToString("dd-MMM"));
                         // Unlike the other views, this one formats TaskDateFull with dashes
                         // instead of slashes.
-                        ltask1.Add("TaskDateFull", Convert.ToDateTime(dr["TaskDate"]).ToString("dd-MM-yyyy"));                            
-                        ltask1.Add("IsDone", Convert.ToString(dr["IsDone"]));
-                        ltask1.Add("AssignToId", Convert.ToString(dr["AssignToId"]));
-                        ltask1.Add("AssignTo", Convert.ToString(dr["AssignTo"]));
-                        ltask1.Add("RemindMe", Convert.ToString(dr["RemindMe"]));
+                        lTask.Add("TaskDateFull", Convert.ToDateTime(dr["TaskDate"]).ToString("dd-MM-yyyy"));                            
+                        lTask.Add("IsDone", Convert.ToString(dr["IsDone"]));
+                        lTask.Add("AssignToId", Convert.ToString(dr["AssignToId"]));
+                        lTask.Add("AssignTo", Convert.ToString(dr["AssignTo"]));
+                        lTask.Add("RemindMe", Convert.ToString(dr["RemindMe"]));
                         DateTime dt = Convert.ToDateTime(dr["TaskDate"]);
-                        int ins = Convert.ToInt32(dr["IsDone"]);
-                        if (ins == 0)
+                        int vIsDone = Convert.ToInt32(dr["IsDone"]);
+                        if (vIsDone == 0)
                         {
                             if (dt.Date < DateTime.Now.Date && dt.ToString("yyyy-MM-dd") != "1900-01-01")
                             {
-                                ltask1.Add("RedFlag", "1");
+                                lTask.Add("RedFlag", "1");
                             }
                             else
                             {
-                                ltask1.Add("RedFlag", "0");
+                                lTask.Add("RedFlag", "0");
                             }
                         }
                         else
                         {
-                            ltask1.Add("RedFlag", "0");
+                            lTask.Add("RedFlag", "0");
                         }
                         //Add the tasks into lst object
-                        ltask2.Add(ltask1);
+                        lTaskList.Add(lTask);
                     }
                 }
 
                 //Get the task for each month and add it into Month object.
-                Dictionary<string, object> ltask3 = new Dictionary<string, object>();
-                ltask3.Add("PeriodName", "");
-                // Always yields the string "|".
-                ltask3.Add("PeriodValue", "" + "|" + "");
-                ltask3.Add("Task", ltask2);
-                ltask.Add(ltask3);
+                Dictionary<string, object> lPeriod = new Dictionary<string, object>();
+                lPeriod.Add("PeriodName", "");
+                lPeriod.Add("PeriodValue", "|");
+                lPeriod.Add("Task", lTaskList);
+                lPeriodList.Add(lPeriod);
 
                 //For TaskDetails
-                DataTable GTDT = ocTask.GetAllTaskDetails(vEventId);
-                if (GTDT == null)
+                DataTable dtAllTasks = ocTask.GetAllTaskDetails(vEventId);
+                if (dtAllTasks == null)
                 {
                     throw new Exception(ocTask.ErrorLog);
                 }
-                int vTotalTask = GTDT.Rows.Count;
-                DataRow[] drpenddone = GTDT.Select("IsDone='0'");
+                int vTotalTask = dtAllTasks.Rows.Count;
+                DataRow[] drpenddone = dtAllTasks.Select("IsDone='0'");
                 int vPenddingTask = 0;
                 if (drpenddone.Length != 0)
                 {
                     vPenddingTask = drpenddone.Length;
                 }
-                DataRow[] drdone = GTDT.Select("IsDone='1'");
+                DataRow[] drdone = dtAllTasks.Select("IsDone='1'");
                 int vCompletedTask = 0;
                 if (drdone.Length != 0)
                 {
                     vCompletedTask = drdone.Length;
                 }
 
-                Dictionary<string, object> ltasklist = new Dictionary<string, object>();
-                ltasklist.Add("AllTaskCount", Convert.ToString(vTotalTask));
-                ltasklist.Add("PenddingTask", Convert.ToString(vPenddingTask));
-                ltasklist.Add("CompletedTask", Convert.ToString(vCompletedTask));
-                ltasklist.Add("TaskDetails", ltask);
-                return giveJson(ltasklist);
+                Dictionary<string, object> lResult = new Dictionary<string, object>();
+                lResult.Add("AllTaskCount", Convert.ToString(vTotalTask));
+                lResult.Add("PenddingTask", Convert.ToString(vPenddingTask));
+                lResult.Add("CompletedTask", Convert.ToString(vCompletedTask));
+                lResult.Add("TaskDetails", lPeriodList);
+                return giveJson(lResult);
             }
             catch (Exception ex)
             {
@@ -700,31 +694,31 @@ namespace TaskMaster
                 ClearErrors();
 
                 //Get top pendding tasks of the event.
-                DataTable TDT = ocTask.GetTop5PenddingTaskNoDate(vEventId, vUserId);
-                if (TDT == null)
+                DataTable dtTasks = ocTask.GetTop5PenddingTaskNoDate(vEventId, vUserId);
+                if (dtTasks == null)
                 {
                     throw new Exception(ocTask.ErrorLog);
                 }
 
-                List<Dictionary<string, string>> ltasklist = new List<Dictionary<string, string>>();
-                if (TDT.Rows.Count > 0)
+                List<Dictionary<string, string>> lTaskList = new List<Dictionary<string, string>>();
+                if (dtTasks.Rows.Count > 0)
                 {
-                    foreach (DataRow dr in TDT.Rows)
+                    foreach (DataRow dr in dtTasks.Rows)
                     {
-                        Dictionary<string, string> ltask1 = new Dictionary<string, string>();
-                        ltask1.Add("TaskId", Convert.ToString(dr["TaskId"]));
-                        ltask1.Add("TaskName", Convert.ToString(dr["TaskName"]));
-                        ltask1.Add("TaskDate", Convert.ToDateTime(dr["TaskDate"]).ToString("dd MMM"));
-                        ltask1.Add("IsDone", Convert.ToString(dr["IsDone"]));
-                        ltask1.Add("RemindMe", Convert.ToString(dr["RemindMe"]));                       
+                        Dictionary<string, string> lTask = new Dictionary<string, string>();
+                        lTask.Add("TaskId", Convert.ToString(dr["TaskId"]));
+                        lTask.Add("TaskName", Convert.ToString(dr["TaskName"]));
+                        lTask.Add("TaskDate", Convert.ToDateTime(dr["TaskDate"]).ToString("dd MMM"));
+                        lTask.Add("IsDone", Convert.ToString(dr["IsDone"]));
+                        lTask.Add("RemindMe", Convert.ToString(dr["RemindMe"]));                       
                         //Add the tasks into lst object
-                        ltasklist.Add(ltask1);
+                        lTaskList.Add(lTask);
                     }
                 }
 
-                Dictionary<string, object> ltask = new Dictionary<string, object>();
-                ltask.Add("Tasks", ltasklist);
-                return giveJson(ltask);
+                Dictionary<string, object> lResult = new Dictionary<string, object>();
+                lResult.Add("Tasks", lTaskList);
+                return giveJson(lResult);
             }
             catch (Exception ex)
             {
@@ -770,10 +764,10 @@ namespace TaskMaster
                 tXMLDocument.AppendChild(root);
 
                 //Create month dates.
-                DateTime dfd = WeddingDate.AddMonths(-11);
-                DateTime FDate = new DateTime(dfd.Year, dfd.Month, 1);
-                int LastDate = DateTime.DaysInMonth(dfd.Year, dfd.Month);
-                DateTime LDate = new DateTime(dfd.Year, dfd.Month, LastDate);
+                DateTime vMonthDate = WeddingDate.AddMonths(-11);
+                DateTime FDate = new DateTime(vMonthDate.Year, vMonthDate.Month, 1);
+                int LastDate = DateTime.DaysInMonth(vMonthDate.Year, vMonthDate.Month);
+                DateTime LDate = new DateTime(vMonthDate.Year, vMonthDate.Month, LastDate);
                 int vCounter = 1;
                 int vCounter2 = 1;
                 //While loop for generate month
@@ -785,134 +779,134 @@ namespace TaskMaster
                     root.AppendChild(TaskDetailNode);
 
                     string vMonthName = FDate.ToString("MMMM");
-                    int vMonth = Convert.ToInt32(FDate.ToString("MM"));
-                    int vYear = Convert.ToInt32(FDate.ToString("yyyy"));
+                    int vMonth = FDate.Month;
+                    int vYear = FDate.Year;
 
-                    DataTable TDT = ocTask.GetTaskDetails(FDate.Date, LDate.Date, vEventId, vTStatus, vTaskSearch, vLimit, vPageNo);
-                    if (TDT == null)
+                    DataTable dtTasks = ocTask.GetTaskDetails(FDate.Date, LDate.Date, vEventId, vTStatus, vTaskSearch, vLimit, vPageNo);
+                    if (dtTasks == null)
                     {
                         throw new Exception(ocTask.ErrorLog);
                     }
 
                     
-                    if (TDT.Rows.Count > 0)
+                    if (dtTasks.Rows.Count > 0)
                     {
-                        foreach (DataRow dr in TDT.Rows)
+                        foreach (DataRow dr in dtTasks.Rows)
                         {
                             XmlElement TaskNode = tXMLDocument.CreateElement("Task");
                             TaskDetailNode.AppendChild(TaskNode);
 
-                            XmlElement vTaskId = tXMLDocument.CreateElement("TaskId");
-                            vTaskId.InnerText = Convert.ToString(dr["TaskId"]);
-                            TaskNode.AppendChild(vTaskId);
+                            XmlElement xmlTaskId = tXMLDocument.CreateElement("TaskId");
+                            xmlTaskId.InnerText = Convert.ToString(dr["TaskId"]);
+                            TaskNode.AppendChild(xmlTaskId);
 
-                            XmlElement vTaskName = tXMLDocument.CreateElement("TaskName");
-                            vTaskName.InnerText = Convert.ToString(dr["TaskName"]);
-                            TaskNode.AppendChild(vTaskName);
+                            XmlElement xmlTaskName = tXMLDocument.CreateElement("TaskName");
+                            xmlTaskName.InnerText = Convert.ToString(dr["TaskName"]);
+                            TaskNode.AppendChild(xmlTaskName);
 
-                            XmlElement vTaskDate = tXMLDocument.CreateElement("TaskDate");
-                            vTaskDate.InnerText = Convert.ToDateTime(dr["TaskDate"]).ToString("dd-MMM");
-                            TaskNode.AppendChild(vTaskDate);
+                            XmlElement xmlTaskDate = tXMLDocument.CreateElement("TaskDate");
+                            xmlTaskDate.InnerText = Convert.ToDateTime(dr["TaskDate"]).ToString("dd-MMM");
+                            TaskNode.AppendChild(xmlTaskDate);
 
-                            XmlElement vTaskDateFull = tXMLDocument.CreateElement("TaskDateFull");
-                            vTaskDateFull.InnerText = Convert.ToDateTime(dr["TaskDate"]).ToString("dd/MM/yyyy");
-                            TaskNode.AppendChild(vTaskDateFull);
+                            XmlElement xmlTaskDateFull = tXMLDocument.CreateElement("TaskDateFull");
+                            xmlTaskDateFull.InnerText = Convert.ToDateTime(dr["TaskDate"]).ToString("dd/MM/yyyy");
+                            TaskNode.AppendChild(xmlTaskDateFull);
 
-                            XmlElement vIsDone = tXMLDocument.CreateElement("IsDone");
-                            vIsDone.InnerText = Convert.ToString(dr["IsDone"]);
-                            TaskNode.AppendChild(vIsDone);
+                            XmlElement xmlIsDone = tXMLDocument.CreateElement("IsDone");
+                            xmlIsDone.InnerText = Convert.ToString(dr["IsDone"]);
+                            TaskNode.AppendChild(xmlIsDone);
 
-                            XmlElement vAssignToId = tXMLDocument.CreateElement("AssignToId");
-                            vAssignToId.InnerText = Convert.ToString(dr["AssignToId"]);
-                            TaskNode.AppendChild(vAssignToId);
+                            XmlElement xmlAssignToId = tXMLDocument.CreateElement("AssignToId");
+                            xmlAssignToId.InnerText = Convert.ToString(dr["AssignToId"]);
+                            TaskNode.AppendChild(xmlAssignToId);
 
-                            XmlElement vAssignTo = tXMLDocument.CreateElement("AssignTo");
-                            vAssignTo.InnerText = Convert.ToString(dr["AssignTo"]);
-                            TaskNode.AppendChild(vAssignTo);
+                            XmlElement xmlAssignTo = tXMLDocument.CreateElement("AssignTo");
+                            xmlAssignTo.InnerText = Convert.ToString(dr["AssignTo"]);
+                            TaskNode.AppendChild(xmlAssignTo);
 
-                            XmlElement vRemindMe = tXMLDocument.CreateElement("RemindMe");
-                            vRemindMe.InnerText = Convert.ToString(dr["RemindMe"]);
-                            TaskNode.AppendChild(vRemindMe);
+                            XmlElement xmlRemindMe = tXMLDocument.CreateElement("RemindMe");
+                            xmlRemindMe.InnerText = Convert.ToString(dr["RemindMe"]);
+                            TaskNode.AppendChild(xmlRemindMe);
 
                             DateTime dt = Convert.ToDateTime(dr["TaskDate"]);
-                            int ins = Convert.ToInt32(dr["IsDone"]);
-                            if (ins == 0)
+                            int vIsDone = Convert.ToInt32(dr["IsDone"]);
+                            if (vIsDone == 0)
                             {
                                 if (dt.Date < DateTime.Now.Date)
                                 {
-                                    XmlElement vRedFlag = tXMLDocument.CreateElement("RedFlag");
-                                    vRedFlag.InnerText = "1";
-                                    TaskNode.AppendChild(vRedFlag);
+                                    XmlElement xmlRedFlag = tXMLDocument.CreateElement("RedFlag");
+                                    xmlRedFlag.InnerText = "1";
+                                    TaskNode.AppendChild(xmlRedFlag);
                                 }
                                 else
                                 {
-                                    XmlElement vRedFlag = tXMLDocument.CreateElement("RedFlag");
-                                    vRedFlag.InnerText = "0";
-                                    TaskNode.AppendChild(vRedFlag);
+                                    XmlElement xmlRedFlag = tXMLDocument.CreateElement("RedFlag");
+                                    xmlRedFlag.InnerText = "0";
+                                    TaskNode.AppendChild(xmlRedFlag);
                                 }
                             }
                             else
                             {
-                                XmlElement vRedFlag = tXMLDocument.CreateElement("RedFlag");
-                                vRedFlag.InnerText = "0";
-                                TaskNode.AppendChild(vRedFlag);
+                                XmlElement xmlRedFlag = tXMLDocument.CreateElement("RedFlag");
+                                xmlRedFlag.InnerText = "0";
+                                TaskNode.AppendChild(xmlRedFlag);
                             }
                         }
                     }
 
-                    XmlElement vPeriodName = tXMLDocument.CreateElement("PeriodName");
-                    vPeriodName.InnerText =vMonthName;
-                    TaskDetailNode.AppendChild(vPeriodName);
+                    XmlElement xmlPeriodName = tXMLDocument.CreateElement("PeriodName");
+                    xmlPeriodName.InnerText =vMonthName;
+                    TaskDetailNode.AppendChild(xmlPeriodName);
 
-                    XmlElement vPeriodValue = tXMLDocument.CreateElement("PeriodValue");
+                    XmlElement xmlPeriodValue = tXMLDocument.CreateElement("PeriodValue");
                     // Here PeriodValue holds only the year, unlike the month|year form used in the
                     // JSON.
-                    vPeriodValue.InnerText = Convert.ToString(vYear);
-                    TaskDetailNode.AppendChild(vPeriodValue);
+                    xmlPeriodValue.InnerText = Convert.ToString(vYear);
+                    TaskDetailNode.AppendChild(xmlPeriodValue);
 
-                    XmlElement vPeriodDate = tXMLDocument.CreateElement("PeriodDate");
-                    vPeriodDate.InnerText = FDate.ToString("dd/MM/yyyy");
-                    TaskDetailNode.AppendChild(vPeriodDate);
+                    XmlElement xmlPeriodDate = tXMLDocument.CreateElement("PeriodDate");
+                    xmlPeriodDate.InnerText = FDate.ToString("dd/MM/yyyy");
+                    TaskDetailNode.AppendChild(xmlPeriodDate);
 
                     //Read next month date
-                    dfd = FDate.AddMonths(vCounter2);
-                    FDate = new DateTime(dfd.Year, dfd.Month, 1);
-                    LastDate = DateTime.DaysInMonth(dfd.Year, dfd.Month);
-                    LDate = new DateTime(dfd.Year, dfd.Month, LastDate);
+                    vMonthDate = FDate.AddMonths(vCounter2);
+                    FDate = new DateTime(vMonthDate.Year, vMonthDate.Month, 1);
+                    LastDate = DateTime.DaysInMonth(vMonthDate.Year, vMonthDate.Month);
+                    LDate = new DateTime(vMonthDate.Year, vMonthDate.Month, LastDate);
                     vCounter++;
                 }
 
                 //For TaskDetails
-                DataTable GTDT = ocTask.GetAllTaskDetails(vEventId);
-                if (GTDT == null)
+                DataTable dtAllTasks = ocTask.GetAllTaskDetails(vEventId);
+                if (dtAllTasks == null)
                 {
                     throw new Exception(ocTask.ErrorLog);
                 }
-                int vTotalTask = GTDT.Rows.Count;
-                DataRow[] drpenddone = GTDT.Select("IsDone='0'");
+                int vTotalTask = dtAllTasks.Rows.Count;
+                DataRow[] drpenddone = dtAllTasks.Select("IsDone='0'");
                 int vPenddingTask = 0;
                 if (drpenddone.Length != 0)
                 {
                     vPenddingTask = drpenddone.Length;
                 }
-                DataRow[] drdone = GTDT.Select("IsDone='1'");
+                DataRow[] drdone = dtAllTasks.Select("IsDone='1'");
                 int vCompletedTask = 0;
                 if (drdone.Length != 0)
                 {
                     vCompletedTask = drdone.Length;
                 }
-                XmlElement vAllTaskCount = tXMLDocument.CreateElement("AllTaskCount");
-                vAllTaskCount.InnerText = Convert.ToString(vTotalTask);
-                root.AppendChild(vAllTaskCount);
-                XmlElement vPenddingTask1 = tXMLDocument.CreateElement("PenddingTask");
-                vPenddingTask1.InnerText = Convert.ToString(vPenddingTask);
-                root.AppendChild(vPenddingTask1);
-                XmlElement vCompletedTask1 = tXMLDocument.CreateElement("CompletedTask");
-                vCompletedTask1.InnerText = Convert.ToString(vCompletedTask);
-                root.AppendChild(vCompletedTask1);
-                XmlElement vTStatus1 = tXMLDocument.CreateElement("TStatus");
-                vTStatus1.InnerText = Convert.ToString(vTStatus);
-                root.AppendChild(vTStatus1);
+                XmlElement xmlAllTaskCount = tXMLDocument.CreateElement("AllTaskCount");
+                xmlAllTaskCount.InnerText = Convert.ToString(vTotalTask);
+                root.AppendChild(xmlAllTaskCount);
+                XmlElement xmlPenddingTask = tXMLDocument.CreateElement("PenddingTask");
+                xmlPenddingTask.InnerText = Convert.ToString(vPenddingTask);
+                root.AppendChild(xmlPenddingTask);
+                XmlElement xmlCompletedTask = tXMLDocument.CreateElement("CompletedTask");
+                xmlCompletedTask.InnerText = Convert.ToString(vCompletedTask);
+                root.AppendChild(xmlCompletedTask);
+                XmlElement xmlTStatus = tXMLDocument.CreateElement("TStatus");
+                xmlTStatus.InnerText = Convert.ToString(vTStatus);
+                root.AppendChild(xmlTStatus);
                 // Save overwrites any existing file at this path. A write failure is caught below,
                 // and the method returns false.
                 tXMLDocument.Save(vFilePath);
