@@ -185,38 +185,38 @@ namespace TaskMaster
                     }
                 }
 
-                XmlElement mon = doc.CreateElement("PeriodName");
-                mon.InnerText = "Task Without Date";
-                root.AppendChild(mon);
+                XmlElement periodName = doc.CreateElement("PeriodName");
+                periodName.InnerText = "Task Without Date";
+                root.AppendChild(periodName);
 
-                XmlElement period = doc.CreateElement("PeriodValue");
-                period.InnerText = "";
-                root.AppendChild(period);
+                XmlElement periodValue = doc.CreateElement("PeriodValue");
+                periodValue.InnerText = "";
+                root.AppendChild(periodValue);
 
 
                 // The totals use every task of the event, whatever vTStatus is, so they can differ
                 // from the tasks listed in this file.
-                DataTable dtT = ocTask.GetAllTaskDetails(vEventId);
-                if (dtT == null)
+                DataTable dtAllTasks = ocTask.GetAllTaskDetails(vEventId);
+                if (dtAllTasks == null)
                 {
                     throw new Exception(ocTask.ErrorLog);
                 }
 
-                int alltaskCount = dtT.Rows.Count;
+                int alltaskCount = dtAllTasks.Rows.Count;
                 // IsDone is compared as text. Values other than '0' or '1' count only in
                 // AllTaskCount.
-                DataRow[] dr0 = dtT.Select("IsDone='0'");
-                int InRes = 0;
-                if (dr0.Length != 0)
+                DataRow[] drPending = dtAllTasks.Select("IsDone='0'");
+                int pendingCount = 0;
+                if (drPending.Length != 0)
                 {
-                    InRes = dr0.Length;
+                    pendingCount = drPending.Length;
                 }
 
-                DataRow[] dr1 = dtT.Select("IsDone='1'");
-                int CoRes = 0;
-                if (dr1.Length != 0)
+                DataRow[] drCompleted = dtAllTasks.Select("IsDone='1'");
+                int completedCount = 0;
+                if (drCompleted.Length != 0)
                 {
-                    CoRes = dr1.Length;
+                    completedCount = drCompleted.Length;
                 }
 
                 XmlElement alltask = doc.CreateElement("AllTaskCount");
@@ -224,11 +224,11 @@ namespace TaskMaster
                 root.AppendChild(alltask);
 
                 XmlElement penddingtask = doc.CreateElement("PenddingTask");
-                penddingtask.InnerText = Convert.ToString(InRes);
+                penddingtask.InnerText = Convert.ToString(pendingCount);
                 root.AppendChild(penddingtask);
 
                 XmlElement completedtask = doc.CreateElement("CompletedTask");
-                completedtask.InnerText = Convert.ToString(CoRes);
+                completedtask.InnerText = Convert.ToString(completedCount);
                 root.AppendChild(completedtask);
 
                 XmlElement tstatus = doc.CreateElement("TStatus");
@@ -260,8 +260,8 @@ namespace TaskMaster
                 this.ClearErrors();
 
                 string MonthName = vFromDate.ToString("MMMM");
-                int mm = Convert.ToInt32(vFromDate.ToString("MM"));
-                int yyyy = Convert.ToInt32(vFromDate.ToString("yyyy"));
+                int month = vFromDate.Month;
+                int year = vFromDate.Year;
 
                 // Only the date part is passed, so any time of day in either bound is dropped
                 // before the query.
@@ -313,9 +313,9 @@ namespace TaskMaster
                         IsDone.InnerText = Convert.ToString(dr["IsDone"]);
                         task.AppendChild(IsDone);
 
-                        XmlElement Assigntoid = doc.CreateElement("AssignToId");
-                        Assigntoid.InnerText = Convert.ToString(dr["AssignToId"]);
-                        task.AppendChild(Assigntoid);
+                        XmlElement AssignToId = doc.CreateElement("AssignToId");
+                        AssignToId.InnerText = Convert.ToString(dr["AssignToId"]);
+                        task.AppendChild(AssignToId);
 
                         XmlElement AssignTo = doc.CreateElement("AssignTo");
                         AssignTo.InnerText = Convert.ToString(dr["AssignTo"]);
@@ -354,36 +354,36 @@ namespace TaskMaster
                     }
                 }
 
-                XmlElement mon = doc.CreateElement("PeriodName");
-                mon.InnerText = MonthName;
-                root.AppendChild(mon);
+                XmlElement periodName = doc.CreateElement("PeriodName");
+                periodName.InnerText = MonthName;
+                root.AppendChild(periodName);
 
-                XmlElement period = doc.CreateElement("PeriodValue");
+                XmlElement periodValue = doc.CreateElement("PeriodValue");
                 // PeriodValue is month|year without zero padding, for example 4|2024.
-                period.InnerText = Convert.ToString(mm) + "|" + Convert.ToString(yyyy);
-                root.AppendChild(period);
+                periodValue.InnerText = Convert.ToString(month) + "|" + Convert.ToString(year);
+                root.AppendChild(periodValue);
 
 
                 // These totals cover the whole event, not the requested range, page or filter.
-                DataTable dtT = ocTask.GetAllTaskDetails(vEventId);
-                if (dtT == null)
+                DataTable dtAllTasks = ocTask.GetAllTaskDetails(vEventId);
+                if (dtAllTasks == null)
                 {
                     throw new Exception(ocTask.ErrorLog);
                 }
 
-                int alltaskCount = dtT.Rows.Count;
-                DataRow[] dr0 = dtT.Select("IsDone='0'");
-                int InRes = 0;
-                if (dr0.Length != 0)
+                int alltaskCount = dtAllTasks.Rows.Count;
+                DataRow[] drPending = dtAllTasks.Select("IsDone='0'");
+                int pendingCount = 0;
+                if (drPending.Length != 0)
                 {
-                    InRes = dr0.Length;
+                    pendingCount = drPending.Length;
                 }
 
-                DataRow[] dr1 = dtT.Select("IsDone='1'");
-                int CoRes = 0;
-                if (dr1.Length != 0)
+                DataRow[] drCompleted = dtAllTasks.Select("IsDone='1'");
+                int completedCount = 0;
+                if (drCompleted.Length != 0)
                 {
-                    CoRes = dr1.Length;
+                    completedCount = drCompleted.Length;
                 }
 
                 XmlElement alltask = doc.CreateElement("AllTaskCount");
@@ -391,11 +391,11 @@ namespace TaskMaster
                 root.AppendChild(alltask);
 
                 XmlElement penddingtask = doc.CreateElement("PenddingTask");
-                penddingtask.InnerText = Convert.ToString(InRes);
+                penddingtask.InnerText = Convert.ToString(pendingCount);
                 root.AppendChild(penddingtask);
 
                 XmlElement completedtask = doc.CreateElement("CompletedTask");
-                completedtask.InnerText = Convert.ToString(CoRes);
+                completedtask.InnerText = Convert.ToString(completedCount);
                 root.AppendChild(completedtask);
 
                 XmlElement tstatus = doc.CreateElement("TStatus");
@@ -458,8 +458,8 @@ namespace TaskMaster
                 for (int x = 1; x <= 12; x++)         // Task List Preparing ....
                 {
                     string MonthName = fromDate.ToString("MMMM");
-                    int mm = Convert.ToInt32(fromDate.ToString("MM"));
-                    int yyyy = Convert.ToInt32(fromDate.ToString("yyyy"));
+                    int month = fromDate.Month;
+                    int year = fromDate.Year;
 
                     // Passing 0, 0 for the limit and page number asks ocTask for the month without
                     // paging, assuming ocTask reads zero that way.
@@ -507,7 +507,7 @@ namespace TaskMaster
                     // ADD Month wise List
                     dictOut = new Dictionary<string, object>();
                     dictOut.Add("PeriodName", MonthName);
-                    dictOut.Add("PeriodValue", Convert.ToString(mm) + "|" + Convert.ToString(yyyy));
+                    dictOut.Add("PeriodValue", Convert.ToString(month) + "|" + Convert.ToString(year));
                     dictOut.Add("PeriodDate", fromDate.ToString("dd/MM/yyyy"));
                     dictOut.Add("Task", lList);
                     vList.Add(dictOut);
@@ -531,24 +531,24 @@ namespace TaskMaster
                 int alltaskCount = dtAllTask.Rows.Count;
                 // IsDone is matched as text. A row holding any value other than '0' or '1' counts
                 // only in AllTaskCount, so Pending plus Completed can be less than the total.
-                DataRow[] dr0 = dtAllTask.Select("IsDone='0'");
-                int InRes = 0;
-                if (dr0.Length != 0)
+                DataRow[] drPending = dtAllTask.Select("IsDone='0'");
+                int pendingCount = 0;
+                if (drPending.Length != 0)
                 {
-                    InRes = dr0.Length;
+                    pendingCount = drPending.Length;
                 }
 
-                DataRow[] dr1 = dtAllTask.Select("IsDone='1'");
-                int CoRes = 0;
-                if (dr1.Length != 0)
+                DataRow[] drCompleted = dtAllTask.Select("IsDone='1'");
+                int completedCount = 0;
+                if (drCompleted.Length != 0)
                 {
-                    CoRes = dr1.Length;
+                    completedCount = drCompleted.Length;
                 }
               
                 dictOut = new Dictionary<string, object>();
                 dictOut.Add("AllTaskCount", Convert.ToString(alltaskCount));
-                dictOut.Add("PenddingTask", Convert.ToString(InRes));
-                dictOut.Add("CompletedTask", Convert.ToString(CoRes));
+                dictOut.Add("PenddingTask", Convert.ToString(pendingCount));
+                dictOut.Add("CompletedTask", Convert.ToString(completedCount));
                 dictOut.Add("TaskDetails", vList);
                 
                 return giveJson(dictOut);
@@ -610,12 +610,12 @@ namespace TaskMaster
                     var lList = new List<Dictionary<string, string>>();
                     Dictionary<string, string> TaskDetail;
 
-                    int tskMonth = Convert.ToInt32(drd["TaskMonth"]);
+                    int taskMonth = Convert.ToInt32(drd["TaskMonth"]);
                     int iYear = 0;
                     // Grouping uses the month number only. Rows from the same month number in two
                     // different years would land in one group.
-                    DataRow[] dr0 = dt.Select("TaskMonth='" + tskMonth + "'");
-                    foreach (DataRow dr in dr0)
+                    DataRow[] drMonthTasks = dt.Select("TaskMonth='" + taskMonth + "'");
+                    foreach (DataRow dr in drMonthTasks)
                     {
                         TaskDetail = new Dictionary<string, string>();
                         TaskDetail.Add("TaskId", Convert.ToString(dr["TaskId"]));
@@ -635,7 +635,7 @@ namespace TaskMaster
                         TaskDetail.Add("IsDone", Convert.ToString(dr["IsDone"]));
                         // iYear ends up holding the TaskYear of the last row in the group, and
                         // that year is what PeriodValue reports.
-                        iYear = Convert.ToInt32(Convert.ToInt32(dr["TaskYear"]));
+                        iYear = Convert.ToInt32(dr["TaskYear"]);
                         int assignToId = Convert.ToInt32(dr["AssignToId"]);
                         // Tasks assigned to the requesting user get empty assignee fields, so only
                         // tasks assigned to someone else show who holds them.
@@ -674,10 +674,10 @@ namespace TaskMaster
                     dictOut = new Dictionary<string, object>();
                     // The month name follows the current thread culture, unlike the invariant
                     // month number in PeriodNo and PeriodValue.
-                    dictOut.Add("PeriodName", System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(tskMonth));
-                    dictOut.Add("PeriodNo", Convert.ToString(tskMonth));
-                    dictOut.Add("PeriodValue", Convert.ToString(tskMonth) + "|" + Convert.ToString(iYear));
-                    dictOut.Add("PeriodDate", new DateTime(iYear, tskMonth, 1).ToString("dd/MM/yyyy"));
+                    dictOut.Add("PeriodName", System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(taskMonth));
+                    dictOut.Add("PeriodNo", Convert.ToString(taskMonth));
+                    dictOut.Add("PeriodValue", Convert.ToString(taskMonth) + "|" + Convert.ToString(iYear));
+                    dictOut.Add("PeriodDate", new DateTime(iYear, taskMonth, 1).ToString("dd/MM/yyyy"));
                     dictOut.Add("Task", lList);
                     vList.Add(dictOut);
                 }
@@ -689,24 +689,24 @@ namespace TaskMaster
                     throw new Exception(ocTask.ErrorLog);
                 }
                 int alltaskCount = dtAllTask.Rows.Count;
-                DataRow[] dr1 = dtAllTask.Select("IsDone='0'");
-                int InRes = 0;
-                if (dr1.Length != 0)
+                DataRow[] drPending = dtAllTask.Select("IsDone='0'");
+                int pendingCount = 0;
+                if (drPending.Length != 0)
                 {
-                    InRes = dr1.Length;
+                    pendingCount = drPending.Length;
                 }
 
-                DataRow[] dr2 = dtAllTask.Select("IsDone='1'");
-                int CoRes = 0;
-                if (dr2.Length != 0)
+                DataRow[] drCompleted = dtAllTask.Select("IsDone='1'");
+                int completedCount = 0;
+                if (drCompleted.Length != 0)
                 {
-                    CoRes = dr2.Length;
+                    completedCount = drCompleted.Length;
                 }
 
                 dictOut = new Dictionary<string, object>();
                 dictOut.Add("AllTaskCount", Convert.ToString(alltaskCount));
-                dictOut.Add("PenddingTask", Convert.ToString(InRes));
-                dictOut.Add("CompletedTask", Convert.ToString(CoRes));
+                dictOut.Add("PenddingTask", Convert.ToString(pendingCount));
+                dictOut.Add("CompletedTask", Convert.ToString(completedCount));
                 dictOut.Add("TaskDetails", vList);
 
                 return giveJson(dictOut);
