@@ -102,20 +102,20 @@ namespace TaskMaster
 
                 //Creating Xml Object for task list for provided parameter of date range and current top event
                 int vFilterFlag = 0;
-                XmlDocument xmlTask = new XmlDocument();
+                XmlDocument xmlDoc = new XmlDocument();
                 XmlDeclaration xmldecTask;
-                xmldecTask = xmlTask.CreateXmlDeclaration("1.0", "utf-8", null);
-                xmlTask.AppendChild(xmldecTask);
+                xmldecTask = xmlDoc.CreateXmlDeclaration("1.0", "utf-8", null);
+                xmlDoc.AppendChild(xmldecTask);
 
                 // Root element. Its children are RoleId, TaskDetails, Detail and UserDetail, in
                 // that order.
-                XmlElement xmlTaskDetail = xmlTask.CreateElement("Data");
-                xmlTask.AppendChild(xmlTaskDetail);
-                XmlElement xmlTaskRoleId = xmlTask.CreateElement("RoleId");
+                XmlElement xmlData = xmlDoc.CreateElement("Data");
+                xmlDoc.AppendChild(xmlData);
+                XmlElement xmlTaskRoleId = xmlDoc.CreateElement("RoleId");
                 xmlTaskRoleId.InnerText = vRoleId.ToString();
-                xmlTaskDetail.AppendChild(xmlTaskRoleId);
-                XmlElement xmlTaskRow = xmlTask.CreateElement("TaskDetails");
-                xmlTaskDetail.AppendChild(xmlTaskRow);
+                xmlData.AppendChild(xmlTaskRoleId);
+                XmlElement xmlTaskDetails = xmlDoc.CreateElement("TaskDetails");
+                xmlData.AppendChild(xmlTaskDetails);
 
                 #region "Without Filter"
                 // With no top event date, tasks are grouped as dated, undated default, and undated
@@ -128,25 +128,25 @@ namespace TaskMaster
                     DataRow[] dr = dt.Select("TaskYear<>'1900'", "TaskDate ASC");
                     if (dr.Length != 0)
                     {
-                        XmlElement xmlTaskYear = xmlTask.CreateElement("TaskMonth");
-                        xmlTaskRow.AppendChild(xmlTaskYear);
+                        XmlElement xmlTaskMonth = xmlDoc.CreateElement("TaskMonth");
+                        xmlTaskDetails.AppendChild(xmlTaskMonth);
                         foreach (DataRow row in dr)
                         {
-                            XmlElement xmlTaskMonth = xmlTask.CreateElement("Task");
-                            xmlTaskYear.AppendChild(xmlTaskMonth);
+                            XmlElement xmlTaskItem = xmlDoc.CreateElement("Task");
+                            xmlTaskMonth.AppendChild(xmlTaskItem);
 
-                            XmlElement xmlTaskId = xmlTask.CreateElement("TaskId");
+                            XmlElement xmlTaskId = xmlDoc.CreateElement("TaskId");
                             xmlTaskId.InnerText = Convert.ToString(row["TaskId"]);
-                            xmlTaskMonth.AppendChild(xmlTaskId);
+                            xmlTaskItem.AppendChild(xmlTaskId);
 
-                            XmlElement xmlTaskName = xmlTask.CreateElement("TaskName");
+                            XmlElement xmlTaskName = xmlDoc.CreateElement("TaskName");
                             xmlTaskName.InnerText = Convert.ToString(row["TaskName"]);
-                            xmlTaskMonth.AppendChild(xmlTaskName);
+                            xmlTaskItem.AppendChild(xmlTaskName);
 
-                            XmlElement xmlTaskDate = xmlTask.CreateElement("TaskDate");
-                            xmlTaskMonth.AppendChild(xmlTaskDate);
-                            XmlElement xmlTaskDateFull = xmlTask.CreateElement("TaskDateFull");
-                            xmlTaskMonth.AppendChild(xmlTaskDateFull);
+                            XmlElement xmlTaskDate = xmlDoc.CreateElement("TaskDate");
+                            xmlTaskItem.AppendChild(xmlTaskDate);
+                            XmlElement xmlTaskDateFull = xmlDoc.CreateElement("TaskDateFull");
+                            xmlTaskItem.AppendChild(xmlTaskDateFull);
                             // Undated tasks still get empty TaskDate and TaskDateFull elements, so
                             // every Task has the same child elements.
                             if (Convert.ToDateTime(row["TaskDate"]).ToString("yyyy-MM-dd") != "1900-01-01")
@@ -155,15 +155,15 @@ namespace TaskMaster
                                 xmlTaskDateFull.InnerText = Convert.ToDateTime(row["TaskDate"]).ToString("dd/MM/yyyy");
                             }
 
-                            XmlElement xmlTaskIsDone = xmlTask.CreateElement("IsDone");
+                            XmlElement xmlTaskIsDone = xmlDoc.CreateElement("IsDone");
                             xmlTaskIsDone.InnerText = Convert.ToString(row["IsDone"]);
-                            xmlTaskMonth.AppendChild(xmlTaskIsDone);
+                            xmlTaskItem.AppendChild(xmlTaskIsDone);
 
                             int vAssignToId = Convert.ToInt32(row["AssignToId"]);
-                            XmlElement xmlTaskAssignToId = xmlTask.CreateElement("AssignToId");
-                            xmlTaskMonth.AppendChild(xmlTaskAssignToId);
-                            XmlElement xmlTaskAssignTo = xmlTask.CreateElement("AssignTo");
-                            xmlTaskMonth.AppendChild(xmlTaskAssignTo);
+                            XmlElement xmlTaskAssignToId = xmlDoc.CreateElement("AssignToId");
+                            xmlTaskItem.AppendChild(xmlTaskAssignToId);
+                            XmlElement xmlTaskAssignTo = xmlDoc.CreateElement("AssignTo");
+                            xmlTaskItem.AppendChild(xmlTaskAssignTo);
                             // AssignToId and AssignTo stay empty when the task belongs to the
                             // requesting user. They are filled only for tasks assigned to someone
                             // else.
@@ -173,14 +173,14 @@ namespace TaskMaster
                                 xmlTaskAssignTo.InnerText = Convert.ToString(row["AssignTo"]);
                             }
 
-                            XmlElement xmlTaskRemindMe = xmlTask.CreateElement("RemindMe");
+                            XmlElement xmlTaskRemindMe = xmlDoc.CreateElement("RemindMe");
                             xmlTaskRemindMe.InnerText = Convert.ToString(row["RemindMe"]);
-                            xmlTaskMonth.AppendChild(xmlTaskRemindMe);
+                            xmlTaskItem.AppendChild(xmlTaskRemindMe);
 
-                            XmlElement xmlTaskRemindDate = xmlTask.CreateElement("RemindDate");
-                            xmlTaskMonth.AppendChild(xmlTaskRemindDate);
-                            XmlElement xmlTaskRemindDateFull = xmlTask.CreateElement("RemindDateFull");
-                            xmlTaskMonth.AppendChild(xmlTaskRemindDateFull);
+                            XmlElement xmlTaskRemindDate = xmlDoc.CreateElement("RemindDate");
+                            xmlTaskItem.AppendChild(xmlTaskRemindDate);
+                            XmlElement xmlTaskRemindDateFull = xmlDoc.CreateElement("RemindDateFull");
+                            xmlTaskItem.AppendChild(xmlTaskRemindDateFull);
                             // A reminder date at the marker leaves both reminder elements empty.
                             if (Convert.ToDateTime(row["RemindDate"]).ToString("yyyy-MM-dd") == "1900-01-01") { }
                             else 
@@ -191,8 +191,8 @@ namespace TaskMaster
 
                             DateTime dtTaskDate = Convert.ToDateTime(row["TaskDate"]);
                             Int32 vIsDone = Convert.ToInt32(row["IsDone"]);
-                            XmlElement xmlTaskFlag = xmlTask.CreateElement("RedFlag");
-                            xmlTaskMonth.AppendChild(xmlTaskFlag);
+                            XmlElement xmlTaskFlag = xmlDoc.CreateElement("RedFlag");
+                            xmlTaskItem.AppendChild(xmlTaskFlag);
                             // RedFlag is 1 only for an unfinished task whose date is before today.
                             // IsDone 1 always gives 0.
                             if (vIsDone == 0)
@@ -218,39 +218,39 @@ namespace TaskMaster
                         // parts blank.
                         if (vTWDFlag == 0)
                         {
-                            XmlElement xmlPeriodName5 = xmlTask.CreateElement("PeriodName");
-                            xmlPeriodName5.InnerText = "Task With Date";
-                            xmlTaskYear.AppendChild(xmlPeriodName5);
-                            XmlElement xmlPeriodNo5 = xmlTask.CreateElement("PeriodNo");
-                            xmlPeriodNo5.InnerText = "Task With Date";
-                            xmlTaskYear.AppendChild(xmlPeriodNo5);
-                            XmlElement xmlPeriodValue5 = xmlTask.CreateElement("PeriodValue");
-                            xmlPeriodValue5.InnerText = "Task With Date";
-                            xmlTaskYear.AppendChild(xmlPeriodValue5);
-                            XmlElement xmlPeriodDate5 = xmlTask.CreateElement("PeriodDate");
-                            xmlPeriodDate5.InnerText = "Task With Date";
-                            xmlTaskYear.AppendChild(xmlPeriodDate5);
-                            XmlElement xmlPeriodVal5 = xmlTask.CreateElement("PeriodVal");
-                            xmlPeriodVal5.InnerText = "Task With Date";
-                            xmlTaskYear.AppendChild(xmlPeriodVal5);
+                            XmlElement xmlPeriodName = xmlDoc.CreateElement("PeriodName");
+                            xmlPeriodName.InnerText = "Task With Date";
+                            xmlTaskMonth.AppendChild(xmlPeriodName);
+                            XmlElement xmlPeriodNo = xmlDoc.CreateElement("PeriodNo");
+                            xmlPeriodNo.InnerText = "Task With Date";
+                            xmlTaskMonth.AppendChild(xmlPeriodNo);
+                            XmlElement xmlPeriodValue = xmlDoc.CreateElement("PeriodValue");
+                            xmlPeriodValue.InnerText = "Task With Date";
+                            xmlTaskMonth.AppendChild(xmlPeriodValue);
+                            XmlElement xmlPeriodDate = xmlDoc.CreateElement("PeriodDate");
+                            xmlPeriodDate.InnerText = "Task With Date";
+                            xmlTaskMonth.AppendChild(xmlPeriodDate);
+                            XmlElement xmlPeriodVal = xmlDoc.CreateElement("PeriodVal");
+                            xmlPeriodVal.InnerText = "Task With Date";
+                            xmlTaskMonth.AppendChild(xmlPeriodVal);
                         }
                         else
                         {
-                            XmlElement xmlPeriodName5 = xmlTask.CreateElement("PeriodName");
-                            xmlPeriodName5.InnerText = "";
-                            xmlTaskYear.AppendChild(xmlPeriodName5);
-                            XmlElement xmlPeriodNo5 = xmlTask.CreateElement("PeriodNo");
-                            xmlPeriodNo5.InnerText = "";
-                            xmlTaskYear.AppendChild(xmlPeriodNo5);
-                            XmlElement xmlPeriodValue5 = xmlTask.CreateElement("PeriodValue");
-                            xmlPeriodValue5.InnerText = "";
-                            xmlTaskYear.AppendChild(xmlPeriodValue5);
-                            XmlElement xmlPeriodDate5 = xmlTask.CreateElement("PeriodDate");
-                            xmlPeriodDate5.InnerText = "";
-                            xmlTaskYear.AppendChild(xmlPeriodDate5);
-                            XmlElement xmlPeriodVal5 = xmlTask.CreateElement("PeriodVal");
-                            xmlPeriodVal5.InnerText = "|";
-                            xmlTaskYear.AppendChild(xmlPeriodVal5);
+                            XmlElement xmlPeriodName = xmlDoc.CreateElement("PeriodName");
+                            xmlPeriodName.InnerText = "";
+                            xmlTaskMonth.AppendChild(xmlPeriodName);
+                            XmlElement xmlPeriodNo = xmlDoc.CreateElement("PeriodNo");
+                            xmlPeriodNo.InnerText = "";
+                            xmlTaskMonth.AppendChild(xmlPeriodNo);
+                            XmlElement xmlPeriodValue = xmlDoc.CreateElement("PeriodValue");
+                            xmlPeriodValue.InnerText = "";
+                            xmlTaskMonth.AppendChild(xmlPeriodValue);
+                            XmlElement xmlPeriodDate = xmlDoc.CreateElement("PeriodDate");
+                            xmlPeriodDate.InnerText = "";
+                            xmlTaskMonth.AppendChild(xmlPeriodDate);
+                            XmlElement xmlPeriodVal = xmlDoc.CreateElement("PeriodVal");
+                            xmlPeriodVal.InnerText = "|";
+                            xmlTaskMonth.AppendChild(xmlPeriodVal);
                         }
                     }
 
@@ -258,54 +258,54 @@ namespace TaskMaster
                     DataRow[] drWithDef = dt.Select("TaskYear='1900' And AgoGroup=''", "DefaultEntry DESC");
                     if (drWithDef.Length != 0)
                     {
-                        XmlElement xmlTaskYear = xmlTask.CreateElement("TaskMonth");
-                        xmlTaskRow.AppendChild(xmlTaskYear);
+                        XmlElement xmlTaskMonth = xmlDoc.CreateElement("TaskMonth");
+                        xmlTaskDetails.AppendChild(xmlTaskMonth);
                         foreach (DataRow row in drWithDef)
                         {
-                            XmlElement xmlTaskMonth = xmlTask.CreateElement("Task");
-                            xmlTaskYear.AppendChild(xmlTaskMonth);
+                            XmlElement xmlTaskItem = xmlDoc.CreateElement("Task");
+                            xmlTaskMonth.AppendChild(xmlTaskItem);
 
-                            XmlElement xmlTaskId = xmlTask.CreateElement("TaskId");
+                            XmlElement xmlTaskId = xmlDoc.CreateElement("TaskId");
                             xmlTaskId.InnerText = Convert.ToString(row["TaskId"]);
-                            xmlTaskMonth.AppendChild(xmlTaskId);
+                            xmlTaskItem.AppendChild(xmlTaskId);
                             
-                            XmlElement xmlTaskName = xmlTask.CreateElement("TaskName");
+                            XmlElement xmlTaskName = xmlDoc.CreateElement("TaskName");
                             xmlTaskName.InnerText = Convert.ToString(row["TaskName"]);
-                            xmlTaskMonth.AppendChild(xmlTaskName);
+                            xmlTaskItem.AppendChild(xmlTaskName);
 
-                            XmlElement xmlTaskDate = xmlTask.CreateElement("TaskDate");
-                            xmlTaskMonth.AppendChild(xmlTaskDate);
-                            XmlElement xmlTaskDateFull = xmlTask.CreateElement("TaskDateFull");
-                            xmlTaskMonth.AppendChild(xmlTaskDateFull);
+                            XmlElement xmlTaskDate = xmlDoc.CreateElement("TaskDate");
+                            xmlTaskItem.AppendChild(xmlTaskDate);
+                            XmlElement xmlTaskDateFull = xmlDoc.CreateElement("TaskDateFull");
+                            xmlTaskItem.AppendChild(xmlTaskDateFull);
                             if (Convert.ToDateTime(row["TaskDate"]).ToString("yyyy-MM-dd") != "1900-01-01")
                             {
                                 xmlTaskDate.InnerText = Convert.ToDateTime(row["TaskDate"]).ToString("dd-MMM");
                                 xmlTaskDateFull.InnerText = Convert.ToDateTime(row["TaskDate"]).ToString("dd/MM/yyyy");
                             }
 
-                            XmlElement xmlTaskIsDone = xmlTask.CreateElement("IsDone");
+                            XmlElement xmlTaskIsDone = xmlDoc.CreateElement("IsDone");
                             xmlTaskIsDone.InnerText = Convert.ToString(row["IsDone"]);
-                            xmlTaskMonth.AppendChild(xmlTaskIsDone);
+                            xmlTaskItem.AppendChild(xmlTaskIsDone);
 
                             int vAssignToId = Convert.ToInt32(row["AssignToId"]);
-                            XmlElement xmlTaskAssignToId = xmlTask.CreateElement("AssignToId");
-                            xmlTaskMonth.AppendChild(xmlTaskAssignToId);
-                            XmlElement xmlTaskAssignTo = xmlTask.CreateElement("AssignTo");
-                            xmlTaskMonth.AppendChild(xmlTaskAssignTo);
+                            XmlElement xmlTaskAssignToId = xmlDoc.CreateElement("AssignToId");
+                            xmlTaskItem.AppendChild(xmlTaskAssignToId);
+                            XmlElement xmlTaskAssignTo = xmlDoc.CreateElement("AssignTo");
+                            xmlTaskItem.AppendChild(xmlTaskAssignTo);
                             if (vAssignToId != vUserId)
                             {
                                 xmlTaskAssignToId.InnerText = Convert.ToString(row["AssignToId"]);
                                 xmlTaskAssignTo.InnerText = Convert.ToString(row["AssignTo"]);
                             }
 
-                            XmlElement xmlTaskRemindMe = xmlTask.CreateElement("RemindMe");
+                            XmlElement xmlTaskRemindMe = xmlDoc.CreateElement("RemindMe");
                             xmlTaskRemindMe.InnerText = Convert.ToString(row["RemindMe"]);
-                            xmlTaskMonth.AppendChild(xmlTaskRemindMe);
+                            xmlTaskItem.AppendChild(xmlTaskRemindMe);
 
-                            XmlElement xmlTaskRemindDate = xmlTask.CreateElement("RemindDate");
-                            xmlTaskMonth.AppendChild(xmlTaskRemindDate);
-                            XmlElement xmlTaskRemindDateFull = xmlTask.CreateElement("RemindDateFull");
-                            xmlTaskMonth.AppendChild(xmlTaskRemindDateFull);
+                            XmlElement xmlTaskRemindDate = xmlDoc.CreateElement("RemindDate");
+                            xmlTaskItem.AppendChild(xmlTaskRemindDate);
+                            XmlElement xmlTaskRemindDateFull = xmlDoc.CreateElement("RemindDateFull");
+                            xmlTaskItem.AppendChild(xmlTaskRemindDateFull);
                             if (Convert.ToDateTime(row["RemindDate"]).ToString("yyyy-MM-dd") == "1900-01-01") { }
                             else 
                             {
@@ -315,8 +315,8 @@ namespace TaskMaster
 
                             DateTime dtTaskDate = Convert.ToDateTime(row["TaskDate"]);
                             Int32 vIsDone = Convert.ToInt32(row["IsDone"]);
-                            XmlElement xmlTaskFlag = xmlTask.CreateElement("RedFlag");
-                            xmlTaskMonth.AppendChild(xmlTaskFlag);
+                            XmlElement xmlTaskFlag = xmlDoc.CreateElement("RedFlag");
+                            xmlTaskItem.AppendChild(xmlTaskFlag);
                             if (vIsDone == 0)
                             {
                                 if (dtTaskDate.Date < DateTime.Now.Date && dtTaskDate.ToString("yyyy-MM-dd") != "1900-01-01")
@@ -336,78 +336,78 @@ namespace TaskMaster
 
                         if (vTWDFlag == 0)
                         {
-                            XmlElement xmlPeriodName5 = xmlTask.CreateElement("PeriodName");
-                            xmlPeriodName5.InnerText = "Task Without Date";
-                            xmlTaskYear.AppendChild(xmlPeriodName5);
-                            XmlElement xmlPeriodNo5 = xmlTask.CreateElement("PeriodNo");
-                            xmlPeriodNo5.InnerText = "Task Without Date";
-                            xmlTaskYear.AppendChild(xmlPeriodNo5);
-                            XmlElement xmlPeriodValue5 = xmlTask.CreateElement("PeriodValue");
-                            xmlPeriodValue5.InnerText = "Task Without Date";
-                            xmlTaskYear.AppendChild(xmlPeriodValue5);
-                            XmlElement xmlPeriodDate5 = xmlTask.CreateElement("PeriodDate");
-                            xmlPeriodDate5.InnerText = "Task Without Date";
-                            xmlTaskYear.AppendChild(xmlPeriodDate5);
-                            XmlElement xmlPeriodVal5 = xmlTask.CreateElement("PeriodVal");
-                            xmlPeriodVal5.InnerText = "Task Without Date";
-                            xmlTaskYear.AppendChild(xmlPeriodVal5);
+                            XmlElement xmlPeriodName = xmlDoc.CreateElement("PeriodName");
+                            xmlPeriodName.InnerText = "Task Without Date";
+                            xmlTaskMonth.AppendChild(xmlPeriodName);
+                            XmlElement xmlPeriodNo = xmlDoc.CreateElement("PeriodNo");
+                            xmlPeriodNo.InnerText = "Task Without Date";
+                            xmlTaskMonth.AppendChild(xmlPeriodNo);
+                            XmlElement xmlPeriodValue = xmlDoc.CreateElement("PeriodValue");
+                            xmlPeriodValue.InnerText = "Task Without Date";
+                            xmlTaskMonth.AppendChild(xmlPeriodValue);
+                            XmlElement xmlPeriodDate = xmlDoc.CreateElement("PeriodDate");
+                            xmlPeriodDate.InnerText = "Task Without Date";
+                            xmlTaskMonth.AppendChild(xmlPeriodDate);
+                            XmlElement xmlPeriodVal = xmlDoc.CreateElement("PeriodVal");
+                            xmlPeriodVal.InnerText = "Task Without Date";
+                            xmlTaskMonth.AppendChild(xmlPeriodVal);
                         }
                         else
                         {
-                            XmlElement xmlPeriodName5 = xmlTask.CreateElement("PeriodName");
-                            xmlPeriodName5.InnerText = "";
-                            xmlTaskYear.AppendChild(xmlPeriodName5);
-                            XmlElement xmlPeriodNo5 = xmlTask.CreateElement("PeriodNo");
-                            xmlPeriodNo5.InnerText = "";
-                            xmlTaskYear.AppendChild(xmlPeriodNo5);
-                            XmlElement xmlPeriodValue5 = xmlTask.CreateElement("PeriodValue");
-                            xmlPeriodValue5.InnerText = "";
-                            xmlTaskYear.AppendChild(xmlPeriodValue5);
-                            XmlElement xmlPeriodDate5 = xmlTask.CreateElement("PeriodDate");
-                            xmlPeriodDate5.InnerText = "";
-                            xmlTaskYear.AppendChild(xmlPeriodDate5);
-                            XmlElement xmlPeriodVal5 = xmlTask.CreateElement("PeriodVal");
-                            xmlPeriodVal5.InnerText = "|";
-                            xmlTaskYear.AppendChild(xmlPeriodVal5);
+                            XmlElement xmlPeriodName = xmlDoc.CreateElement("PeriodName");
+                            xmlPeriodName.InnerText = "";
+                            xmlTaskMonth.AppendChild(xmlPeriodName);
+                            XmlElement xmlPeriodNo = xmlDoc.CreateElement("PeriodNo");
+                            xmlPeriodNo.InnerText = "";
+                            xmlTaskMonth.AppendChild(xmlPeriodNo);
+                            XmlElement xmlPeriodValue = xmlDoc.CreateElement("PeriodValue");
+                            xmlPeriodValue.InnerText = "";
+                            xmlTaskMonth.AppendChild(xmlPeriodValue);
+                            XmlElement xmlPeriodDate = xmlDoc.CreateElement("PeriodDate");
+                            xmlPeriodDate.InnerText = "";
+                            xmlTaskMonth.AppendChild(xmlPeriodDate);
+                            XmlElement xmlPeriodVal = xmlDoc.CreateElement("PeriodVal");
+                            xmlPeriodVal.InnerText = "|";
+                            xmlTaskMonth.AppendChild(xmlPeriodVal);
                         }
                     }
 
                     //For task without date
-                    DataRow[] drWO = dt.Select("TaskYear='1900' And AgoGroup<>''", "DefaultEntry DESC");
-                    if (drWO.Length != 0)
+                    DataRow[] drAgoTasks = dt.Select("TaskYear='1900' And AgoGroup<>''", "DefaultEntry DESC");
+                    if (drAgoTasks.Length != 0)
                     {
-                        DataTable dsTmp = drWO.CopyToDataTable<DataRow>();
+                        DataTable dtGroupTasks = drAgoTasks.CopyToDataTable<DataRow>();
                         // The distinct AgoGroup values are taken from the copied rows, so the
                         // groups appear in the order they are first met in the DefaultEntry DESC
                         // ordering.
-                        DataTable dsNew = dsTmp.DefaultView.ToTable(true, "AgoGroup");
-                        foreach (DataRow driNew in dsNew.Rows)
+                        DataTable dtAgoGroups = dtGroupTasks.DefaultView.ToTable(true, "AgoGroup");
+                        foreach (DataRow drGroup in dtAgoGroups.Rows)
                         {
-                            XmlElement xmlTaskYear = xmlTask.CreateElement("TaskMonth");
-                            xmlTaskRow.AppendChild(xmlTaskYear);
-                            DataRow[] drWOIn = null;
-                            string vAgoGroup = Convert.ToString(driNew["AgoGroup"]);
+                            XmlElement xmlTaskMonth = xmlDoc.CreateElement("TaskMonth");
+                            xmlTaskDetails.AppendChild(xmlTaskMonth);
+                            DataRow[] drGroupTasks = null;
+                            string vAgoGroup = Convert.ToString(drGroup["AgoGroup"]);
                             // Single quotes are doubled so that a group name containing an
                             // apostrophe still forms a valid filter expression.
-                            drWOIn = dsTmp.Select("AgoGroup='" + vAgoGroup.Replace("'", "''") + "'");
-                            foreach (DataRow row in drWOIn)
+                            drGroupTasks = dtGroupTasks.Select("AgoGroup='" + vAgoGroup.Replace("'", "''") + "'");
+                            foreach (DataRow row in drGroupTasks)
                             {
-                                XmlElement xmlTaskMonth = xmlTask.CreateElement("Task");
-                                xmlTaskYear.AppendChild(xmlTaskMonth);
+                                XmlElement xmlTaskItem = xmlDoc.CreateElement("Task");
+                                xmlTaskMonth.AppendChild(xmlTaskItem);
 
-                                XmlElement xmlTaskId = xmlTask.CreateElement("TaskId");
+                                XmlElement xmlTaskId = xmlDoc.CreateElement("TaskId");
                                 xmlTaskId.InnerText = Convert.ToString(row["TaskId"]);
-                                xmlTaskMonth.AppendChild(xmlTaskId);
+                                xmlTaskItem.AppendChild(xmlTaskId);
                                 
 
-                                XmlElement xmlTaskName = xmlTask.CreateElement("TaskName");
+                                XmlElement xmlTaskName = xmlDoc.CreateElement("TaskName");
                                 xmlTaskName.InnerText = Convert.ToString(row["TaskName"]);
-                                xmlTaskMonth.AppendChild(xmlTaskName);
+                                xmlTaskItem.AppendChild(xmlTaskName);
 
-                                XmlElement xmlTaskDate = xmlTask.CreateElement("TaskDate");
-                                xmlTaskMonth.AppendChild(xmlTaskDate);
-                                XmlElement xmlTaskDateFull = xmlTask.CreateElement("TaskDateFull");
-                                xmlTaskMonth.AppendChild(xmlTaskDateFull);
+                                XmlElement xmlTaskDate = xmlDoc.CreateElement("TaskDate");
+                                xmlTaskItem.AppendChild(xmlTaskDate);
+                                XmlElement xmlTaskDateFull = xmlDoc.CreateElement("TaskDateFull");
+                                xmlTaskItem.AppendChild(xmlTaskDateFull);
                                 if (Convert.ToDateTime(row["TaskDate"]).ToString("yyyy-MM-dd") == "1900-01-01") { }
                                 else 
                                 {
@@ -415,15 +415,15 @@ namespace TaskMaster
                                     xmlTaskDateFull.InnerText = Convert.ToDateTime(row["TaskDate"]).ToString("dd/MM/yyyy");
                                 }
 
-                                XmlElement xmlTaskIsDone = xmlTask.CreateElement("IsDone");
+                                XmlElement xmlTaskIsDone = xmlDoc.CreateElement("IsDone");
                                 xmlTaskIsDone.InnerText = Convert.ToString(row["IsDone"]);
-                                xmlTaskMonth.AppendChild(xmlTaskIsDone);
+                                xmlTaskItem.AppendChild(xmlTaskIsDone);
 
                                 int vAssignToId = Convert.ToInt32(row["AssignToId"]);
-                                XmlElement xmlTaskAssignToId = xmlTask.CreateElement("AssignToId");
-                                xmlTaskMonth.AppendChild(xmlTaskAssignToId);
-                                XmlElement xmlTaskAssignTo = xmlTask.CreateElement("AssignTo");
-                                xmlTaskMonth.AppendChild(xmlTaskAssignTo);
+                                XmlElement xmlTaskAssignToId = xmlDoc.CreateElement("AssignToId");
+                                xmlTaskItem.AppendChild(xmlTaskAssignToId);
+                                XmlElement xmlTaskAssignTo = xmlDoc.CreateElement("AssignTo");
+                                xmlTaskItem.AppendChild(xmlTaskAssignTo);
                                 if (vAssignToId == vUserId) { }
                                 else
                                 {
@@ -431,14 +431,14 @@ namespace TaskMaster
                                     xmlTaskAssignTo.InnerText = Convert.ToString(row["AssignTo"]);
                                 }
 
-                                XmlElement xmlTaskRemindMe = xmlTask.CreateElement("RemindMe");
+                                XmlElement xmlTaskRemindMe = xmlDoc.CreateElement("RemindMe");
                                 xmlTaskRemindMe.InnerText = Convert.ToString(row["RemindMe"]);
-                                xmlTaskMonth.AppendChild(xmlTaskRemindMe);
+                                xmlTaskItem.AppendChild(xmlTaskRemindMe);
 
-                                XmlElement xmlTaskRemindDate = xmlTask.CreateElement("RemindDate");
-                                xmlTaskMonth.AppendChild(xmlTaskRemindDate);
-                                XmlElement xmlTaskRemindDateFull = xmlTask.CreateElement("RemindDateFull");
-                                xmlTaskMonth.AppendChild(xmlTaskRemindDateFull);
+                                XmlElement xmlTaskRemindDate = xmlDoc.CreateElement("RemindDate");
+                                xmlTaskItem.AppendChild(xmlTaskRemindDate);
+                                XmlElement xmlTaskRemindDateFull = xmlDoc.CreateElement("RemindDateFull");
+                                xmlTaskItem.AppendChild(xmlTaskRemindDateFull);
                                 if (Convert.ToDateTime(row["RemindDate"]).ToString("yyyy-MM-dd") == "1900-01-01") { }
                                 else 
                                 {
@@ -448,8 +448,8 @@ namespace TaskMaster
 
                                 DateTime dtTaskDate = Convert.ToDateTime(row["TaskDate"]);
                                 Int32 vIsDone = Convert.ToInt32(row["IsDone"]);
-                                XmlElement xmlTaskFlag = xmlTask.CreateElement("RedFlag");
-                                xmlTaskMonth.AppendChild(xmlTaskFlag);
+                                XmlElement xmlTaskFlag = xmlDoc.CreateElement("RedFlag");
+                                xmlTaskItem.AppendChild(xmlTaskFlag);
                                 if (vIsDone == 0)
                                 {
                                     if (dtTaskDate.Date < DateTime.Now.Date && dtTaskDate.ToString("yyyy-MM-dd") != "1900-01-01")
@@ -474,58 +474,58 @@ namespace TaskMaster
                                 // is used as the label.
                                 if (vAgoGroup != "")
                                 {
-                                    XmlElement xmlPeriodName5 = xmlTask.CreateElement("PeriodName");
-                                    xmlPeriodName5.InnerText = vAgoGroup.Trim();
-                                    xmlTaskYear.AppendChild(xmlPeriodName5);
-                                    XmlElement xmlPeriodNo5 = xmlTask.CreateElement("PeriodNo");
-                                    xmlPeriodNo5.InnerText = vAgoGroup.Trim();
-                                    xmlTaskYear.AppendChild(xmlPeriodNo5);
-                                    XmlElement xmlPeriodValue5 = xmlTask.CreateElement("PeriodValue");
-                                    xmlPeriodValue5.InnerText = vAgoGroup.Trim();
-                                    xmlTaskYear.AppendChild(xmlPeriodValue5);
-                                    XmlElement xmlPeriodDate5 = xmlTask.CreateElement("PeriodDate");
-                                    xmlPeriodDate5.InnerText = vAgoGroup.Trim();
-                                    xmlTaskYear.AppendChild(xmlPeriodDate5);
-                                    XmlElement xmlPeriodVal5 = xmlTask.CreateElement("PeriodVal");
-                                    xmlPeriodVal5.InnerText = vAgoGroup.Trim();
-                                    xmlTaskYear.AppendChild(xmlPeriodVal5);
+                                    XmlElement xmlPeriodName = xmlDoc.CreateElement("PeriodName");
+                                    xmlPeriodName.InnerText = vAgoGroup.Trim();
+                                    xmlTaskMonth.AppendChild(xmlPeriodName);
+                                    XmlElement xmlPeriodNo = xmlDoc.CreateElement("PeriodNo");
+                                    xmlPeriodNo.InnerText = vAgoGroup.Trim();
+                                    xmlTaskMonth.AppendChild(xmlPeriodNo);
+                                    XmlElement xmlPeriodValue = xmlDoc.CreateElement("PeriodValue");
+                                    xmlPeriodValue.InnerText = vAgoGroup.Trim();
+                                    xmlTaskMonth.AppendChild(xmlPeriodValue);
+                                    XmlElement xmlPeriodDate = xmlDoc.CreateElement("PeriodDate");
+                                    xmlPeriodDate.InnerText = vAgoGroup.Trim();
+                                    xmlTaskMonth.AppendChild(xmlPeriodDate);
+                                    XmlElement xmlPeriodVal = xmlDoc.CreateElement("PeriodVal");
+                                    xmlPeriodVal.InnerText = vAgoGroup.Trim();
+                                    xmlTaskMonth.AppendChild(xmlPeriodVal);
                                 }
                                 else
                                 {
-                                    XmlElement xmlPeriodName5 = xmlTask.CreateElement("PeriodName");
-                                    xmlPeriodName5.InnerText = "Task Without Date";
-                                    xmlTaskYear.AppendChild(xmlPeriodName5);
-                                    XmlElement xmlPeriodNo5 = xmlTask.CreateElement("PeriodNo");
-                                    xmlPeriodNo5.InnerText = "Task Without Date";
-                                    xmlTaskYear.AppendChild(xmlPeriodNo5);
-                                    XmlElement xmlPeriodValue5 = xmlTask.CreateElement("PeriodValue");
-                                    xmlPeriodValue5.InnerText = "Task Without Date";
-                                    xmlTaskYear.AppendChild(xmlPeriodValue5);
-                                    XmlElement xmlPeriodDate5 = xmlTask.CreateElement("PeriodDate");
-                                    xmlPeriodDate5.InnerText = "Task Without Date";
-                                    xmlTaskYear.AppendChild(xmlPeriodDate5);
-                                    XmlElement xmlPeriodVal5 = xmlTask.CreateElement("PeriodVal");
-                                    xmlPeriodVal5.InnerText = "Task Without Date";
-                                    xmlTaskYear.AppendChild(xmlPeriodVal5);
+                                    XmlElement xmlPeriodName = xmlDoc.CreateElement("PeriodName");
+                                    xmlPeriodName.InnerText = "Task Without Date";
+                                    xmlTaskMonth.AppendChild(xmlPeriodName);
+                                    XmlElement xmlPeriodNo = xmlDoc.CreateElement("PeriodNo");
+                                    xmlPeriodNo.InnerText = "Task Without Date";
+                                    xmlTaskMonth.AppendChild(xmlPeriodNo);
+                                    XmlElement xmlPeriodValue = xmlDoc.CreateElement("PeriodValue");
+                                    xmlPeriodValue.InnerText = "Task Without Date";
+                                    xmlTaskMonth.AppendChild(xmlPeriodValue);
+                                    XmlElement xmlPeriodDate = xmlDoc.CreateElement("PeriodDate");
+                                    xmlPeriodDate.InnerText = "Task Without Date";
+                                    xmlTaskMonth.AppendChild(xmlPeriodDate);
+                                    XmlElement xmlPeriodVal = xmlDoc.CreateElement("PeriodVal");
+                                    xmlPeriodVal.InnerText = "Task Without Date";
+                                    xmlTaskMonth.AppendChild(xmlPeriodVal);
                                 }
                             }
                             else
                             {
-                                XmlElement xmlPeriodName5 = xmlTask.CreateElement("PeriodName");
-                                xmlPeriodName5.InnerText = "";
-                                xmlTaskYear.AppendChild(xmlPeriodName5);
-                                XmlElement xmlPeriodNo5 = xmlTask.CreateElement("PeriodNo");
-                                xmlPeriodNo5.InnerText = "";
-                                xmlTaskYear.AppendChild(xmlPeriodNo5);
-                                XmlElement xmlPeriodValue5 = xmlTask.CreateElement("PeriodValue");
-                                xmlPeriodValue5.InnerText = "";
-                                xmlTaskYear.AppendChild(xmlPeriodValue5);
-                                XmlElement xmlPeriodDate5 = xmlTask.CreateElement("PeriodDate");
-                                xmlPeriodDate5.InnerText = "";
-                                xmlTaskYear.AppendChild(xmlPeriodDate5);
-                                XmlElement xmlPeriodVal5 = xmlTask.CreateElement("PeriodVal");
-                                xmlPeriodVal5.InnerText = "|";
-                                xmlTaskYear.AppendChild(xmlPeriodVal5);
+                                XmlElement xmlPeriodName = xmlDoc.CreateElement("PeriodName");
+                                xmlPeriodName.InnerText = "";
+                                xmlTaskMonth.AppendChild(xmlPeriodName);
+                                XmlElement xmlPeriodNo = xmlDoc.CreateElement("PeriodNo");
+                                xmlPeriodNo.InnerText = "";
+                                xmlTaskMonth.AppendChild(xmlPeriodNo);
+                                XmlElement xmlPeriodValue = xmlDoc.CreateElement("PeriodValue");
+                                xmlPeriodValue.InnerText = "";
+                                xmlTaskMonth.AppendChild(xmlPeriodValue);
+                                XmlElement xmlPeriodDate = xmlDoc.CreateElement("PeriodDate");
+                                xmlPeriodDate.InnerText = "";
+                                xmlTaskMonth.AppendChild(xmlPeriodDate);
+                                XmlElement xmlPeriodVal = xmlDoc.CreateElement("PeriodVal");
+                                xmlPeriodVal.InnerText = "|";
+                                xmlTaskMonth.AppendChild(xmlPeriodVal);
                             }
                         }
                     }
@@ -555,25 +555,25 @@ namespace TaskMaster
                             // "Task Without Date" instead of being split by month.
                             if (year == 1900)
                             {
-                                XmlElement xmlTaskMonth = xmlTask.CreateElement("TaskMonth");
-                                xmlTaskRow.AppendChild(xmlTaskMonth);
+                                XmlElement xmlTaskMonth = xmlDoc.CreateElement("TaskMonth");
+                                xmlTaskDetails.AppendChild(xmlTaskMonth);
 
                                 foreach (DataRow row in dr)
                                 {
-                                    XmlElement xmlTaskItem = xmlTask.CreateElement("Task");
+                                    XmlElement xmlTaskItem = xmlDoc.CreateElement("Task");
                                     xmlTaskMonth.AppendChild(xmlTaskItem);
 
-                                    XmlElement xmlTaskId = xmlTask.CreateElement("TaskId");                                    
+                                    XmlElement xmlTaskId = xmlDoc.CreateElement("TaskId");                                    
                                     xmlTaskId.InnerText = Convert.ToString(row["TaskId"]);
                                     xmlTaskItem.AppendChild(xmlTaskId);
 
-                                    XmlElement xmlTaskName = xmlTask.CreateElement("TaskName");
+                                    XmlElement xmlTaskName = xmlDoc.CreateElement("TaskName");
                                     xmlTaskName.InnerText = Convert.ToString(row["TaskName"]);
                                     xmlTaskItem.AppendChild(xmlTaskName);
 
-                                    XmlElement xmlTaskDate = xmlTask.CreateElement("TaskDate");
+                                    XmlElement xmlTaskDate = xmlDoc.CreateElement("TaskDate");
                                     xmlTaskItem.AppendChild(xmlTaskDate);
-                                    XmlElement xmlTaskDateFull = xmlTask.CreateElement("TaskDateFull");
+                                    XmlElement xmlTaskDateFull = xmlDoc.CreateElement("TaskDateFull");
                                     xmlTaskItem.AppendChild(xmlTaskDateFull);
                                     if (Convert.ToDateTime(row["TaskDate"]).ToString("yyyy-MM-dd") != "1900-01-01")
                                     {
@@ -581,18 +581,18 @@ namespace TaskMaster
                                         xmlTaskDateFull.InnerText = Convert.ToDateTime(row["TaskDate"]).ToString("dd/MM/yyyy");
                                     }
 
-                                    XmlElement xmlTaskIsDone = xmlTask.CreateElement("IsDone");
+                                    XmlElement xmlTaskIsDone = xmlDoc.CreateElement("IsDone");
                                     xmlTaskIsDone.InnerText = Convert.ToString(row["IsDone"]);
                                     xmlTaskItem.AppendChild(xmlTaskIsDone);
                                     
                                     // This reassigns the same year the group was selected by, so
                                     // the value is unchanged.
-                                    year = Convert.ToInt32(Convert.ToInt32(row["TaskYear"]));
+                                    year = Convert.ToInt32(row["TaskYear"]);
 
                                     int vAssignToId = Convert.ToInt32(row["AssignToId"]);
-                                    XmlElement xmlTaskAssignToId = xmlTask.CreateElement("AssignToId");
+                                    XmlElement xmlTaskAssignToId = xmlDoc.CreateElement("AssignToId");
                                     xmlTaskItem.AppendChild(xmlTaskAssignToId);
-                                    XmlElement xmlTaskAssignTo = xmlTask.CreateElement("AssignTo");
+                                    XmlElement xmlTaskAssignTo = xmlDoc.CreateElement("AssignTo");
                                     xmlTaskItem.AppendChild(xmlTaskAssignTo);
                                     if (vAssignToId != vUserId)
                                     {
@@ -600,13 +600,13 @@ namespace TaskMaster
                                         xmlTaskAssignTo.InnerText = Convert.ToString(row["AssignTo"]);
                                     }
 
-                                    XmlElement xmlTaskRemindMe = xmlTask.CreateElement("RemindMe");
+                                    XmlElement xmlTaskRemindMe = xmlDoc.CreateElement("RemindMe");
                                     xmlTaskRemindMe.InnerText = Convert.ToString(row["RemindMe"]);
                                     xmlTaskItem.AppendChild(xmlTaskRemindMe);
 
-                                    XmlElement xmlTaskRemindDate = xmlTask.CreateElement("RemindDate");
+                                    XmlElement xmlTaskRemindDate = xmlDoc.CreateElement("RemindDate");
                                     xmlTaskItem.AppendChild(xmlTaskRemindDate);
-                                    XmlElement xmlTaskRemindDateFull = xmlTask.CreateElement("RemindDateFull");
+                                    XmlElement xmlTaskRemindDateFull = xmlDoc.CreateElement("RemindDateFull");
                                     xmlTaskItem.AppendChild(xmlTaskRemindDateFull);
                                     if (Convert.ToDateTime(row["RemindDate"]).ToString("yyyy-MM-dd") == "1900-01-01") { }
                                     else 
@@ -617,7 +617,7 @@ namespace TaskMaster
 
                                     DateTime dtTaskDate = Convert.ToDateTime(row["TaskDate"]);
                                     Int32 vIsDone = Convert.ToInt32(row["IsDone"]);
-                                    XmlElement xmlTaskFlag = xmlTask.CreateElement("RedFlag");
+                                    XmlElement xmlTaskFlag = xmlDoc.CreateElement("RedFlag");
                                     xmlTaskItem.AppendChild(xmlTaskFlag);
                                     if (vIsDone == 0)
                                     {
@@ -638,71 +638,71 @@ namespace TaskMaster
 
                                 if (vTWDFlag == 0)
                                 {
-                                    XmlElement xmlPeriodName5 = xmlTask.CreateElement("PeriodName");
-                                    xmlPeriodName5.InnerText = "Task Without Date";
-                                    xmlTaskMonth.AppendChild(xmlPeriodName5);
-                                    XmlElement xmlPeriodNo5 = xmlTask.CreateElement("PeriodNo");
-                                    xmlPeriodNo5.InnerText = "Task Without Date";
-                                    xmlTaskMonth.AppendChild(xmlPeriodNo5);
-                                    XmlElement xmlPeriodValue5 = xmlTask.CreateElement("PeriodValue");
-                                    xmlPeriodValue5.InnerText = "Task Without Date";
-                                    xmlTaskMonth.AppendChild(xmlPeriodValue5);
-                                    XmlElement xmlPeriodDate5 = xmlTask.CreateElement("PeriodDate");
-                                    xmlPeriodDate5.InnerText = "Task Without Date";
-                                    xmlTaskMonth.AppendChild(xmlPeriodDate5);
-                                    XmlElement xmlPeriodVal5 = xmlTask.CreateElement("PeriodVal");
-                                    xmlPeriodVal5.InnerText = "Task Without Date";
-                                    xmlTaskMonth.AppendChild(xmlPeriodVal5);
+                                    XmlElement xmlPeriodName = xmlDoc.CreateElement("PeriodName");
+                                    xmlPeriodName.InnerText = "Task Without Date";
+                                    xmlTaskMonth.AppendChild(xmlPeriodName);
+                                    XmlElement xmlPeriodNo = xmlDoc.CreateElement("PeriodNo");
+                                    xmlPeriodNo.InnerText = "Task Without Date";
+                                    xmlTaskMonth.AppendChild(xmlPeriodNo);
+                                    XmlElement xmlPeriodValue = xmlDoc.CreateElement("PeriodValue");
+                                    xmlPeriodValue.InnerText = "Task Without Date";
+                                    xmlTaskMonth.AppendChild(xmlPeriodValue);
+                                    XmlElement xmlPeriodDate = xmlDoc.CreateElement("PeriodDate");
+                                    xmlPeriodDate.InnerText = "Task Without Date";
+                                    xmlTaskMonth.AppendChild(xmlPeriodDate);
+                                    XmlElement xmlPeriodVal = xmlDoc.CreateElement("PeriodVal");
+                                    xmlPeriodVal.InnerText = "Task Without Date";
+                                    xmlTaskMonth.AppendChild(xmlPeriodVal);
                                 }
                                 else
                                 {
-                                    XmlElement xmlPeriodName5 = xmlTask.CreateElement("PeriodName");
-                                    xmlPeriodName5.InnerText = "";
-                                    xmlTaskMonth.AppendChild(xmlPeriodName5);
-                                    XmlElement xmlPeriodNo5 = xmlTask.CreateElement("PeriodNo");
-                                    xmlPeriodNo5.InnerText = "";
-                                    xmlTaskMonth.AppendChild(xmlPeriodNo5);
-                                    XmlElement xmlPeriodValue5 = xmlTask.CreateElement("PeriodValue");
-                                    xmlPeriodValue5.InnerText = "";
-                                    xmlTaskMonth.AppendChild(xmlPeriodValue5);
-                                    XmlElement xmlPeriodDate5 = xmlTask.CreateElement("PeriodDate");
-                                    xmlPeriodDate5.InnerText = "";
-                                    xmlTaskMonth.AppendChild(xmlPeriodDate5);
-                                    XmlElement xmlPeriodVal5 = xmlTask.CreateElement("PeriodVal");
-                                    xmlPeriodVal5.InnerText = "|";
-                                    xmlTaskMonth.AppendChild(xmlPeriodVal5);
+                                    XmlElement xmlPeriodName = xmlDoc.CreateElement("PeriodName");
+                                    xmlPeriodName.InnerText = "";
+                                    xmlTaskMonth.AppendChild(xmlPeriodName);
+                                    XmlElement xmlPeriodNo = xmlDoc.CreateElement("PeriodNo");
+                                    xmlPeriodNo.InnerText = "";
+                                    xmlTaskMonth.AppendChild(xmlPeriodNo);
+                                    XmlElement xmlPeriodValue = xmlDoc.CreateElement("PeriodValue");
+                                    xmlPeriodValue.InnerText = "";
+                                    xmlTaskMonth.AppendChild(xmlPeriodValue);
+                                    XmlElement xmlPeriodDate = xmlDoc.CreateElement("PeriodDate");
+                                    xmlPeriodDate.InnerText = "";
+                                    xmlTaskMonth.AppendChild(xmlPeriodDate);
+                                    XmlElement xmlPeriodVal = xmlDoc.CreateElement("PeriodVal");
+                                    xmlPeriodVal.InnerText = "|";
+                                    xmlTaskMonth.AppendChild(xmlPeriodVal);
                                 }
                             }
                             else
                             {
                                 // The year's rows are copied so that the distinct months and the
                                 // per-month selects run only over this year.
-                                DataTable dsTmp = dr.CopyToDataTable<DataRow>();
-                                DataTable dsNew = dsTmp.DefaultView.ToTable(true, "TaskMonth");
-                                foreach (DataRow driNew in dsNew.Rows)
+                                DataTable dtYearTasks = dr.CopyToDataTable<DataRow>();
+                                DataTable dtMonths = dtYearTasks.DefaultView.ToTable(true, "TaskMonth");
+                                foreach (DataRow drMonth in dtMonths.Rows)
                                 {
-                                    XmlElement xmlTaskMonth = xmlTask.CreateElement("TaskMonth");
-                                    xmlTaskRow.AppendChild(xmlTaskMonth);
+                                    XmlElement xmlTaskMonth = xmlDoc.CreateElement("TaskMonth");
+                                    xmlTaskDetails.AppendChild(xmlTaskMonth);
 
-                                    int nMonth = Convert.ToInt32(driNew["TaskMonth"]);
+                                    int nMonth = Convert.ToInt32(drMonth["TaskMonth"]);
                                     // Tasks inside a month are ordered by date.
-                                    DataRow[] drIn = dsTmp.Select("TaskMonth='" + nMonth + "'", "TaskDate ASC");
-                                    foreach (DataRow row in drIn)
+                                    DataRow[] drMonthTasks = dtYearTasks.Select("TaskMonth='" + nMonth + "'", "TaskDate ASC");
+                                    foreach (DataRow row in drMonthTasks)
                                     {
-                                        XmlElement xmlTaskItem = xmlTask.CreateElement("Task");
+                                        XmlElement xmlTaskItem = xmlDoc.CreateElement("Task");
                                         xmlTaskMonth.AppendChild(xmlTaskItem);
 
-                                        XmlElement xmlTaskId = xmlTask.CreateElement("TaskId");
+                                        XmlElement xmlTaskId = xmlDoc.CreateElement("TaskId");
                                         xmlTaskId.InnerText = Convert.ToString(row["TaskId"]);
                                         xmlTaskItem.AppendChild(xmlTaskId);
 
-                                        XmlElement xmlTaskName = xmlTask.CreateElement("TaskName");
+                                        XmlElement xmlTaskName = xmlDoc.CreateElement("TaskName");
                                         xmlTaskName.InnerText = Convert.ToString(row["TaskName"]);
                                         xmlTaskItem.AppendChild(xmlTaskName);
 
-                                        XmlElement xmlTaskDate = xmlTask.CreateElement("TaskDate");
+                                        XmlElement xmlTaskDate = xmlDoc.CreateElement("TaskDate");
                                         xmlTaskItem.AppendChild(xmlTaskDate);
-                                        XmlElement xmlTaskDateFull = xmlTask.CreateElement("TaskDateFull");
+                                        XmlElement xmlTaskDateFull = xmlDoc.CreateElement("TaskDateFull");
                                         xmlTaskItem.AppendChild(xmlTaskDateFull);
                                         if (Convert.ToDateTime(row["TaskDate"]).ToString("yyyy-MM-dd") != "1900-01-01")
                                         {
@@ -710,18 +710,18 @@ namespace TaskMaster
                                             xmlTaskDateFull.InnerText = Convert.ToDateTime(row["TaskDate"]).ToString("dd/MM/yyyy");
                                         }
 
-                                        XmlElement xmlTaskIsDone = xmlTask.CreateElement("IsDone");
+                                        XmlElement xmlTaskIsDone = xmlDoc.CreateElement("IsDone");
                                         xmlTaskIsDone.InnerText = Convert.ToString(row["IsDone"]);
                                         xmlTaskItem.AppendChild(xmlTaskIsDone);
 
                                         // This holds the same year as the current group, and it
                                         // feeds the period labels below.
-                                        year = Convert.ToInt32(Convert.ToInt32(row["TaskYear"]));
+                                        year = Convert.ToInt32(row["TaskYear"]);
                                         
                                         int vAssignToId = Convert.ToInt32(row["AssignToId"]);
-                                        XmlElement xmlTaskAssignToId = xmlTask.CreateElement("AssignToId");
+                                        XmlElement xmlTaskAssignToId = xmlDoc.CreateElement("AssignToId");
                                         xmlTaskItem.AppendChild(xmlTaskAssignToId);
-                                        XmlElement xmlTaskAssignTo = xmlTask.CreateElement("AssignTo");
+                                        XmlElement xmlTaskAssignTo = xmlDoc.CreateElement("AssignTo");
                                         xmlTaskItem.AppendChild(xmlTaskAssignTo);
                                         if (vAssignToId != vUserId)
                                         {
@@ -729,13 +729,13 @@ namespace TaskMaster
                                             xmlTaskAssignTo.InnerText = Convert.ToString(row["AssignTo"]);
                                         }
 
-                                        XmlElement xmlTaskRemindMe = xmlTask.CreateElement("RemindMe");
+                                        XmlElement xmlTaskRemindMe = xmlDoc.CreateElement("RemindMe");
                                         xmlTaskRemindMe.InnerText = Convert.ToString(row["RemindMe"]);
                                         xmlTaskItem.AppendChild(xmlTaskRemindMe);
 
-                                        XmlElement xmlTaskRemindDate = xmlTask.CreateElement("RemindDate");
+                                        XmlElement xmlTaskRemindDate = xmlDoc.CreateElement("RemindDate");
                                         xmlTaskItem.AppendChild(xmlTaskRemindDate);
-                                        XmlElement xmlTaskRemindDateFull = xmlTask.CreateElement("RemindDateFull");
+                                        XmlElement xmlTaskRemindDateFull = xmlDoc.CreateElement("RemindDateFull");
                                         xmlTaskItem.AppendChild(xmlTaskRemindDateFull);
                                         if (Convert.ToDateTime(row["RemindDate"]).ToString("yyyy-MM-dd") == "1900-01-01") { }
                                         else 
@@ -746,7 +746,7 @@ namespace TaskMaster
 
                                         DateTime dtTaskDate = Convert.ToDateTime(row["TaskDate"]);
                                         Int32 vIsDone = Convert.ToInt32(row["IsDone"]);
-                                        XmlElement xmlTaskFlag = xmlTask.CreateElement("RedFlag");
+                                        XmlElement xmlTaskFlag = xmlDoc.CreateElement("RedFlag");
                                         xmlTaskItem.AppendChild(xmlTaskFlag);
                                         if (vIsDone == 0)
                                         {
@@ -767,45 +767,45 @@ namespace TaskMaster
 
                                     if (vTWDFlag == 0)
                                     {
-                                        XmlElement xmlPeriodName5 = xmlTask.CreateElement("PeriodName");
+                                        XmlElement xmlPeriodName = xmlDoc.CreateElement("PeriodName");
                                         // The month name comes from the current culture, so the
                                         // label depends on the server locale. Example: nMonth 3
                                         // and year 2024 give "March 2024" in English, with
                                         // PeriodNo "3", PeriodValue "2024" and PeriodVal "3|2024".
-                                        xmlPeriodName5.InnerText = System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(nMonth) + " " + Convert.ToString(year);
-                                        xmlTaskMonth.AppendChild(xmlPeriodName5);
-                                        XmlElement xmlPeriodNo5 = xmlTask.CreateElement("PeriodNo");
-                                        xmlPeriodNo5.InnerText = Convert.ToString(nMonth);
-                                        xmlTaskMonth.AppendChild(xmlPeriodNo5);
-                                        XmlElement xmlPeriodValue5 = xmlTask.CreateElement("PeriodValue");
-                                        xmlPeriodValue5.InnerText = Convert.ToString(year);
-                                        xmlTaskMonth.AppendChild(xmlPeriodValue5);
-                                        XmlElement xmlPeriodDate5 = xmlTask.CreateElement("PeriodDate");
+                                        xmlPeriodName.InnerText = System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(nMonth) + " " + Convert.ToString(year);
+                                        xmlTaskMonth.AppendChild(xmlPeriodName);
+                                        XmlElement xmlPeriodNo = xmlDoc.CreateElement("PeriodNo");
+                                        xmlPeriodNo.InnerText = Convert.ToString(nMonth);
+                                        xmlTaskMonth.AppendChild(xmlPeriodNo);
+                                        XmlElement xmlPeriodValue = xmlDoc.CreateElement("PeriodValue");
+                                        xmlPeriodValue.InnerText = Convert.ToString(year);
+                                        xmlTaskMonth.AppendChild(xmlPeriodValue);
+                                        XmlElement xmlPeriodDate = xmlDoc.CreateElement("PeriodDate");
                                         // PeriodDate is the range start, not the month. Every
                                         // month group of one call carries the same value.
-                                        xmlPeriodDate5.InnerText = vFromDate.ToString("dd/MM/yyyy");
-                                        xmlTaskMonth.AppendChild(xmlPeriodDate5);
-                                        XmlElement xmlPeriodVal5 = xmlTask.CreateElement("PeriodVal");
-                                        xmlPeriodVal5.InnerText = Convert.ToString(nMonth) + "|" + Convert.ToString(year);
-                                        xmlTaskMonth.AppendChild(xmlPeriodVal5);
+                                        xmlPeriodDate.InnerText = vFromDate.ToString("dd/MM/yyyy");
+                                        xmlTaskMonth.AppendChild(xmlPeriodDate);
+                                        XmlElement xmlPeriodVal = xmlDoc.CreateElement("PeriodVal");
+                                        xmlPeriodVal.InnerText = Convert.ToString(nMonth) + "|" + Convert.ToString(year);
+                                        xmlTaskMonth.AppendChild(xmlPeriodVal);
                                     }
                                     else
                                     {
-                                        XmlElement xmlPeriodName5 = xmlTask.CreateElement("PeriodName");
-                                        xmlPeriodName5.InnerText = "";
-                                        xmlTaskMonth.AppendChild(xmlPeriodName5);
-                                        XmlElement xmlPeriodNo5 = xmlTask.CreateElement("PeriodNo");
-                                        xmlPeriodNo5.InnerText = "";
-                                        xmlTaskMonth.AppendChild(xmlPeriodNo5);
-                                        XmlElement xmlPeriodValue5 = xmlTask.CreateElement("PeriodValue");
-                                        xmlPeriodValue5.InnerText = "";
-                                        xmlTaskMonth.AppendChild(xmlPeriodValue5);
-                                        XmlElement xmlPeriodDate5 = xmlTask.CreateElement("PeriodDate");
-                                        xmlPeriodDate5.InnerText = "";
-                                        xmlTaskMonth.AppendChild(xmlPeriodDate5);
-                                        XmlElement xmlPeriodVal5 = xmlTask.CreateElement("PeriodVal");
-                                        xmlPeriodVal5.InnerText = "|";
-                                        xmlTaskMonth.AppendChild(xmlPeriodVal5);
+                                        XmlElement xmlPeriodName = xmlDoc.CreateElement("PeriodName");
+                                        xmlPeriodName.InnerText = "";
+                                        xmlTaskMonth.AppendChild(xmlPeriodName);
+                                        XmlElement xmlPeriodNo = xmlDoc.CreateElement("PeriodNo");
+                                        xmlPeriodNo.InnerText = "";
+                                        xmlTaskMonth.AppendChild(xmlPeriodNo);
+                                        XmlElement xmlPeriodValue = xmlDoc.CreateElement("PeriodValue");
+                                        xmlPeriodValue.InnerText = "";
+                                        xmlTaskMonth.AppendChild(xmlPeriodValue);
+                                        XmlElement xmlPeriodDate = xmlDoc.CreateElement("PeriodDate");
+                                        xmlPeriodDate.InnerText = "";
+                                        xmlTaskMonth.AppendChild(xmlPeriodDate);
+                                        XmlElement xmlPeriodVal = xmlDoc.CreateElement("PeriodVal");
+                                        xmlPeriodVal.InnerText = "|";
+                                        xmlTaskMonth.AppendChild(xmlPeriodVal);
                                     }
                                 }
                             }
@@ -840,24 +840,24 @@ namespace TaskMaster
                 Int32 vCompTask = 0;
                 if (drComp.Length != 0) { vCompTask = drComp.Length; }
 
-                XmlElement xmlTaskDetail1 = xmlTask.CreateElement("Detail");
-                xmlTaskDetail.AppendChild(xmlTaskDetail1);
-                XmlElement xmlAllTaskCount = xmlTask.CreateElement("AllTaskCount");
+                XmlElement xmlDetail = xmlDoc.CreateElement("Detail");
+                xmlData.AppendChild(xmlDetail);
+                XmlElement xmlAllTaskCount = xmlDoc.CreateElement("AllTaskCount");
                 xmlAllTaskCount.InnerText = Convert.ToString(vAllTaskCount);
-                xmlTaskDetail1.AppendChild(xmlAllTaskCount);
-                XmlElement xmlTaskTypeCount = xmlTask.CreateElement("PenddingTask");
-                xmlTaskTypeCount.InnerText = Convert.ToString(vPendTask);
-                xmlTaskDetail1.AppendChild(xmlTaskTypeCount);
-                XmlElement xmlTaskStatusCount = xmlTask.CreateElement("CompletedTask");
-                xmlTaskStatusCount.InnerText = Convert.ToString(vCompTask);
-                xmlTaskDetail1.AppendChild(xmlTaskStatusCount);
-                XmlElement xmlTaskStatus = xmlTask.CreateElement("TaskStatus");
+                xmlDetail.AppendChild(xmlAllTaskCount);
+                XmlElement xmlPenddingTask = xmlDoc.CreateElement("PenddingTask");
+                xmlPenddingTask.InnerText = Convert.ToString(vPendTask);
+                xmlDetail.AppendChild(xmlPenddingTask);
+                XmlElement xmlCompletedTask = xmlDoc.CreateElement("CompletedTask");
+                xmlCompletedTask.InnerText = Convert.ToString(vCompTask);
+                xmlDetail.AppendChild(xmlCompletedTask);
+                XmlElement xmlTaskStatus = xmlDoc.CreateElement("TaskStatus");
                 xmlTaskStatus.InnerText = Convert.ToString(vTaskStatus);
-                xmlTaskDetail1.AppendChild(xmlTaskStatus);
-                XmlElement xmlTaskFilterFlag = xmlTask.CreateElement("FilterFlag");
+                xmlDetail.AppendChild(xmlTaskStatus);
+                XmlElement xmlTaskFilterFlag = xmlDoc.CreateElement("FilterFlag");
                 xmlTaskFilterFlag.InnerText = Convert.ToString(vFilterFlag);
                 // FilterFlag is 0 for the grouped-by-kind layout and 1 for the year/month layout.
-                xmlTaskDetail1.AppendChild(xmlTaskFilterFlag);                
+                xmlDetail.AppendChild(xmlTaskFilterFlag);                
 
                 //User Detail Xml
                 DataTable dtUser = ocTask.GetEventUserName(vUserId, vEventId);
@@ -865,17 +865,17 @@ namespace TaskMaster
                 // and UserName pairs. No match leaves UserDetail empty.
                 if (dtUser == null) { throw new Exception(ocTask.ErrorLog); }
                 ////Creating User Details
-                XmlElement xmlUserDetail = xmlTask.CreateElement("UserDetail");
-                xmlTaskDetail.AppendChild(xmlUserDetail);
+                XmlElement xmlUserDetail = xmlDoc.CreateElement("UserDetail");
+                xmlData.AppendChild(xmlUserDetail);
                 //Insert a new element in xml table. 
                 foreach (DataRow row in dtUser.Rows)
                 {
 
-                    XmlElement xmlUserI = xmlTask.CreateElement("UserId");
-                    xmlUserI.InnerText = Convert.ToString(row["UserId"]);
-                    xmlUserDetail.AppendChild(xmlUserI);
+                    XmlElement xmlUserId = xmlDoc.CreateElement("UserId");
+                    xmlUserId.InnerText = Convert.ToString(row["UserId"]);
+                    xmlUserDetail.AppendChild(xmlUserId);
 
-                    XmlElement xmlUserName = xmlTask.CreateElement("UserName");
+                    XmlElement xmlUserName = xmlDoc.CreateElement("UserName");
                     // Name is first and last joined by one space. A missing part leaves a leading
                     // or trailing space.
                     xmlUserName.InnerText = Convert.ToString(row["FirstName"]) + " " + Convert.ToString(row["LastName"]);
@@ -883,7 +883,7 @@ namespace TaskMaster
                 }
 
                 //Save the contents of task xml.                
-                xmlTask.Save(vFilePath);
+                xmlDoc.Save(vFilePath);
                 return true;
             }
             catch (Exception ex)

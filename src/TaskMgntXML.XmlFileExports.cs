@@ -53,8 +53,7 @@ namespace TaskMaster
                     XmlElement eTaskDetail = xmlDoc.CreateElement("TaskDetail");
                     eTaskDetails.AppendChild(eTaskDetail);
                     string DPeriodName = vFromDate.ToString("MMMM");
-                    int DPeriodNo = Convert.ToInt32(vFromDate.ToString("MM"));
-                    int DPeriodValue = Convert.ToInt32(vFromDate.ToString("yyyy"));
+                    int DPeriodValue = vFromDate.Year;
 
                     DataTable ocMonthlyDTask = ocTask.GetTaskDetails(vFromDate.Date, vToDate.Date, vEventId, vTStatus, vTaskSearch, vLimit, vPageNo);
                     if (ocMonthlyDTask == null) { throw new Exception(ocTask.ErrorLog); }
@@ -217,8 +216,7 @@ namespace TaskMaster
                 // Period labels come from the requested start date, so a range spanning several
                 // months is labelled with its first month only.
                 string DPeriodName = vFromDate.ToString("MMMM");
-                int DPeriodNo = Convert.ToInt32(vFromDate.ToString("MM"));
-                int DPeriodValue = Convert.ToInt32(vFromDate.ToString("yyyy"));
+                int DPeriodValue = vFromDate.Year;
 
                 // All matching rows go into a single TaskDetail, unlike the monthly method, which
                 // writes one element per month.
