@@ -715,7 +715,7 @@ namespace TaskMaster
         {
             // Returned unchanged when the call fails, so callers must check ErrorFlag rather than
             // compare dates.
-            DateTime vTaskDate = new DateTime(1900, 1, 1);
+            DateTime vWeddingDate = new DateTime(1900, 1, 1);
 
             try
             {
@@ -730,16 +730,16 @@ namespace TaskMaster
                 parameters[0] = new SqlParameter("@EventId", SqlDbType.BigInt);
                 parameters[0].Value = vEventId;
 
-                vTaskDate = Convert.ToDateTime(ocSql.ExecuteScalar(ocSql.connString(), CommandType.StoredProcedure,
+                vWeddingDate = Convert.ToDateTime(ocSql.ExecuteScalar(ocSql.connString(), CommandType.StoredProcedure,
                                                                     spName, parameters));
 
-                return vTaskDate;
+                return vWeddingDate;
             }
             catch (Exception Ex)
             {
                 this.cErrorFlag = true;
                 this.cErrorLog = "DB_GetWeddingDate :" + Ex.Message;
-                return vTaskDate;
+                return vWeddingDate;
             }
         }
 
@@ -1644,12 +1644,12 @@ namespace TaskMaster
             try
             {
                 ClearErrors();
-                DataTable userTokenTable = new DataTable();
+                DataTable userDetailTable = new DataTable();
 
                 //Add the table columns
-                userTokenTable.Columns.Add("UserId");
-                userTokenTable.Columns.Add("FirstName");
-                userTokenTable.Columns.Add("LastName");
+                userDetailTable.Columns.Add("UserId");
+                userDetailTable.Columns.Add("FirstName");
+                userDetailTable.Columns.Add("LastName");
 
                 //Sp_Name
                 String spName = "spGetEventUserName";
@@ -1673,14 +1673,14 @@ namespace TaskMaster
                 while (dbReader.Read())
                 {
                     //Add the rows to data table
-                    userTokenTable.Rows.Add(dbReader["User_Id"], dbReader["FirstName"], dbReader["LastName"]);
+                    userDetailTable.Rows.Add(dbReader["User_Id"], dbReader["FirstName"], dbReader["LastName"]);
 
                 }
 
                 //Close reader
                 dbReader.Close();
 
-                return userTokenTable;
+                return userDetailTable;
             }
             catch (Exception Ex)
             {
@@ -2188,24 +2188,24 @@ namespace TaskMaster
             {
                 ClearErrors();
                 // Same layout as GetTaskWithoutDateWithLimit.
-                DataTable getTaskWithoutDateTable = new DataTable();
+                DataTable getTaskDateTable = new DataTable();
 
                 //Add the table columns
-                getTaskWithoutDateTable.Columns.Add("TaskId");
-                getTaskWithoutDateTable.Columns.Add("TaskName");
-                getTaskWithoutDateTable.Columns.Add("TaskDate", typeof(DateTime));
-                getTaskWithoutDateTable.Columns.Add("TaskPriority");
-                getTaskWithoutDateTable.Columns.Add("IsDone");
-                getTaskWithoutDateTable.Columns.Add("AssignTo");
-                getTaskWithoutDateTable.Columns.Add("RemindMe");
-                getTaskWithoutDateTable.Columns.Add("AssignToId");
-                getTaskWithoutDateTable.Columns.Add("TaskMonth", typeof(int));
-                getTaskWithoutDateTable.Columns.Add("TaskYear", typeof(int));
-                getTaskWithoutDateTable.Columns.Add("AgoGroup");
-                getTaskWithoutDateTable.Columns.Add("DefaultEntry");
-                getTaskWithoutDateTable.Columns.Add("TaskTime");
-                getTaskWithoutDateTable.Columns.Add("RemindDate", typeof(DateTime));
-                getTaskWithoutDateTable.Columns.Add("DaysBefore", typeof(int));
+                getTaskDateTable.Columns.Add("TaskId");
+                getTaskDateTable.Columns.Add("TaskName");
+                getTaskDateTable.Columns.Add("TaskDate", typeof(DateTime));
+                getTaskDateTable.Columns.Add("TaskPriority");
+                getTaskDateTable.Columns.Add("IsDone");
+                getTaskDateTable.Columns.Add("AssignTo");
+                getTaskDateTable.Columns.Add("RemindMe");
+                getTaskDateTable.Columns.Add("AssignToId");
+                getTaskDateTable.Columns.Add("TaskMonth", typeof(int));
+                getTaskDateTable.Columns.Add("TaskYear", typeof(int));
+                getTaskDateTable.Columns.Add("AgoGroup");
+                getTaskDateTable.Columns.Add("DefaultEntry");
+                getTaskDateTable.Columns.Add("TaskTime");
+                getTaskDateTable.Columns.Add("RemindDate", typeof(DateTime));
+                getTaskDateTable.Columns.Add("DaysBefore", typeof(int));
 
                 //Sp_Name
                 String spName = "spGetTaskDateWithLimit";
@@ -2237,7 +2237,7 @@ namespace TaskMaster
                 while (dbReader.Read())
                 {
                     //Add the rows to data table
-                    getTaskWithoutDateTable.Rows.Add(dbReader["Id"], dbReader["Task_Name"],
+                    getTaskDateTable.Rows.Add(dbReader["Id"], dbReader["Task_Name"],
                                 Convert.ToDateTime(dbReader["Task_Date"]).ToString("yyyy-MM-dd"),
                                 dbReader["Task_Priority"], dbReader["IsDone"],
                                 Convert.ToString(dbReader["FirstName"]) + " " + Convert.ToString(dbReader["LastName"]),
@@ -2250,7 +2250,7 @@ namespace TaskMaster
                 //Close reader
                 dbReader.Close();
 
-                return getTaskWithoutDateTable;
+                return getTaskDateTable;
             }
             catch (Exception Ex)
             {
@@ -2383,24 +2383,24 @@ namespace TaskMaster
             {
                 ClearErrors();
                 // Same layout as GetUserTaskWithoutDateWithLimit.
-                DataTable getTaskWithoutDateTable = new DataTable();
+                DataTable getTaskDateTable = new DataTable();
 
                 //Add the table columns
-                getTaskWithoutDateTable.Columns.Add("TaskId");
-                getTaskWithoutDateTable.Columns.Add("TaskName");
-                getTaskWithoutDateTable.Columns.Add("TaskDate", typeof(DateTime));
-                getTaskWithoutDateTable.Columns.Add("TaskPriority");
-                getTaskWithoutDateTable.Columns.Add("IsDone");
-                getTaskWithoutDateTable.Columns.Add("AssignTo");
-                getTaskWithoutDateTable.Columns.Add("RemindMe");
-                getTaskWithoutDateTable.Columns.Add("AssignToId");
-                getTaskWithoutDateTable.Columns.Add("TaskMonth", typeof(int));
-                getTaskWithoutDateTable.Columns.Add("TaskYear", typeof(int));
-                getTaskWithoutDateTable.Columns.Add("AgoGroup");
-                getTaskWithoutDateTable.Columns.Add("DefaultEntry");
-                getTaskWithoutDateTable.Columns.Add("TaskTime");
-                getTaskWithoutDateTable.Columns.Add("RemindDate", typeof(DateTime));
-                getTaskWithoutDateTable.Columns.Add("DaysBefore", typeof(int));
+                getTaskDateTable.Columns.Add("TaskId");
+                getTaskDateTable.Columns.Add("TaskName");
+                getTaskDateTable.Columns.Add("TaskDate", typeof(DateTime));
+                getTaskDateTable.Columns.Add("TaskPriority");
+                getTaskDateTable.Columns.Add("IsDone");
+                getTaskDateTable.Columns.Add("AssignTo");
+                getTaskDateTable.Columns.Add("RemindMe");
+                getTaskDateTable.Columns.Add("AssignToId");
+                getTaskDateTable.Columns.Add("TaskMonth", typeof(int));
+                getTaskDateTable.Columns.Add("TaskYear", typeof(int));
+                getTaskDateTable.Columns.Add("AgoGroup");
+                getTaskDateTable.Columns.Add("DefaultEntry");
+                getTaskDateTable.Columns.Add("TaskTime");
+                getTaskDateTable.Columns.Add("RemindDate", typeof(DateTime));
+                getTaskDateTable.Columns.Add("DaysBefore", typeof(int));
 
                 //Sp_Name
                 String spName = "spGetUserTaskDateWithLimit";
@@ -2436,7 +2436,7 @@ namespace TaskMaster
                 while (dbReader.Read())
                 {
                     //Add the rows to data table
-                    getTaskWithoutDateTable.Rows.Add(dbReader["Id"], dbReader["Task_Name"],
+                    getTaskDateTable.Rows.Add(dbReader["Id"], dbReader["Task_Name"],
                                 Convert.ToDateTime(dbReader["Task_Date"]).ToString("yyyy-MM-dd"),
                                 dbReader["Task_Priority"], dbReader["IsDone"],
                                 Convert.ToString(dbReader["FirstName"]) + " " + Convert.ToString(dbReader["LastName"]),
@@ -2449,7 +2449,7 @@ namespace TaskMaster
                 //Close reader
                 dbReader.Close();
 
-                return getTaskWithoutDateTable;
+                return getTaskDateTable;
             }
             catch (Exception Ex)
             {
@@ -2471,7 +2471,7 @@ namespace TaskMaster
         public DateTime GetTopEventDate(int vEventId)
         {
             // Same failure default as GetWeddingDate.
-            DateTime vTaskDate = new DateTime(1900, 1, 1);
+            DateTime vTopEventDate = new DateTime(1900, 1, 1);
 
             try
             {
@@ -2486,16 +2486,16 @@ namespace TaskMaster
                 parameters[0] = new SqlParameter("@EventId", SqlDbType.BigInt);
                 parameters[0].Value = vEventId;
 
-                vTaskDate = Convert.ToDateTime(ocSql.ExecuteScalar(ocSql.connString(), CommandType.StoredProcedure,
+                vTopEventDate = Convert.ToDateTime(ocSql.ExecuteScalar(ocSql.connString(), CommandType.StoredProcedure,
                                                                     spName, parameters));
 
-                return vTaskDate;
+                return vTopEventDate;
             }
             catch (Exception Ex)
             {
                 this.cErrorFlag = true;
                 this.cErrorLog = "DB_GetTopEventDate :" + Ex.Message;
-                return vTaskDate;
+                return vTopEventDate;
             }
         }
 
