@@ -23,21 +23,17 @@ namespace TaskMaster
                 int vDayCount = DateTime.DaysInMonth(vToYear, vToMonth);
                 DateTime vTo = new DateTime(vToYear, vToMonth, vDayCount);
 
-                String vPrev = vFrom.ToString("MMM");
-                String vCurrent = vTo.ToString("MMM");
-
                 DataTable dt = ocTask.GetTaskDetails(vFrom.Date, vTo.Date, vEventId, vTStatus, vTaskSearch,vLimit, vPageNo);
                 if (dt == null)
                 {
                     throw new Exception(ocTask.ErrorLog);
                 }
 
-                DateTime date = vFrom;
                 int day = DateTime.DaysInMonth(vFrom.Year, vFrom.Month);
                 DateTime flastDay = new DateTime(vFrom.Year, vFrom.Month, day);
 
                 DataRow[] foundRow;
-                foundRow = dt.Select("TaskDate>='" + date + "' AND TaskDate<='" + flastDay + "'");
+                foundRow = dt.Select("TaskDate>='" + vFrom + "' AND TaskDate<='" + flastDay + "'");
 
                 List<Dictionary<string, string>> Month1 = new List<Dictionary<string, string>>();
                 if (foundRow.Length > 0)
@@ -73,9 +69,8 @@ namespace TaskMaster
                 }
 
                 DateTime NextDate = new DateTime(vTo.Year, vTo.Month, 1);
-                DateTime NextLastDay = vTo;
                 DataRow[] foundRowTo;
-                foundRowTo = dt.Select("TaskDate>='" + NextDate + "' AND TaskDate<='" + NextLastDay + "'");
+                foundRowTo = dt.Select("TaskDate>='" + NextDate + "' AND TaskDate<='" + vTo + "'");
 
                 List<Dictionary<string, string>> Month2 = new List<Dictionary<string, string>>();
                 if (foundRowTo.Length > 0)

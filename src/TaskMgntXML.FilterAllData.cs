@@ -414,10 +414,10 @@ namespace TaskMaster
                     }
 
                     //c)Remnants
-                    DataRow[] drTask3 = tData.Select("TaskYear='1900' And AgoGroup<>''", "DefaultEntry DESC");
-                    if (drTask3.Length > 0)
+                    DataRow[] drRemnantTasks = tData.Select("TaskYear='1900' And AgoGroup<>''", "DefaultEntry DESC");
+                    if (drRemnantTasks.Length > 0)
                     {
-                        DataTable dt = drTask3.CopyToDataTable();
+                        DataTable dt = drRemnantTasks.CopyToDataTable();
                         DataView view = dt.DefaultView;
                         // The rows are sorted by DaysBefore DESC before taking distinct AgoGroup
                         // values. ToTable(true, ...) keeps first occurrences in view order, so the

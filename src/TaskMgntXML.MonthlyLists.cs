@@ -27,8 +27,6 @@ namespace TaskMaster
                 DataRow[] drToMonth;
                 DateTime vFrom;
                 DateTime vTo;
-                string vFromMonthName;
-                string vToMonthName;
                 DataTable dtTasks = new DataTable();
 
                 //Generate From date
@@ -39,8 +37,6 @@ namespace TaskMaster
                 // The To date is the last day of the To month. Its time part is midnight, so a
                 // TaskDate later that same day falls outside the range below.
                 vTo = new DateTime(vToYear, vToMonth, LastVal);
-                vFromMonthName = vFrom.ToString("MMM");
-                vToMonthName = vTo.ToString("MMM");
 
                 //Get Tasks into DataTable
                 dtTasks = ocTask.GetTaskDetailsUser(vFrom.Date, vTo.Date, vEventId, vTStatus, vUserId);
@@ -779,7 +775,6 @@ namespace TaskMaster
                     root.AppendChild(TaskDetailNode);
 
                     string vMonthName = FDate.ToString("MMMM");
-                    int vMonth = FDate.Month;
                     int vYear = FDate.Year;
 
                     DataTable dtTasks = ocTask.GetTaskDetails(FDate.Date, LDate.Date, vEventId, vTStatus, vTaskSearch, vLimit, vPageNo);
