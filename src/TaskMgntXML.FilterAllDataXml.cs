@@ -102,19 +102,19 @@ namespace TaskMaster
 
                 //Creating Xml Object for task list for provided parameter of date range and current top event
                 int vFilterFlag = 0;
-                XmlDocument xmlDoc = new XmlDocument();
+                XmlDocument xmlTask = new XmlDocument();
                 XmlDeclaration xmldecTask;
-                xmldecTask = xmlDoc.CreateXmlDeclaration("1.0", "utf-8", null);
-                xmlDoc.AppendChild(xmldecTask);
+                xmldecTask = xmlTask.CreateXmlDeclaration("1.0", "utf-8", null);
+                xmlTask.AppendChild(xmldecTask);
 
                 // Root element. Its children are RoleId, TaskDetails, Detail and UserDetail, in
                 // that order.
-                XmlElement xmlData = xmlDoc.CreateElement("Data");
-                xmlDoc.AppendChild(xmlData);
-                XmlElement xmlTaskRoleId = xmlDoc.CreateElement("RoleId");
+                XmlElement xmlData = xmlTask.CreateElement("Data");
+                xmlTask.AppendChild(xmlData);
+                XmlElement xmlTaskRoleId = xmlTask.CreateElement("RoleId");
                 xmlTaskRoleId.InnerText = vRoleId.ToString();
                 xmlData.AppendChild(xmlTaskRoleId);
-                XmlElement xmlTaskDetails = xmlDoc.CreateElement("TaskDetails");
+                XmlElement xmlTaskDetails = xmlTask.CreateElement("TaskDetails");
                 xmlData.AppendChild(xmlTaskDetails);
 
                 #region "Without Filter"
@@ -128,24 +128,24 @@ namespace TaskMaster
                     DataRow[] dr = dt.Select("TaskYear<>'1900'", "TaskDate ASC");
                     if (dr.Length != 0)
                     {
-                        XmlElement xmlTaskMonth = xmlDoc.CreateElement("TaskMonth");
+                        XmlElement xmlTaskMonth = xmlTask.CreateElement("TaskMonth");
                         xmlTaskDetails.AppendChild(xmlTaskMonth);
                         foreach (DataRow row in dr)
                         {
-                            XmlElement xmlTaskItem = xmlDoc.CreateElement("Task");
+                            XmlElement xmlTaskItem = xmlTask.CreateElement("Task");
                             xmlTaskMonth.AppendChild(xmlTaskItem);
 
-                            XmlElement xmlTaskId = xmlDoc.CreateElement("TaskId");
+                            XmlElement xmlTaskId = xmlTask.CreateElement("TaskId");
                             xmlTaskId.InnerText = Convert.ToString(row["TaskId"]);
                             xmlTaskItem.AppendChild(xmlTaskId);
 
-                            XmlElement xmlTaskName = xmlDoc.CreateElement("TaskName");
+                            XmlElement xmlTaskName = xmlTask.CreateElement("TaskName");
                             xmlTaskName.InnerText = Convert.ToString(row["TaskName"]);
                             xmlTaskItem.AppendChild(xmlTaskName);
 
-                            XmlElement xmlTaskDate = xmlDoc.CreateElement("TaskDate");
+                            XmlElement xmlTaskDate = xmlTask.CreateElement("TaskDate");
                             xmlTaskItem.AppendChild(xmlTaskDate);
-                            XmlElement xmlTaskDateFull = xmlDoc.CreateElement("TaskDateFull");
+                            XmlElement xmlTaskDateFull = xmlTask.CreateElement("TaskDateFull");
                             xmlTaskItem.AppendChild(xmlTaskDateFull);
                             // Undated tasks still get empty TaskDate and TaskDateFull elements, so
                             // every Task has the same child elements.
@@ -155,14 +155,14 @@ namespace TaskMaster
                                 xmlTaskDateFull.InnerText = Convert.ToDateTime(row["TaskDate"]).ToString("dd/MM/yyyy");
                             }
 
-                            XmlElement xmlTaskIsDone = xmlDoc.CreateElement("IsDone");
+                            XmlElement xmlTaskIsDone = xmlTask.CreateElement("IsDone");
                             xmlTaskIsDone.InnerText = Convert.ToString(row["IsDone"]);
                             xmlTaskItem.AppendChild(xmlTaskIsDone);
 
                             int vAssignToId = Convert.ToInt32(row["AssignToId"]);
-                            XmlElement xmlTaskAssignToId = xmlDoc.CreateElement("AssignToId");
+                            XmlElement xmlTaskAssignToId = xmlTask.CreateElement("AssignToId");
                             xmlTaskItem.AppendChild(xmlTaskAssignToId);
-                            XmlElement xmlTaskAssignTo = xmlDoc.CreateElement("AssignTo");
+                            XmlElement xmlTaskAssignTo = xmlTask.CreateElement("AssignTo");
                             xmlTaskItem.AppendChild(xmlTaskAssignTo);
                             // AssignToId and AssignTo stay empty when the task belongs to the
                             // requesting user. They are filled only for tasks assigned to someone
@@ -173,13 +173,13 @@ namespace TaskMaster
                                 xmlTaskAssignTo.InnerText = Convert.ToString(row["AssignTo"]);
                             }
 
-                            XmlElement xmlTaskRemindMe = xmlDoc.CreateElement("RemindMe");
+                            XmlElement xmlTaskRemindMe = xmlTask.CreateElement("RemindMe");
                             xmlTaskRemindMe.InnerText = Convert.ToString(row["RemindMe"]);
                             xmlTaskItem.AppendChild(xmlTaskRemindMe);
 
-                            XmlElement xmlTaskRemindDate = xmlDoc.CreateElement("RemindDate");
+                            XmlElement xmlTaskRemindDate = xmlTask.CreateElement("RemindDate");
                             xmlTaskItem.AppendChild(xmlTaskRemindDate);
-                            XmlElement xmlTaskRemindDateFull = xmlDoc.CreateElement("RemindDateFull");
+                            XmlElement xmlTaskRemindDateFull = xmlTask.CreateElement("RemindDateFull");
                             xmlTaskItem.AppendChild(xmlTaskRemindDateFull);
                             // A reminder date at the marker leaves both reminder elements empty.
                             if (Convert.ToDateTime(row["RemindDate"]).ToString("yyyy-MM-dd") == "1900-01-01") { }
@@ -191,7 +191,7 @@ namespace TaskMaster
 
                             DateTime dtTaskDate = Convert.ToDateTime(row["TaskDate"]);
                             Int32 vIsDone = Convert.ToInt32(row["IsDone"]);
-                            XmlElement xmlTaskFlag = xmlDoc.CreateElement("RedFlag");
+                            XmlElement xmlTaskFlag = xmlTask.CreateElement("RedFlag");
                             xmlTaskItem.AppendChild(xmlTaskFlag);
                             // RedFlag is 1 only for an unfinished task whose date is before today.
                             // IsDone 1 always gives 0.
@@ -218,37 +218,37 @@ namespace TaskMaster
                         // parts blank.
                         if (vTWDFlag == 0)
                         {
-                            XmlElement xmlPeriodName = xmlDoc.CreateElement("PeriodName");
+                            XmlElement xmlPeriodName = xmlTask.CreateElement("PeriodName");
                             xmlPeriodName.InnerText = "Task With Date";
                             xmlTaskMonth.AppendChild(xmlPeriodName);
-                            XmlElement xmlPeriodNo = xmlDoc.CreateElement("PeriodNo");
+                            XmlElement xmlPeriodNo = xmlTask.CreateElement("PeriodNo");
                             xmlPeriodNo.InnerText = "Task With Date";
                             xmlTaskMonth.AppendChild(xmlPeriodNo);
-                            XmlElement xmlPeriodValue = xmlDoc.CreateElement("PeriodValue");
+                            XmlElement xmlPeriodValue = xmlTask.CreateElement("PeriodValue");
                             xmlPeriodValue.InnerText = "Task With Date";
                             xmlTaskMonth.AppendChild(xmlPeriodValue);
-                            XmlElement xmlPeriodDate = xmlDoc.CreateElement("PeriodDate");
+                            XmlElement xmlPeriodDate = xmlTask.CreateElement("PeriodDate");
                             xmlPeriodDate.InnerText = "Task With Date";
                             xmlTaskMonth.AppendChild(xmlPeriodDate);
-                            XmlElement xmlPeriodVal = xmlDoc.CreateElement("PeriodVal");
+                            XmlElement xmlPeriodVal = xmlTask.CreateElement("PeriodVal");
                             xmlPeriodVal.InnerText = "Task With Date";
                             xmlTaskMonth.AppendChild(xmlPeriodVal);
                         }
                         else
                         {
-                            XmlElement xmlPeriodName = xmlDoc.CreateElement("PeriodName");
+                            XmlElement xmlPeriodName = xmlTask.CreateElement("PeriodName");
                             xmlPeriodName.InnerText = "";
                             xmlTaskMonth.AppendChild(xmlPeriodName);
-                            XmlElement xmlPeriodNo = xmlDoc.CreateElement("PeriodNo");
+                            XmlElement xmlPeriodNo = xmlTask.CreateElement("PeriodNo");
                             xmlPeriodNo.InnerText = "";
                             xmlTaskMonth.AppendChild(xmlPeriodNo);
-                            XmlElement xmlPeriodValue = xmlDoc.CreateElement("PeriodValue");
+                            XmlElement xmlPeriodValue = xmlTask.CreateElement("PeriodValue");
                             xmlPeriodValue.InnerText = "";
                             xmlTaskMonth.AppendChild(xmlPeriodValue);
-                            XmlElement xmlPeriodDate = xmlDoc.CreateElement("PeriodDate");
+                            XmlElement xmlPeriodDate = xmlTask.CreateElement("PeriodDate");
                             xmlPeriodDate.InnerText = "";
                             xmlTaskMonth.AppendChild(xmlPeriodDate);
-                            XmlElement xmlPeriodVal = xmlDoc.CreateElement("PeriodVal");
+                            XmlElement xmlPeriodVal = xmlTask.CreateElement("PeriodVal");
                             xmlPeriodVal.InnerText = "|";
                             xmlTaskMonth.AppendChild(xmlPeriodVal);
                         }
@@ -258,24 +258,24 @@ namespace TaskMaster
                     DataRow[] drWithDef = dt.Select("TaskYear='1900' And AgoGroup=''", "DefaultEntry DESC");
                     if (drWithDef.Length != 0)
                     {
-                        XmlElement xmlTaskMonth = xmlDoc.CreateElement("TaskMonth");
+                        XmlElement xmlTaskMonth = xmlTask.CreateElement("TaskMonth");
                         xmlTaskDetails.AppendChild(xmlTaskMonth);
                         foreach (DataRow row in drWithDef)
                         {
-                            XmlElement xmlTaskItem = xmlDoc.CreateElement("Task");
+                            XmlElement xmlTaskItem = xmlTask.CreateElement("Task");
                             xmlTaskMonth.AppendChild(xmlTaskItem);
 
-                            XmlElement xmlTaskId = xmlDoc.CreateElement("TaskId");
+                            XmlElement xmlTaskId = xmlTask.CreateElement("TaskId");
                             xmlTaskId.InnerText = Convert.ToString(row["TaskId"]);
                             xmlTaskItem.AppendChild(xmlTaskId);
                             
-                            XmlElement xmlTaskName = xmlDoc.CreateElement("TaskName");
+                            XmlElement xmlTaskName = xmlTask.CreateElement("TaskName");
                             xmlTaskName.InnerText = Convert.ToString(row["TaskName"]);
                             xmlTaskItem.AppendChild(xmlTaskName);
 
-                            XmlElement xmlTaskDate = xmlDoc.CreateElement("TaskDate");
+                            XmlElement xmlTaskDate = xmlTask.CreateElement("TaskDate");
                             xmlTaskItem.AppendChild(xmlTaskDate);
-                            XmlElement xmlTaskDateFull = xmlDoc.CreateElement("TaskDateFull");
+                            XmlElement xmlTaskDateFull = xmlTask.CreateElement("TaskDateFull");
                             xmlTaskItem.AppendChild(xmlTaskDateFull);
                             if (Convert.ToDateTime(row["TaskDate"]).ToString("yyyy-MM-dd") != "1900-01-01")
                             {
@@ -283,14 +283,14 @@ namespace TaskMaster
                                 xmlTaskDateFull.InnerText = Convert.ToDateTime(row["TaskDate"]).ToString("dd/MM/yyyy");
                             }
 
-                            XmlElement xmlTaskIsDone = xmlDoc.CreateElement("IsDone");
+                            XmlElement xmlTaskIsDone = xmlTask.CreateElement("IsDone");
                             xmlTaskIsDone.InnerText = Convert.ToString(row["IsDone"]);
                             xmlTaskItem.AppendChild(xmlTaskIsDone);
 
                             int vAssignToId = Convert.ToInt32(row["AssignToId"]);
-                            XmlElement xmlTaskAssignToId = xmlDoc.CreateElement("AssignToId");
+                            XmlElement xmlTaskAssignToId = xmlTask.CreateElement("AssignToId");
                             xmlTaskItem.AppendChild(xmlTaskAssignToId);
-                            XmlElement xmlTaskAssignTo = xmlDoc.CreateElement("AssignTo");
+                            XmlElement xmlTaskAssignTo = xmlTask.CreateElement("AssignTo");
                             xmlTaskItem.AppendChild(xmlTaskAssignTo);
                             if (vAssignToId != vUserId)
                             {
@@ -298,13 +298,13 @@ namespace TaskMaster
                                 xmlTaskAssignTo.InnerText = Convert.ToString(row["AssignTo"]);
                             }
 
-                            XmlElement xmlTaskRemindMe = xmlDoc.CreateElement("RemindMe");
+                            XmlElement xmlTaskRemindMe = xmlTask.CreateElement("RemindMe");
                             xmlTaskRemindMe.InnerText = Convert.ToString(row["RemindMe"]);
                             xmlTaskItem.AppendChild(xmlTaskRemindMe);
 
-                            XmlElement xmlTaskRemindDate = xmlDoc.CreateElement("RemindDate");
+                            XmlElement xmlTaskRemindDate = xmlTask.CreateElement("RemindDate");
                             xmlTaskItem.AppendChild(xmlTaskRemindDate);
-                            XmlElement xmlTaskRemindDateFull = xmlDoc.CreateElement("RemindDateFull");
+                            XmlElement xmlTaskRemindDateFull = xmlTask.CreateElement("RemindDateFull");
                             xmlTaskItem.AppendChild(xmlTaskRemindDateFull);
                             if (Convert.ToDateTime(row["RemindDate"]).ToString("yyyy-MM-dd") == "1900-01-01") { }
                             else 
@@ -315,7 +315,7 @@ namespace TaskMaster
 
                             DateTime dtTaskDate = Convert.ToDateTime(row["TaskDate"]);
                             Int32 vIsDone = Convert.ToInt32(row["IsDone"]);
-                            XmlElement xmlTaskFlag = xmlDoc.CreateElement("RedFlag");
+                            XmlElement xmlTaskFlag = xmlTask.CreateElement("RedFlag");
                             xmlTaskItem.AppendChild(xmlTaskFlag);
                             if (vIsDone == 0)
                             {
@@ -336,37 +336,37 @@ namespace TaskMaster
 
                         if (vTWDFlag == 0)
                         {
-                            XmlElement xmlPeriodName = xmlDoc.CreateElement("PeriodName");
+                            XmlElement xmlPeriodName = xmlTask.CreateElement("PeriodName");
                             xmlPeriodName.InnerText = "Task Without Date";
                             xmlTaskMonth.AppendChild(xmlPeriodName);
-                            XmlElement xmlPeriodNo = xmlDoc.CreateElement("PeriodNo");
+                            XmlElement xmlPeriodNo = xmlTask.CreateElement("PeriodNo");
                             xmlPeriodNo.InnerText = "Task Without Date";
                             xmlTaskMonth.AppendChild(xmlPeriodNo);
-                            XmlElement xmlPeriodValue = xmlDoc.CreateElement("PeriodValue");
+                            XmlElement xmlPeriodValue = xmlTask.CreateElement("PeriodValue");
                             xmlPeriodValue.InnerText = "Task Without Date";
                             xmlTaskMonth.AppendChild(xmlPeriodValue);
-                            XmlElement xmlPeriodDate = xmlDoc.CreateElement("PeriodDate");
+                            XmlElement xmlPeriodDate = xmlTask.CreateElement("PeriodDate");
                             xmlPeriodDate.InnerText = "Task Without Date";
                             xmlTaskMonth.AppendChild(xmlPeriodDate);
-                            XmlElement xmlPeriodVal = xmlDoc.CreateElement("PeriodVal");
+                            XmlElement xmlPeriodVal = xmlTask.CreateElement("PeriodVal");
                             xmlPeriodVal.InnerText = "Task Without Date";
                             xmlTaskMonth.AppendChild(xmlPeriodVal);
                         }
                         else
                         {
-                            XmlElement xmlPeriodName = xmlDoc.CreateElement("PeriodName");
+                            XmlElement xmlPeriodName = xmlTask.CreateElement("PeriodName");
                             xmlPeriodName.InnerText = "";
                             xmlTaskMonth.AppendChild(xmlPeriodName);
-                            XmlElement xmlPeriodNo = xmlDoc.CreateElement("PeriodNo");
+                            XmlElement xmlPeriodNo = xmlTask.CreateElement("PeriodNo");
                             xmlPeriodNo.InnerText = "";
                             xmlTaskMonth.AppendChild(xmlPeriodNo);
-                            XmlElement xmlPeriodValue = xmlDoc.CreateElement("PeriodValue");
+                            XmlElement xmlPeriodValue = xmlTask.CreateElement("PeriodValue");
                             xmlPeriodValue.InnerText = "";
                             xmlTaskMonth.AppendChild(xmlPeriodValue);
-                            XmlElement xmlPeriodDate = xmlDoc.CreateElement("PeriodDate");
+                            XmlElement xmlPeriodDate = xmlTask.CreateElement("PeriodDate");
                             xmlPeriodDate.InnerText = "";
                             xmlTaskMonth.AppendChild(xmlPeriodDate);
-                            XmlElement xmlPeriodVal = xmlDoc.CreateElement("PeriodVal");
+                            XmlElement xmlPeriodVal = xmlTask.CreateElement("PeriodVal");
                             xmlPeriodVal.InnerText = "|";
                             xmlTaskMonth.AppendChild(xmlPeriodVal);
                         }
@@ -383,7 +383,7 @@ namespace TaskMaster
                         DataTable dtAgoGroups = dtGroupTasks.DefaultView.ToTable(true, "AgoGroup");
                         foreach (DataRow drGroup in dtAgoGroups.Rows)
                         {
-                            XmlElement xmlTaskMonth = xmlDoc.CreateElement("TaskMonth");
+                            XmlElement xmlTaskMonth = xmlTask.CreateElement("TaskMonth");
                             xmlTaskDetails.AppendChild(xmlTaskMonth);
                             DataRow[] drGroupTasks = null;
                             string vAgoGroup = Convert.ToString(drGroup["AgoGroup"]);
@@ -392,21 +392,21 @@ namespace TaskMaster
                             drGroupTasks = dtGroupTasks.Select("AgoGroup='" + vAgoGroup.Replace("'", "''") + "'");
                             foreach (DataRow row in drGroupTasks)
                             {
-                                XmlElement xmlTaskItem = xmlDoc.CreateElement("Task");
+                                XmlElement xmlTaskItem = xmlTask.CreateElement("Task");
                                 xmlTaskMonth.AppendChild(xmlTaskItem);
 
-                                XmlElement xmlTaskId = xmlDoc.CreateElement("TaskId");
+                                XmlElement xmlTaskId = xmlTask.CreateElement("TaskId");
                                 xmlTaskId.InnerText = Convert.ToString(row["TaskId"]);
                                 xmlTaskItem.AppendChild(xmlTaskId);
                                 
 
-                                XmlElement xmlTaskName = xmlDoc.CreateElement("TaskName");
+                                XmlElement xmlTaskName = xmlTask.CreateElement("TaskName");
                                 xmlTaskName.InnerText = Convert.ToString(row["TaskName"]);
                                 xmlTaskItem.AppendChild(xmlTaskName);
 
-                                XmlElement xmlTaskDate = xmlDoc.CreateElement("TaskDate");
+                                XmlElement xmlTaskDate = xmlTask.CreateElement("TaskDate");
                                 xmlTaskItem.AppendChild(xmlTaskDate);
-                                XmlElement xmlTaskDateFull = xmlDoc.CreateElement("TaskDateFull");
+                                XmlElement xmlTaskDateFull = xmlTask.CreateElement("TaskDateFull");
                                 xmlTaskItem.AppendChild(xmlTaskDateFull);
                                 if (Convert.ToDateTime(row["TaskDate"]).ToString("yyyy-MM-dd") == "1900-01-01") { }
                                 else 
@@ -415,14 +415,14 @@ namespace TaskMaster
                                     xmlTaskDateFull.InnerText = Convert.ToDateTime(row["TaskDate"]).ToString("dd/MM/yyyy");
                                 }
 
-                                XmlElement xmlTaskIsDone = xmlDoc.CreateElement("IsDone");
+                                XmlElement xmlTaskIsDone = xmlTask.CreateElement("IsDone");
                                 xmlTaskIsDone.InnerText = Convert.ToString(row["IsDone"]);
                                 xmlTaskItem.AppendChild(xmlTaskIsDone);
 
                                 int vAssignToId = Convert.ToInt32(row["AssignToId"]);
-                                XmlElement xmlTaskAssignToId = xmlDoc.CreateElement("AssignToId");
+                                XmlElement xmlTaskAssignToId = xmlTask.CreateElement("AssignToId");
                                 xmlTaskItem.AppendChild(xmlTaskAssignToId);
-                                XmlElement xmlTaskAssignTo = xmlDoc.CreateElement("AssignTo");
+                                XmlElement xmlTaskAssignTo = xmlTask.CreateElement("AssignTo");
                                 xmlTaskItem.AppendChild(xmlTaskAssignTo);
                                 if (vAssignToId == vUserId) { }
                                 else
@@ -431,13 +431,13 @@ namespace TaskMaster
                                     xmlTaskAssignTo.InnerText = Convert.ToString(row["AssignTo"]);
                                 }
 
-                                XmlElement xmlTaskRemindMe = xmlDoc.CreateElement("RemindMe");
+                                XmlElement xmlTaskRemindMe = xmlTask.CreateElement("RemindMe");
                                 xmlTaskRemindMe.InnerText = Convert.ToString(row["RemindMe"]);
                                 xmlTaskItem.AppendChild(xmlTaskRemindMe);
 
-                                XmlElement xmlTaskRemindDate = xmlDoc.CreateElement("RemindDate");
+                                XmlElement xmlTaskRemindDate = xmlTask.CreateElement("RemindDate");
                                 xmlTaskItem.AppendChild(xmlTaskRemindDate);
-                                XmlElement xmlTaskRemindDateFull = xmlDoc.CreateElement("RemindDateFull");
+                                XmlElement xmlTaskRemindDateFull = xmlTask.CreateElement("RemindDateFull");
                                 xmlTaskItem.AppendChild(xmlTaskRemindDateFull);
                                 if (Convert.ToDateTime(row["RemindDate"]).ToString("yyyy-MM-dd") == "1900-01-01") { }
                                 else 
@@ -448,7 +448,7 @@ namespace TaskMaster
 
                                 DateTime dtTaskDate = Convert.ToDateTime(row["TaskDate"]);
                                 Int32 vIsDone = Convert.ToInt32(row["IsDone"]);
-                                XmlElement xmlTaskFlag = xmlDoc.CreateElement("RedFlag");
+                                XmlElement xmlTaskFlag = xmlTask.CreateElement("RedFlag");
                                 xmlTaskItem.AppendChild(xmlTaskFlag);
                                 if (vIsDone == 0)
                                 {
@@ -474,56 +474,56 @@ namespace TaskMaster
                                 // is used as the label.
                                 if (vAgoGroup != "")
                                 {
-                                    XmlElement xmlPeriodName = xmlDoc.CreateElement("PeriodName");
+                                    XmlElement xmlPeriodName = xmlTask.CreateElement("PeriodName");
                                     xmlPeriodName.InnerText = vAgoGroup.Trim();
                                     xmlTaskMonth.AppendChild(xmlPeriodName);
-                                    XmlElement xmlPeriodNo = xmlDoc.CreateElement("PeriodNo");
+                                    XmlElement xmlPeriodNo = xmlTask.CreateElement("PeriodNo");
                                     xmlPeriodNo.InnerText = vAgoGroup.Trim();
                                     xmlTaskMonth.AppendChild(xmlPeriodNo);
-                                    XmlElement xmlPeriodValue = xmlDoc.CreateElement("PeriodValue");
+                                    XmlElement xmlPeriodValue = xmlTask.CreateElement("PeriodValue");
                                     xmlPeriodValue.InnerText = vAgoGroup.Trim();
                                     xmlTaskMonth.AppendChild(xmlPeriodValue);
-                                    XmlElement xmlPeriodDate = xmlDoc.CreateElement("PeriodDate");
+                                    XmlElement xmlPeriodDate = xmlTask.CreateElement("PeriodDate");
                                     xmlPeriodDate.InnerText = vAgoGroup.Trim();
                                     xmlTaskMonth.AppendChild(xmlPeriodDate);
-                                    XmlElement xmlPeriodVal = xmlDoc.CreateElement("PeriodVal");
+                                    XmlElement xmlPeriodVal = xmlTask.CreateElement("PeriodVal");
                                     xmlPeriodVal.InnerText = vAgoGroup.Trim();
                                     xmlTaskMonth.AppendChild(xmlPeriodVal);
                                 }
                                 else
                                 {
-                                    XmlElement xmlPeriodName = xmlDoc.CreateElement("PeriodName");
+                                    XmlElement xmlPeriodName = xmlTask.CreateElement("PeriodName");
                                     xmlPeriodName.InnerText = "Task Without Date";
                                     xmlTaskMonth.AppendChild(xmlPeriodName);
-                                    XmlElement xmlPeriodNo = xmlDoc.CreateElement("PeriodNo");
+                                    XmlElement xmlPeriodNo = xmlTask.CreateElement("PeriodNo");
                                     xmlPeriodNo.InnerText = "Task Without Date";
                                     xmlTaskMonth.AppendChild(xmlPeriodNo);
-                                    XmlElement xmlPeriodValue = xmlDoc.CreateElement("PeriodValue");
+                                    XmlElement xmlPeriodValue = xmlTask.CreateElement("PeriodValue");
                                     xmlPeriodValue.InnerText = "Task Without Date";
                                     xmlTaskMonth.AppendChild(xmlPeriodValue);
-                                    XmlElement xmlPeriodDate = xmlDoc.CreateElement("PeriodDate");
+                                    XmlElement xmlPeriodDate = xmlTask.CreateElement("PeriodDate");
                                     xmlPeriodDate.InnerText = "Task Without Date";
                                     xmlTaskMonth.AppendChild(xmlPeriodDate);
-                                    XmlElement xmlPeriodVal = xmlDoc.CreateElement("PeriodVal");
+                                    XmlElement xmlPeriodVal = xmlTask.CreateElement("PeriodVal");
                                     xmlPeriodVal.InnerText = "Task Without Date";
                                     xmlTaskMonth.AppendChild(xmlPeriodVal);
                                 }
                             }
                             else
                             {
-                                XmlElement xmlPeriodName = xmlDoc.CreateElement("PeriodName");
+                                XmlElement xmlPeriodName = xmlTask.CreateElement("PeriodName");
                                 xmlPeriodName.InnerText = "";
                                 xmlTaskMonth.AppendChild(xmlPeriodName);
-                                XmlElement xmlPeriodNo = xmlDoc.CreateElement("PeriodNo");
+                                XmlElement xmlPeriodNo = xmlTask.CreateElement("PeriodNo");
                                 xmlPeriodNo.InnerText = "";
                                 xmlTaskMonth.AppendChild(xmlPeriodNo);
-                                XmlElement xmlPeriodValue = xmlDoc.CreateElement("PeriodValue");
+                                XmlElement xmlPeriodValue = xmlTask.CreateElement("PeriodValue");
                                 xmlPeriodValue.InnerText = "";
                                 xmlTaskMonth.AppendChild(xmlPeriodValue);
-                                XmlElement xmlPeriodDate = xmlDoc.CreateElement("PeriodDate");
+                                XmlElement xmlPeriodDate = xmlTask.CreateElement("PeriodDate");
                                 xmlPeriodDate.InnerText = "";
                                 xmlTaskMonth.AppendChild(xmlPeriodDate);
-                                XmlElement xmlPeriodVal = xmlDoc.CreateElement("PeriodVal");
+                                XmlElement xmlPeriodVal = xmlTask.CreateElement("PeriodVal");
                                 xmlPeriodVal.InnerText = "|";
                                 xmlTaskMonth.AppendChild(xmlPeriodVal);
                             }
@@ -555,25 +555,25 @@ namespace TaskMaster
                             // "Task Without Date" instead of being split by month.
                             if (year == 1900)
                             {
-                                XmlElement xmlTaskMonth = xmlDoc.CreateElement("TaskMonth");
+                                XmlElement xmlTaskMonth = xmlTask.CreateElement("TaskMonth");
                                 xmlTaskDetails.AppendChild(xmlTaskMonth);
 
                                 foreach (DataRow row in dr)
                                 {
-                                    XmlElement xmlTaskItem = xmlDoc.CreateElement("Task");
+                                    XmlElement xmlTaskItem = xmlTask.CreateElement("Task");
                                     xmlTaskMonth.AppendChild(xmlTaskItem);
 
-                                    XmlElement xmlTaskId = xmlDoc.CreateElement("TaskId");                                    
+                                    XmlElement xmlTaskId = xmlTask.CreateElement("TaskId");                                    
                                     xmlTaskId.InnerText = Convert.ToString(row["TaskId"]);
                                     xmlTaskItem.AppendChild(xmlTaskId);
 
-                                    XmlElement xmlTaskName = xmlDoc.CreateElement("TaskName");
+                                    XmlElement xmlTaskName = xmlTask.CreateElement("TaskName");
                                     xmlTaskName.InnerText = Convert.ToString(row["TaskName"]);
                                     xmlTaskItem.AppendChild(xmlTaskName);
 
-                                    XmlElement xmlTaskDate = xmlDoc.CreateElement("TaskDate");
+                                    XmlElement xmlTaskDate = xmlTask.CreateElement("TaskDate");
                                     xmlTaskItem.AppendChild(xmlTaskDate);
-                                    XmlElement xmlTaskDateFull = xmlDoc.CreateElement("TaskDateFull");
+                                    XmlElement xmlTaskDateFull = xmlTask.CreateElement("TaskDateFull");
                                     xmlTaskItem.AppendChild(xmlTaskDateFull);
                                     if (Convert.ToDateTime(row["TaskDate"]).ToString("yyyy-MM-dd") != "1900-01-01")
                                     {
@@ -581,7 +581,7 @@ namespace TaskMaster
                                         xmlTaskDateFull.InnerText = Convert.ToDateTime(row["TaskDate"]).ToString("dd/MM/yyyy");
                                     }
 
-                                    XmlElement xmlTaskIsDone = xmlDoc.CreateElement("IsDone");
+                                    XmlElement xmlTaskIsDone = xmlTask.CreateElement("IsDone");
                                     xmlTaskIsDone.InnerText = Convert.ToString(row["IsDone"]);
                                     xmlTaskItem.AppendChild(xmlTaskIsDone);
                                     
@@ -590,9 +590,9 @@ namespace TaskMaster
                                     year = Convert.ToInt32(row["TaskYear"]);
 
                                     int vAssignToId = Convert.ToInt32(row["AssignToId"]);
-                                    XmlElement xmlTaskAssignToId = xmlDoc.CreateElement("AssignToId");
+                                    XmlElement xmlTaskAssignToId = xmlTask.CreateElement("AssignToId");
                                     xmlTaskItem.AppendChild(xmlTaskAssignToId);
-                                    XmlElement xmlTaskAssignTo = xmlDoc.CreateElement("AssignTo");
+                                    XmlElement xmlTaskAssignTo = xmlTask.CreateElement("AssignTo");
                                     xmlTaskItem.AppendChild(xmlTaskAssignTo);
                                     if (vAssignToId != vUserId)
                                     {
@@ -600,13 +600,13 @@ namespace TaskMaster
                                         xmlTaskAssignTo.InnerText = Convert.ToString(row["AssignTo"]);
                                     }
 
-                                    XmlElement xmlTaskRemindMe = xmlDoc.CreateElement("RemindMe");
+                                    XmlElement xmlTaskRemindMe = xmlTask.CreateElement("RemindMe");
                                     xmlTaskRemindMe.InnerText = Convert.ToString(row["RemindMe"]);
                                     xmlTaskItem.AppendChild(xmlTaskRemindMe);
 
-                                    XmlElement xmlTaskRemindDate = xmlDoc.CreateElement("RemindDate");
+                                    XmlElement xmlTaskRemindDate = xmlTask.CreateElement("RemindDate");
                                     xmlTaskItem.AppendChild(xmlTaskRemindDate);
-                                    XmlElement xmlTaskRemindDateFull = xmlDoc.CreateElement("RemindDateFull");
+                                    XmlElement xmlTaskRemindDateFull = xmlTask.CreateElement("RemindDateFull");
                                     xmlTaskItem.AppendChild(xmlTaskRemindDateFull);
                                     if (Convert.ToDateTime(row["RemindDate"]).ToString("yyyy-MM-dd") == "1900-01-01") { }
                                     else 
@@ -617,7 +617,7 @@ namespace TaskMaster
 
                                     DateTime dtTaskDate = Convert.ToDateTime(row["TaskDate"]);
                                     Int32 vIsDone = Convert.ToInt32(row["IsDone"]);
-                                    XmlElement xmlTaskFlag = xmlDoc.CreateElement("RedFlag");
+                                    XmlElement xmlTaskFlag = xmlTask.CreateElement("RedFlag");
                                     xmlTaskItem.AppendChild(xmlTaskFlag);
                                     if (vIsDone == 0)
                                     {
@@ -638,37 +638,37 @@ namespace TaskMaster
 
                                 if (vTWDFlag == 0)
                                 {
-                                    XmlElement xmlPeriodName = xmlDoc.CreateElement("PeriodName");
+                                    XmlElement xmlPeriodName = xmlTask.CreateElement("PeriodName");
                                     xmlPeriodName.InnerText = "Task Without Date";
                                     xmlTaskMonth.AppendChild(xmlPeriodName);
-                                    XmlElement xmlPeriodNo = xmlDoc.CreateElement("PeriodNo");
+                                    XmlElement xmlPeriodNo = xmlTask.CreateElement("PeriodNo");
                                     xmlPeriodNo.InnerText = "Task Without Date";
                                     xmlTaskMonth.AppendChild(xmlPeriodNo);
-                                    XmlElement xmlPeriodValue = xmlDoc.CreateElement("PeriodValue");
+                                    XmlElement xmlPeriodValue = xmlTask.CreateElement("PeriodValue");
                                     xmlPeriodValue.InnerText = "Task Without Date";
                                     xmlTaskMonth.AppendChild(xmlPeriodValue);
-                                    XmlElement xmlPeriodDate = xmlDoc.CreateElement("PeriodDate");
+                                    XmlElement xmlPeriodDate = xmlTask.CreateElement("PeriodDate");
                                     xmlPeriodDate.InnerText = "Task Without Date";
                                     xmlTaskMonth.AppendChild(xmlPeriodDate);
-                                    XmlElement xmlPeriodVal = xmlDoc.CreateElement("PeriodVal");
+                                    XmlElement xmlPeriodVal = xmlTask.CreateElement("PeriodVal");
                                     xmlPeriodVal.InnerText = "Task Without Date";
                                     xmlTaskMonth.AppendChild(xmlPeriodVal);
                                 }
                                 else
                                 {
-                                    XmlElement xmlPeriodName = xmlDoc.CreateElement("PeriodName");
+                                    XmlElement xmlPeriodName = xmlTask.CreateElement("PeriodName");
                                     xmlPeriodName.InnerText = "";
                                     xmlTaskMonth.AppendChild(xmlPeriodName);
-                                    XmlElement xmlPeriodNo = xmlDoc.CreateElement("PeriodNo");
+                                    XmlElement xmlPeriodNo = xmlTask.CreateElement("PeriodNo");
                                     xmlPeriodNo.InnerText = "";
                                     xmlTaskMonth.AppendChild(xmlPeriodNo);
-                                    XmlElement xmlPeriodValue = xmlDoc.CreateElement("PeriodValue");
+                                    XmlElement xmlPeriodValue = xmlTask.CreateElement("PeriodValue");
                                     xmlPeriodValue.InnerText = "";
                                     xmlTaskMonth.AppendChild(xmlPeriodValue);
-                                    XmlElement xmlPeriodDate = xmlDoc.CreateElement("PeriodDate");
+                                    XmlElement xmlPeriodDate = xmlTask.CreateElement("PeriodDate");
                                     xmlPeriodDate.InnerText = "";
                                     xmlTaskMonth.AppendChild(xmlPeriodDate);
-                                    XmlElement xmlPeriodVal = xmlDoc.CreateElement("PeriodVal");
+                                    XmlElement xmlPeriodVal = xmlTask.CreateElement("PeriodVal");
                                     xmlPeriodVal.InnerText = "|";
                                     xmlTaskMonth.AppendChild(xmlPeriodVal);
                                 }
@@ -681,7 +681,7 @@ namespace TaskMaster
                                 DataTable dtMonths = dtYearTasks.DefaultView.ToTable(true, "TaskMonth");
                                 foreach (DataRow drMonth in dtMonths.Rows)
                                 {
-                                    XmlElement xmlTaskMonth = xmlDoc.CreateElement("TaskMonth");
+                                    XmlElement xmlTaskMonth = xmlTask.CreateElement("TaskMonth");
                                     xmlTaskDetails.AppendChild(xmlTaskMonth);
 
                                     int nMonth = Convert.ToInt32(drMonth["TaskMonth"]);
@@ -689,20 +689,20 @@ namespace TaskMaster
                                     DataRow[] drMonthTasks = dtYearTasks.Select("TaskMonth='" + nMonth + "'", "TaskDate ASC");
                                     foreach (DataRow row in drMonthTasks)
                                     {
-                                        XmlElement xmlTaskItem = xmlDoc.CreateElement("Task");
+                                        XmlElement xmlTaskItem = xmlTask.CreateElement("Task");
                                         xmlTaskMonth.AppendChild(xmlTaskItem);
 
-                                        XmlElement xmlTaskId = xmlDoc.CreateElement("TaskId");
+                                        XmlElement xmlTaskId = xmlTask.CreateElement("TaskId");
                                         xmlTaskId.InnerText = Convert.ToString(row["TaskId"]);
                                         xmlTaskItem.AppendChild(xmlTaskId);
 
-                                        XmlElement xmlTaskName = xmlDoc.CreateElement("TaskName");
+                                        XmlElement xmlTaskName = xmlTask.CreateElement("TaskName");
                                         xmlTaskName.InnerText = Convert.ToString(row["TaskName"]);
                                         xmlTaskItem.AppendChild(xmlTaskName);
 
-                                        XmlElement xmlTaskDate = xmlDoc.CreateElement("TaskDate");
+                                        XmlElement xmlTaskDate = xmlTask.CreateElement("TaskDate");
                                         xmlTaskItem.AppendChild(xmlTaskDate);
-                                        XmlElement xmlTaskDateFull = xmlDoc.CreateElement("TaskDateFull");
+                                        XmlElement xmlTaskDateFull = xmlTask.CreateElement("TaskDateFull");
                                         xmlTaskItem.AppendChild(xmlTaskDateFull);
                                         if (Convert.ToDateTime(row["TaskDate"]).ToString("yyyy-MM-dd") != "1900-01-01")
                                         {
@@ -710,7 +710,7 @@ namespace TaskMaster
                                             xmlTaskDateFull.InnerText = Convert.ToDateTime(row["TaskDate"]).ToString("dd/MM/yyyy");
                                         }
 
-                                        XmlElement xmlTaskIsDone = xmlDoc.CreateElement("IsDone");
+                                        XmlElement xmlTaskIsDone = xmlTask.CreateElement("IsDone");
                                         xmlTaskIsDone.InnerText = Convert.ToString(row["IsDone"]);
                                         xmlTaskItem.AppendChild(xmlTaskIsDone);
 
@@ -719,9 +719,9 @@ namespace TaskMaster
                                         year = Convert.ToInt32(row["TaskYear"]);
                                         
                                         int vAssignToId = Convert.ToInt32(row["AssignToId"]);
-                                        XmlElement xmlTaskAssignToId = xmlDoc.CreateElement("AssignToId");
+                                        XmlElement xmlTaskAssignToId = xmlTask.CreateElement("AssignToId");
                                         xmlTaskItem.AppendChild(xmlTaskAssignToId);
-                                        XmlElement xmlTaskAssignTo = xmlDoc.CreateElement("AssignTo");
+                                        XmlElement xmlTaskAssignTo = xmlTask.CreateElement("AssignTo");
                                         xmlTaskItem.AppendChild(xmlTaskAssignTo);
                                         if (vAssignToId != vUserId)
                                         {
@@ -729,13 +729,13 @@ namespace TaskMaster
                                             xmlTaskAssignTo.InnerText = Convert.ToString(row["AssignTo"]);
                                         }
 
-                                        XmlElement xmlTaskRemindMe = xmlDoc.CreateElement("RemindMe");
+                                        XmlElement xmlTaskRemindMe = xmlTask.CreateElement("RemindMe");
                                         xmlTaskRemindMe.InnerText = Convert.ToString(row["RemindMe"]);
                                         xmlTaskItem.AppendChild(xmlTaskRemindMe);
 
-                                        XmlElement xmlTaskRemindDate = xmlDoc.CreateElement("RemindDate");
+                                        XmlElement xmlTaskRemindDate = xmlTask.CreateElement("RemindDate");
                                         xmlTaskItem.AppendChild(xmlTaskRemindDate);
-                                        XmlElement xmlTaskRemindDateFull = xmlDoc.CreateElement("RemindDateFull");
+                                        XmlElement xmlTaskRemindDateFull = xmlTask.CreateElement("RemindDateFull");
                                         xmlTaskItem.AppendChild(xmlTaskRemindDateFull);
                                         if (Convert.ToDateTime(row["RemindDate"]).ToString("yyyy-MM-dd") == "1900-01-01") { }
                                         else 
@@ -746,7 +746,7 @@ namespace TaskMaster
 
                                         DateTime dtTaskDate = Convert.ToDateTime(row["TaskDate"]);
                                         Int32 vIsDone = Convert.ToInt32(row["IsDone"]);
-                                        XmlElement xmlTaskFlag = xmlDoc.CreateElement("RedFlag");
+                                        XmlElement xmlTaskFlag = xmlTask.CreateElement("RedFlag");
                                         xmlTaskItem.AppendChild(xmlTaskFlag);
                                         if (vIsDone == 0)
                                         {
@@ -767,43 +767,43 @@ namespace TaskMaster
 
                                     if (vTWDFlag == 0)
                                     {
-                                        XmlElement xmlPeriodName = xmlDoc.CreateElement("PeriodName");
+                                        XmlElement xmlPeriodName = xmlTask.CreateElement("PeriodName");
                                         // The month name comes from the current culture, so the
                                         // label depends on the server locale. Example: nMonth 3
                                         // and year 2024 give "March 2024" in English, with
                                         // PeriodNo "3", PeriodValue "2024" and PeriodVal "3|2024".
                                         xmlPeriodName.InnerText = System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(nMonth) + " " + Convert.ToString(year);
                                         xmlTaskMonth.AppendChild(xmlPeriodName);
-                                        XmlElement xmlPeriodNo = xmlDoc.CreateElement("PeriodNo");
+                                        XmlElement xmlPeriodNo = xmlTask.CreateElement("PeriodNo");
                                         xmlPeriodNo.InnerText = Convert.ToString(nMonth);
                                         xmlTaskMonth.AppendChild(xmlPeriodNo);
-                                        XmlElement xmlPeriodValue = xmlDoc.CreateElement("PeriodValue");
+                                        XmlElement xmlPeriodValue = xmlTask.CreateElement("PeriodValue");
                                         xmlPeriodValue.InnerText = Convert.ToString(year);
                                         xmlTaskMonth.AppendChild(xmlPeriodValue);
-                                        XmlElement xmlPeriodDate = xmlDoc.CreateElement("PeriodDate");
+                                        XmlElement xmlPeriodDate = xmlTask.CreateElement("PeriodDate");
                                         // PeriodDate is the range start, not the month. Every
                                         // month group of one call carries the same value.
                                         xmlPeriodDate.InnerText = vFromDate.ToString("dd/MM/yyyy");
                                         xmlTaskMonth.AppendChild(xmlPeriodDate);
-                                        XmlElement xmlPeriodVal = xmlDoc.CreateElement("PeriodVal");
+                                        XmlElement xmlPeriodVal = xmlTask.CreateElement("PeriodVal");
                                         xmlPeriodVal.InnerText = Convert.ToString(nMonth) + "|" + Convert.ToString(year);
                                         xmlTaskMonth.AppendChild(xmlPeriodVal);
                                     }
                                     else
                                     {
-                                        XmlElement xmlPeriodName = xmlDoc.CreateElement("PeriodName");
+                                        XmlElement xmlPeriodName = xmlTask.CreateElement("PeriodName");
                                         xmlPeriodName.InnerText = "";
                                         xmlTaskMonth.AppendChild(xmlPeriodName);
-                                        XmlElement xmlPeriodNo = xmlDoc.CreateElement("PeriodNo");
+                                        XmlElement xmlPeriodNo = xmlTask.CreateElement("PeriodNo");
                                         xmlPeriodNo.InnerText = "";
                                         xmlTaskMonth.AppendChild(xmlPeriodNo);
-                                        XmlElement xmlPeriodValue = xmlDoc.CreateElement("PeriodValue");
+                                        XmlElement xmlPeriodValue = xmlTask.CreateElement("PeriodValue");
                                         xmlPeriodValue.InnerText = "";
                                         xmlTaskMonth.AppendChild(xmlPeriodValue);
-                                        XmlElement xmlPeriodDate = xmlDoc.CreateElement("PeriodDate");
+                                        XmlElement xmlPeriodDate = xmlTask.CreateElement("PeriodDate");
                                         xmlPeriodDate.InnerText = "";
                                         xmlTaskMonth.AppendChild(xmlPeriodDate);
-                                        XmlElement xmlPeriodVal = xmlDoc.CreateElement("PeriodVal");
+                                        XmlElement xmlPeriodVal = xmlTask.CreateElement("PeriodVal");
                                         xmlPeriodVal.InnerText = "|";
                                         xmlTaskMonth.AppendChild(xmlPeriodVal);
                                     }
@@ -840,21 +840,21 @@ namespace TaskMaster
                 Int32 vCompTask = 0;
                 if (drComp.Length != 0) { vCompTask = drComp.Length; }
 
-                XmlElement xmlDetail = xmlDoc.CreateElement("Detail");
+                XmlElement xmlDetail = xmlTask.CreateElement("Detail");
                 xmlData.AppendChild(xmlDetail);
-                XmlElement xmlAllTaskCount = xmlDoc.CreateElement("AllTaskCount");
+                XmlElement xmlAllTaskCount = xmlTask.CreateElement("AllTaskCount");
                 xmlAllTaskCount.InnerText = Convert.ToString(vAllTaskCount);
                 xmlDetail.AppendChild(xmlAllTaskCount);
-                XmlElement xmlPenddingTask = xmlDoc.CreateElement("PenddingTask");
+                XmlElement xmlPenddingTask = xmlTask.CreateElement("PenddingTask");
                 xmlPenddingTask.InnerText = Convert.ToString(vPendTask);
                 xmlDetail.AppendChild(xmlPenddingTask);
-                XmlElement xmlCompletedTask = xmlDoc.CreateElement("CompletedTask");
+                XmlElement xmlCompletedTask = xmlTask.CreateElement("CompletedTask");
                 xmlCompletedTask.InnerText = Convert.ToString(vCompTask);
                 xmlDetail.AppendChild(xmlCompletedTask);
-                XmlElement xmlTaskStatus = xmlDoc.CreateElement("TaskStatus");
+                XmlElement xmlTaskStatus = xmlTask.CreateElement("TaskStatus");
                 xmlTaskStatus.InnerText = Convert.ToString(vTaskStatus);
                 xmlDetail.AppendChild(xmlTaskStatus);
-                XmlElement xmlTaskFilterFlag = xmlDoc.CreateElement("FilterFlag");
+                XmlElement xmlTaskFilterFlag = xmlTask.CreateElement("FilterFlag");
                 xmlTaskFilterFlag.InnerText = Convert.ToString(vFilterFlag);
                 // FilterFlag is 0 for the grouped-by-kind layout and 1 for the year/month layout.
                 xmlDetail.AppendChild(xmlTaskFilterFlag);                
@@ -865,17 +865,17 @@ namespace TaskMaster
                 // and UserName pairs. No match leaves UserDetail empty.
                 if (dtUser == null) { throw new Exception(ocTask.ErrorLog); }
                 ////Creating User Details
-                XmlElement xmlUserDetail = xmlDoc.CreateElement("UserDetail");
+                XmlElement xmlUserDetail = xmlTask.CreateElement("UserDetail");
                 xmlData.AppendChild(xmlUserDetail);
                 //Insert a new element in xml table. 
                 foreach (DataRow row in dtUser.Rows)
                 {
 
-                    XmlElement xmlUserId = xmlDoc.CreateElement("UserId");
+                    XmlElement xmlUserId = xmlTask.CreateElement("UserId");
                     xmlUserId.InnerText = Convert.ToString(row["UserId"]);
                     xmlUserDetail.AppendChild(xmlUserId);
 
-                    XmlElement xmlUserName = xmlDoc.CreateElement("UserName");
+                    XmlElement xmlUserName = xmlTask.CreateElement("UserName");
                     // Name is first and last joined by one space. A missing part leaves a leading
                     // or trailing space.
                     xmlUserName.InnerText = Convert.ToString(row["FirstName"]) + " " + Convert.ToString(row["LastName"]);
@@ -883,7 +883,7 @@ namespace TaskMaster
                 }
 
                 //Save the contents of task xml.                
-                xmlDoc.Save(vFilePath);
+                xmlTask.Save(vFilePath);
                 return true;
             }
             catch (Exception ex)

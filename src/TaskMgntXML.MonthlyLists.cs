@@ -27,7 +27,7 @@ namespace TaskMaster
                 DataRow[] drToMonth;
                 DateTime vFrom;
                 DateTime vTo;
-                DataTable dtTasks = new DataTable();
+                DataTable TDT = new DataTable();
 
                 //Generate From date
                 vFrom = new DateTime(vFromYear, vFromMonth, 1);
@@ -39,10 +39,10 @@ namespace TaskMaster
                 vTo = new DateTime(vToYear, vToMonth, LastVal);
 
                 //Get Tasks into DataTable
-                dtTasks = ocTask.GetTaskDetailsUser(vFrom.Date, vTo.Date, vEventId, vTStatus, vUserId);
+                TDT = ocTask.GetTaskDetailsUser(vFrom.Date, vTo.Date, vEventId, vTStatus, vUserId);
                 // A null table is how the data layer reports failure; its ErrorLog text becomes
                 // the message caught below.
-                if (dtTasks == null)
+                if (TDT == null)
                 {
                     throw new Exception(ocTask.ErrorLog);
                 }
@@ -52,7 +52,7 @@ namespace TaskMaster
                 DateTime llastDate = new DateTime(vFrom.Year, vFrom.Month, LastDate);
 
                 //Task for Month1
-                drFromMonth = dtTasks.Select("TaskDate>='" + vFrom + "' AND TaskDate<='" + llastDate + "'");
+                drFromMonth = TDT.Select("TaskDate>='" + vFrom + "' AND TaskDate<='" + llastDate + "'");
                 List<Dictionary<string, string>> FromMonthList = new List<Dictionary<string, string>>();
                 if (drFromMonth.Length != 0)
                 {
@@ -91,7 +91,7 @@ namespace TaskMaster
                 // Second block covers the last month of the requested range, from its first day up
                 // to the To date. When From and To fall in the same month, both lists hold the
                 // same tasks.
-                drToMonth = dtTasks.Select("TaskDate>='" + vToMonthStart + "' AND TaskDate<='" + vTo + "'");
+                drToMonth = TDT.Select("TaskDate>='" + vToMonthStart + "' AND TaskDate<='" + vTo + "'");
                 List<Dictionary<string, string>> ToMonthList = new List<Dictionary<string, string>>();
                 if (drToMonth.Length != 0)
                 {
@@ -169,10 +169,10 @@ namespace TaskMaster
                 // The window starts eleven months before the wedding month so that twelve months
                 // end with the wedding month itself. Example: wedding 15 Jun 2025 gives 1 Jul 2024
                 // as the first month.
-                DateTime vMonthDate = WeddingDate.AddMonths(-11);
-                DateTime FDate = new DateTime(vMonthDate.Year, vMonthDate.Month, 1);
-                int LastDate = DateTime.DaysInMonth(vMonthDate.Year, vMonthDate.Month);
-                DateTime LDate = new DateTime(vMonthDate.Year, vMonthDate.Month, LastDate);
+                DateTime dfd = WeddingDate.AddMonths(-11);
+                DateTime FDate = new DateTime(dfd.Year, dfd.Month, 1);
+                int LastDate = DateTime.DaysInMonth(dfd.Year, dfd.Month);
+                DateTime LDate = new DateTime(dfd.Year, dfd.Month, LastDate);
                 int vCounter = 1;
                 int vCounter2 = 1;
                 //While loop for generate month
@@ -184,16 +184,16 @@ namespace TaskMaster
 
                     // One database call per month, twelve in all; the limit and page number are
                     // applied to each month separately, not to the year as a whole.
-                    DataTable dtTasks = ocTask.GetTaskDetails(FDate.Date, LDate.Date, vEventId, vTStatus, vTaskSearch, vLimit, vPageNo);
-                    if (dtTasks == null)
+                    DataTable TDT = ocTask.GetTaskDetails(FDate.Date, LDate.Date, vEventId, vTStatus, vTaskSearch, vLimit, vPageNo);
+                    if (TDT == null)
                     {
                         throw new Exception(ocTask.ErrorLog);
                     }
 
                     List<Dictionary<string, string>> lTaskList = new List<Dictionary<string, string>>();
-                    if (dtTasks.Rows.Count > 0)
+                    if (TDT.Rows.Count > 0)
                     {
-                        foreach (DataRow dr in dtTasks.Rows)
+                        foreach (DataRow dr in TDT.Rows)
                         {
                             Dictionary<string, string> lTask = new Dictionary<string, string>();
                             lTask.Add("TaskId", Convert.ToString(dr["TaskId"]));
@@ -239,7 +239,7 @@ namespace TaskMaster
                     }
                     // Months with no tasks are left out of the result, so the JSON can have fewer
                     // than twelve entries and the months may not be consecutive.
-                    if (dtTasks.Rows.Count > 0)
+                    if (TDT.Rows.Count > 0)
                     {
                         Dictionary<string, object> lPeriod = new Dictionary<string, object>();
                         lPeriod.Add("PeriodName", vMonthName);
@@ -251,31 +251,31 @@ namespace TaskMaster
                     }
 
                     //Read next month date
-                    vMonthDate = FDate.AddMonths(vCounter2);
-                    FDate = new DateTime(vMonthDate.Year, vMonthDate.Month, 1);
-                    LastDate = DateTime.DaysInMonth(vMonthDate.Year, vMonthDate.Month);
-                    LDate = new DateTime(vMonthDate.Year, vMonthDate.Month, LastDate);
+                    dfd = FDate.AddMonths(vCounter2);
+                    FDate = new DateTime(dfd.Year, dfd.Month, 1);
+                    LastDate = DateTime.DaysInMonth(dfd.Year, dfd.Month);
+                    LDate = new DateTime(dfd.Year, dfd.Month, LastDate);
                     vCounter++;
                 }
 
                 //For TaskDetails
-                DataTable dtAllTasks = ocTask.GetAllTaskDetails(vEventId);
-                if (dtAllTasks == null)
+                DataTable GTDT = ocTask.GetAllTaskDetails(vEventId);
+                if (GTDT == null)
                 {
                     throw new Exception(ocTask.ErrorLog);
                 }
                 // The counts come from every task of the event, not only the tasks shown, so
                 // search, status and paging have no effect on them.
-                int vTotalTask = dtAllTasks.Rows.Count;
+                int vTotalTask = GTDT.Rows.Count;
                 // The filter compares IsDone as text, so rows with other values count toward the
                 // total but toward neither pending nor completed.
-                DataRow[] drpenddone = dtAllTasks.Select("IsDone='0'");
+                DataRow[] drpenddone = GTDT.Select("IsDone='0'");
                 int vPenddingTask = 0;
                 if (drpenddone.Length != 0)
                 {
                     vPenddingTask = drpenddone.Length;
                 }
-                DataRow[] drdone = dtAllTasks.Select("IsDone='1'");
+                DataRow[] drdone = GTDT.Select("IsDone='1'");
                 int vCompletedTask = 0;
                 if (drdone.Length != 0)
                 {
@@ -320,18 +320,18 @@ namespace TaskMaster
                 }
 
                 //Generate dates.
-                DateTime vMonthDate = WeddingDate.AddMonths(-11);
-                DateTime dFromDate = new DateTime(vMonthDate.Year, vMonthDate.Month, 1);
+                DateTime dfd = WeddingDate.AddMonths(-11);
+                DateTime dFromDate = new DateTime(dfd.Year, dfd.Month, 1);
                 // The range ends on the wedding day itself, not at the end of the wedding month.
                 DateTime dToDate = WeddingDate.Date;
-                DataTable dtTasks = ocTask.GetTaskDetails(dFromDate.Date, dToDate.Date, vEventId, vTStatus, vTaskSearch, vLimit, vPageNo);
-                if (dtTasks == null)
+                DataTable TDT = ocTask.GetTaskDetails(dFromDate.Date, dToDate.Date, vEventId, vTStatus, vTaskSearch, vLimit, vPageNo);
+                if (TDT == null)
                 {
                     throw new Exception(ocTask.ErrorLog);
                 }
 
                 //Get distinct task months.
-                DataView view = new DataView(dtTasks);
+                DataView view = new DataView(TDT);
                 // Distinct by month number only, so the same month in two different years falls
                 // into one group.
                 DataTable TMonthTable = view.ToTable(true, "TaskMonth");
@@ -352,7 +352,7 @@ namespace TaskMaster
                     Dictionary<string, string> lTask;
                     // Groups by month number; the year shown in PeriodValue is taken from the last
                     // row in the group.
-                    DataRow[] drTasks = dtTasks.Select("TaskMonth='" + vTaskMonth + "'");
+                    DataRow[] drTasks = TDT.Select("TaskMonth='" + vTaskMonth + "'");
                     foreach (DataRow drTask in drTasks)
                     {
                         lTask = new Dictionary<string, string>();
@@ -419,19 +419,19 @@ namespace TaskMaster
                 }
 
                 //For TaskDetails
-                DataTable dtAllTasks = ocTask.GetAllTaskDetails(vEventId);
-                if (dtAllTasks == null)
+                DataTable GTDT = ocTask.GetAllTaskDetails(vEventId);
+                if (GTDT == null)
                 {
                     throw new Exception(ocTask.ErrorLog);
                 }
-                int vTotalTask = dtAllTasks.Rows.Count;
-                DataRow[] drpenddone = dtAllTasks.Select("IsDone='0'");
+                int vTotalTask = GTDT.Rows.Count;
+                DataRow[] drpenddone = GTDT.Select("IsDone='0'");
                 int vPenddingTask = 0;
                 if (drpenddone.Length != 0)
                 {
                     vPenddingTask = drpenddone.Length;
                 }
-                DataRow[] drdone = dtAllTasks.Select("IsDone='1'");
+                DataRow[] drdone = GTDT.Select("IsDone='1'");
                 int vCompletedTask = 0;
                 if (drdone.Length != 0)
                 {
@@ -473,17 +473,17 @@ namespace TaskMaster
                 int vYear = vFromDate.Year;
 
                 //Get tasks details.
-                DataTable dtTasks = ocTask.GetTaskDetails(vFromDate.Date, vToDate.Date, vEventId, vTStatus, vTaskSearch, vLimit, vPageNo);
-                if (dtTasks == null)
+                DataTable TDT = ocTask.GetTaskDetails(vFromDate.Date, vToDate.Date, vEventId, vTStatus, vTaskSearch, vLimit, vPageNo);
+                if (TDT == null)
                 {
                     throw new Exception(ocTask.ErrorLog);
                 }
 
                 //For each month fill an array
                 List<Dictionary<string, string>> lTaskList = new List<Dictionary<string, string>>();
-                if (dtTasks.Rows.Count > 0)
+                if (TDT.Rows.Count > 0)
                 {
-                    foreach (DataRow dr in dtTasks.Rows)
+                    foreach (DataRow dr in TDT.Rows)
                     {
                         // Undated tasks are left out of the range view.
                         if (Convert.ToDateTime(dr["TaskDate"]).ToString("yyyy-MM-dd") != "1900-01-01")
@@ -539,19 +539,19 @@ namespace TaskMaster
                 lPeriodList.Add(lPeriod);
 
                 //For TaskDetails
-                DataTable dtAllTasks = ocTask.GetAllTaskDetails(vEventId);
-                if (dtAllTasks == null)
+                DataTable GTDT = ocTask.GetAllTaskDetails(vEventId);
+                if (GTDT == null)
                 {
                     throw new Exception(ocTask.ErrorLog);
                 }
-                int vTotalTask = dtAllTasks.Rows.Count;
-                DataRow[] drpenddone = dtAllTasks.Select("IsDone='0'");
+                int vTotalTask = GTDT.Rows.Count;
+                DataRow[] drpenddone = GTDT.Select("IsDone='0'");
                 int vPenddingTask = 0;
                 if (drpenddone.Length != 0)
                 {
                     vPenddingTask = drpenddone.Length;
                 }
-                DataRow[] drdone = dtAllTasks.Select("IsDone='1'");
+                DataRow[] drdone = GTDT.Select("IsDone='1'");
                 int vCompletedTask = 0;
                 if (drdone.Length != 0)
                 {
@@ -589,17 +589,17 @@ namespace TaskMaster
                 List<Dictionary<string, object>> lPeriodList = new List<Dictionary<string, object>>();
 
                 //Get tasks details.
-                DataTable dtTasks = ocTask.GetTaskWithoutDate(vEventId, vTStatus);
-                if (dtTasks == null)
+                DataTable TDT = ocTask.GetTaskWithoutDate(vEventId, vTStatus);
+                if (TDT == null)
                 {
                     throw new Exception(ocTask.ErrorLog);
                 }
 
                 //For each month fill an array
                 List<Dictionary<string, string>> lTaskList = new List<Dictionary<string, string>>();
-                if (dtTasks.Rows.Count > 0)
+                if (TDT.Rows.Count > 0)
                 {
-                    foreach (DataRow dr in dtTasks.Rows)
+                    foreach (DataRow dr in TDT.Rows)
                     {
                         //Fill each task in array.
                         Dictionary<string, string> lTask = new Dictionary<string, string>();
@@ -643,19 +643,19 @@ namespace TaskMaster
                 lPeriodList.Add(lPeriod);
 
                 //For TaskDetails
-                DataTable dtAllTasks = ocTask.GetAllTaskDetails(vEventId);
-                if (dtAllTasks == null)
+                DataTable GTDT = ocTask.GetAllTaskDetails(vEventId);
+                if (GTDT == null)
                 {
                     throw new Exception(ocTask.ErrorLog);
                 }
-                int vTotalTask = dtAllTasks.Rows.Count;
-                DataRow[] drpenddone = dtAllTasks.Select("IsDone='0'");
+                int vTotalTask = GTDT.Rows.Count;
+                DataRow[] drpenddone = GTDT.Select("IsDone='0'");
                 int vPenddingTask = 0;
                 if (drpenddone.Length != 0)
                 {
                     vPenddingTask = drpenddone.Length;
                 }
-                DataRow[] drdone = dtAllTasks.Select("IsDone='1'");
+                DataRow[] drdone = GTDT.Select("IsDone='1'");
                 int vCompletedTask = 0;
                 if (drdone.Length != 0)
                 {
@@ -690,16 +690,16 @@ namespace TaskMaster
                 ClearErrors();
 
                 //Get top pendding tasks of the event.
-                DataTable dtTasks = ocTask.GetTop5PenddingTaskNoDate(vEventId, vUserId);
-                if (dtTasks == null)
+                DataTable TDT = ocTask.GetTop5PenddingTaskNoDate(vEventId, vUserId);
+                if (TDT == null)
                 {
                     throw new Exception(ocTask.ErrorLog);
                 }
 
                 List<Dictionary<string, string>> lTaskList = new List<Dictionary<string, string>>();
-                if (dtTasks.Rows.Count > 0)
+                if (TDT.Rows.Count > 0)
                 {
-                    foreach (DataRow dr in dtTasks.Rows)
+                    foreach (DataRow dr in TDT.Rows)
                     {
                         Dictionary<string, string> lTask = new Dictionary<string, string>();
                         lTask.Add("TaskId", Convert.ToString(dr["TaskId"]));
@@ -760,10 +760,10 @@ namespace TaskMaster
                 tXMLDocument.AppendChild(root);
 
                 //Create month dates.
-                DateTime vMonthDate = WeddingDate.AddMonths(-11);
-                DateTime FDate = new DateTime(vMonthDate.Year, vMonthDate.Month, 1);
-                int LastDate = DateTime.DaysInMonth(vMonthDate.Year, vMonthDate.Month);
-                DateTime LDate = new DateTime(vMonthDate.Year, vMonthDate.Month, LastDate);
+                DateTime dfd = WeddingDate.AddMonths(-11);
+                DateTime FDate = new DateTime(dfd.Year, dfd.Month, 1);
+                int LastDate = DateTime.DaysInMonth(dfd.Year, dfd.Month);
+                DateTime LDate = new DateTime(dfd.Year, dfd.Month, LastDate);
                 int vCounter = 1;
                 int vCounter2 = 1;
                 //While loop for generate month
@@ -777,16 +777,16 @@ namespace TaskMaster
                     string vMonthName = FDate.ToString("MMMM");
                     int vYear = FDate.Year;
 
-                    DataTable dtTasks = ocTask.GetTaskDetails(FDate.Date, LDate.Date, vEventId, vTStatus, vTaskSearch, vLimit, vPageNo);
-                    if (dtTasks == null)
+                    DataTable TDT = ocTask.GetTaskDetails(FDate.Date, LDate.Date, vEventId, vTStatus, vTaskSearch, vLimit, vPageNo);
+                    if (TDT == null)
                     {
                         throw new Exception(ocTask.ErrorLog);
                     }
 
                     
-                    if (dtTasks.Rows.Count > 0)
+                    if (TDT.Rows.Count > 0)
                     {
-                        foreach (DataRow dr in dtTasks.Rows)
+                        foreach (DataRow dr in TDT.Rows)
                         {
                             XmlElement TaskNode = tXMLDocument.CreateElement("Task");
                             TaskDetailNode.AppendChild(TaskNode);
@@ -864,27 +864,27 @@ namespace TaskMaster
                     TaskDetailNode.AppendChild(xmlPeriodDate);
 
                     //Read next month date
-                    vMonthDate = FDate.AddMonths(vCounter2);
-                    FDate = new DateTime(vMonthDate.Year, vMonthDate.Month, 1);
-                    LastDate = DateTime.DaysInMonth(vMonthDate.Year, vMonthDate.Month);
-                    LDate = new DateTime(vMonthDate.Year, vMonthDate.Month, LastDate);
+                    dfd = FDate.AddMonths(vCounter2);
+                    FDate = new DateTime(dfd.Year, dfd.Month, 1);
+                    LastDate = DateTime.DaysInMonth(dfd.Year, dfd.Month);
+                    LDate = new DateTime(dfd.Year, dfd.Month, LastDate);
                     vCounter++;
                 }
 
                 //For TaskDetails
-                DataTable dtAllTasks = ocTask.GetAllTaskDetails(vEventId);
-                if (dtAllTasks == null)
+                DataTable GTDT = ocTask.GetAllTaskDetails(vEventId);
+                if (GTDT == null)
                 {
                     throw new Exception(ocTask.ErrorLog);
                 }
-                int vTotalTask = dtAllTasks.Rows.Count;
-                DataRow[] drpenddone = dtAllTasks.Select("IsDone='0'");
+                int vTotalTask = GTDT.Rows.Count;
+                DataRow[] drpenddone = GTDT.Select("IsDone='0'");
                 int vPenddingTask = 0;
                 if (drpenddone.Length != 0)
                 {
                     vPenddingTask = drpenddone.Length;
                 }
-                DataRow[] drdone = dtAllTasks.Select("IsDone='1'");
+                DataRow[] drdone = GTDT.Select("IsDone='1'");
                 int vCompletedTask = 0;
                 if (drdone.Length != 0)
                 {
