@@ -20,7 +20,7 @@ namespace TaskMaster.Tests
             try
             {
                 TaskMgntXML xml = new TaskMgntXML();
-                DateTime none = new DateTime(1900, 1, 1);
+                DateTime none = WeddingData.NoDate;
 
                 string result = xml.UpdateTaskMgnt(1, "", -1, none, 0, "", 500001, -1, 1001, 1, none, none, none);
 

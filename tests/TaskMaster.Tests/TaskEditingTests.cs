@@ -7,7 +7,7 @@ namespace TaskMaster.Tests
     /// <summary>Adding, showing, marking done and deleting tasks through TaskMgntXML.</summary>
     public class TaskEditingTests
     {
-        private static readonly DateTime NoDate = new DateTime(1900, 1, 1);
+        private static readonly DateTime NoDate = WeddingData.NoDate;
         private const string Ok = "{\"Success\":\"1\",\"Data\":\"\"}";
 
         private readonly TaskMgntXML xml = new TaskMgntXML();

@@ -8,7 +8,7 @@ namespace TaskMaster.Tests
     /// <summary>Editing a task, its push, and the calls the reminder scheduler makes.</summary>
     public class TaskUpdateAndSchedulerTests
     {
-        private static readonly DateTime NoDate = new DateTime(1900, 1, 1);
+        private static readonly DateTime NoDate = WeddingData.NoDate;
         private const string Ok = "{\"Success\":\"1\",\"Data\":\"\"}";
 
         private readonly TaskMgntXML xml = new TaskMgntXML();

@@ -40,7 +40,7 @@ namespace TaskMaster.Tests
 
         public static int Event(string name)
         {
-            return Event(name, new DateTime(1900, 1, 1), new DateTime(1900, 1, 1));
+            return Event(name, WeddingData.NoDate, WeddingData.NoDate);
         }
 
         /// <summary>Adds a user as a member of the event; returns the user id and the member id.</summary>
